@@ -1,0 +1,266 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Architecture;
+using Autodesk.Revit.DB.ExtensibleStorage;
+using Autodesk.Revit.DB.Mechanical;
+using Autodesk.Revit.UI;
+using MelreRel.ElementExtentions;
+using MelreRel.ElementLocationExtentions;
+using MelreRel.ElementUtils;
+using MelreRel.ElementUtils.Spaces;
+using MelreRel.Geometry;
+using MelreRel.Geometry.PlaneOrthogonalToAxis;
+using MelreRel.Geometry.Profile;
+using MelreRel.Geometry.Profile.CurveSequence;
+using MelreRel.Geometry.Profile.PlanarCurveSequence;
+using MelreRel.GlobalConstants.Application;
+using MelreRel.Geometry.Profile.CurveSequence.PolygonUtilities;
+using MelreRel.Geometry.Profile.PlanarCurveSequence.PolygonUtilities;
+using MelreRel.ProgressBar;
+using MelreRel.Revit.BuildingEnergy.Analysis.EnergyData;
+using MelreRel.Revit.BuildingEnergy.Analysis.InnerConditions;
+using MelreRel.Revit.BuildingEnergy.Schedules.TableData;
+using MelreRel.Revit.Extentions.Common;
+using MelreRel.Revit.Extentions.DirectShapes;
+using MelreRel.Revit.UnitUtilities;
+using MelreRel.Utilities;
+using Autodesk.Revit.DB.Structure;
+using static MelreRel.Revit.BuildingEnergy.Analysis.EnergyCalculator.TetaCalculationMethodEnum;
+using ElementType = Autodesk.Revit.DB.ElementType;
+using Format = MelreRel.Revit.BuildingEnergy.Schedules.TableData.Format;
+using ParameterUtilsAc = MelreRel.ElementUtils.ParameterUtilsAc;
+using Path = System.IO.Path;
+using SpatialElement = Autodesk.Revit.DB.SpatialElement;
+using Autodesk.Revit.DB.Electrical;
+
+namespace MelreRel.Revit.BuildingEnergy.Analysis;
+
+public partial class EnergyCalculator
+{
+    #region Methods
+
+    private bool RecalculateUnheatedTeta4Space(List<agaEnergyAnalysisSpace> spList, List<EnergySurfacesData> listToRoom, double Fhg, string tetaParameterName, bool calculateEnergy4Space)
+    {
+        if (UseFiGain4Unheated)
+        {
+            // When this flag is set, the Fhg argument is ignored and replaced by the summed gains
+            // of the group's spaces.
+            Fhg = 0;
+            foreach (var sp in spList)
+            {
+                Fhg += sp.Fi_gain;
+            }
+        }
+
+        if (calculateEnergy4Space)
+        {
+            foreach (var sp1 in spList)
+            {
+                // A foreach variable cannot be passed by ref, so the loop copies it into a local
+                // first.
+                var sp2 = sp1;
+                CalculateEnergy4Space(ref sp2, true, true, true);
+            }
+        }
+
+        var a = 0d;
+        var b = 0d;
+
+        var eSdList = new List<EnergySurfacesData>();
+
+        // Only entries whose Space belongs to this group are balanced. Entries for other spaces in
+        // listToRoom are skipped.
+        foreach (agaEnergyAnalysisSpace sp in spList)
+        {
+            foreach (var energySurfacesData in listToRoom.Where(elem => elem.Space.Equals(sp)))
+            {
+                eSdList.Add(energySurfacesData);
+            }
+        }
+
+        foreach (var energySurfacesData in eSdList)
+        {
+            var el = 0d;
+            var psi = 0d;
+            var g = 0d;
+            var eg = 0d;
+
+            var space = energySurfacesData.Space;
+            SpatialElement toSpace = null;
+
+            switch (energySurfacesData.Type)
+            {
+                case EnergySurfacesDataTypeEnum.Surface:
+                    toSpace = energySurfacesData.Surface.ToRoomSpatialElement;
+                    var surface = energySurfacesData.Surface.OriginatingElement;
+                    el = energySurfacesData.Surface.Hel;
+                    psi = energySurfacesData.Surface.Hpsi;
+                    g = energySurfacesData.Surface.Hg;
+                    eg = energySurfacesData.Surface.Hge;
+                    break;
+                case EnergySurfacesDataTypeEnum.Opening:
+                    toSpace = energySurfacesData.Opening.ToRoomSpatialElement;
+                    var opening = energySurfacesData.Opening.OriginatingElement;
+                    el = energySurfacesData.Opening.Hel;
+                    psi = energySurfacesData.Opening.Hpsi;
+                    g = energySurfacesData.Opening.Hg;
+                    eg = energySurfacesData.Opening.Hge;
+                    break;
+                case EnergySurfacesDataTypeEnum.AdditionalObject:
+                    toSpace = energySurfacesData.AdditionalObject.ToRoomSpatialElement;
+                    var additionalObject = energySurfacesData.AdditionalObject.OriginatingElement;
+                    el = energySurfacesData.AdditionalObject.Hel;
+                    psi = energySurfacesData.AdditionalObject.Hpsi;
+                    g = energySurfacesData.AdditionalObject.Hg;
+                    eg = energySurfacesData.AdditionalObject.Hge;
+                    break;
+            }
+
+            var teta_i_Celcius = 0d;
+
+            if (toSpace != null)
+            {
+                // A method other than these two leaves θ at 0 °C for this neighbour.
+                switch (_tetaCalculationMethod)
+                {
+                    case HVACTemperature:
+                        teta_i_Celcius = ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(toSpace, tetaParameterName).DUT_CELSIUS_FromApi();
+                        break;
+                    case Numeric:
+                        teta_i_Celcius = ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(toSpace, tetaParameterName);
+                        break;
+                }
+            }
+            else
+            {
+                // An element with no adjacent space exchanges heat with the outside temperature.
+                teta_i_Celcius = _teta_et_Celcius;
+            }
+
+            a += el;
+            b += el * teta_i_Celcius;
+
+            a += psi;
+            b += psi * teta_i_Celcius;
+
+            a += g;
+            // Ground terms always use the θEM ground temperature, whatever the adjacent space is.
+            b += g * _tetaEMCelcius;
+
+            a += eg;
+            // The ground-edge term uses this space's own current temperature minus the θEMD
+            // offset. It is read before the new value is written further down, so it reflects the
+            // previous run.
+            var tetaEG_Celcius = GetTetaCelcius(space.SpatialElement, tetaParameterName) - _tetaEMDCelcius;
+            b += eg * tetaEG_Celcius;
+        }
+
+        var hv = 0d;
+
+        foreach (agaEnergyAnalysisSpace sp in spList)
+        {
+            hv += sp.GetHv();
+        }
+
+        // All spaces in the group share one steady temperature: gains plus every H·θ, divided by
+        // the total H. Example: a = 10, b = 200, hv = 5, θe = −10, Fhg = 0 gives (200 − 50) / 15 =
+        // 10 °C. If a + hv is zero, the double division yields NaN or infinity.
+        var teta = (b + hv * _teta_et_Celcius + Fhg) / (a + hv);
+
+        foreach (var sp in spList)
+        {
+            var el = sp.SpatialElement;
+
+            // In HVAC mode the value is converted to API units and also copied to the Teta_itwe
+            // parameter. Numeric mode writes the raw Celsius value only.
+            switch (_tetaCalculationMethod)
+            {
+                case HVACTemperature:
+                    var teta1 = teta.DUT_CELSIUS_ToApi();
+                    ParameterUtilsAc.SetParameterValue(el, tetaParameterName, teta1);
+                    ParameterUtilsAc.SetParameterValue(el, EnergyParametersConstantsBE.Teta_itwe_ParameterName, teta1);
+                    break;
+                case Numeric:
+                    ParameterUtilsAc.SetParameterValue(el, tetaParameterName, teta);
+                    break;
+            }
+
+            // Marks the space so later steps treat it as unheated.
+            sp.IsUnheted = true;
+        }
+
+        DocumentRefreshUtils.RegenerateDocument(_document);
+
+        // False only means the user cancelled. The parameters have already been written and the
+        // document regenerated.
+        if (Progress.WasTerminatedByUser) return false;
+
+        return true;
+    }
+
+    /// <summary>
+    /// Only rooms in the selection are handled. Other selected elements are ignored, and an empty
+    /// selection does nothing.
+    /// </summary>
+    public void CalculateEnergy1()
+    {
+        var userSelection = SelectionUtils.GetSelectionElements(_uiApp.ActiveUIDocument);
+
+        if (!CollectionUtils.IsNullOrEmptyIList(userSelection))
+        {
+            foreach (var element in userSelection)
+            {
+                if (element is Room room)
+                {
+                    GetSpace(room);
+                }
+            }
+        }
+    }
+
+    #endregion
+
+    /// <summary>
+    /// One entry per surface, opening or additional object of a space. Type decides which of the
+    /// three members is read; the other two may stay unset.
+    /// </summary>
+    private class EnergySurfacesData
+    {
+        #region Constructors and destructors
+
+        public EnergySurfacesData() { }
+
+        public EnergySurfacesData(
+            agaEnergyAnalysisSpace Space,
+            agaEnergyAnalysisSurface Surface,
+            agaEnergyAnalysisOpening Opening,
+            agaEnergyAnalysisAdditionalObject AdditionalObject,
+            ToRoomTypeEnum ToRoomType,
+            EnergySurfacesDataTypeEnum Type)
+        {
+            this.Space = Space;
+            this.Surface = Surface;
+            this.Opening = Opening;
+            this.AdditionalObject = AdditionalObject;
+            this.ToRoomType = ToRoomType;
+            this.Type = Type;
+        }
+
+        #endregion
+
+        #region Fields
+
+        public agaEnergyAnalysisSpace Space;
+        public agaEnergyAnalysisSurface Surface;
+        public agaEnergyAnalysisOpening Opening;
+        public agaEnergyAnalysisAdditionalObject AdditionalObject;
+
+        public ToRoomTypeEnum ToRoomType;
+
+        public EnergySurfacesDataTypeEnum Type;
+
+        #endregion
+    }
+}

@@ -1,0 +1,40 @@
+namespace MelreRel.ElementExtentions.StorageClasses.CNC.DataClasses.Connections
+{
+    /// <summary>
+    /// INVALID is first, so an unset value reads as INVALID; inserting a member renumbers every
+    /// member after it.
+    /// </summary>
+    public enum CncConnectionType
+    {
+        INVALID,
+        SBE_PEL,
+        SBE_PEN,
+        STE_PEL,
+        STE_PEN,
+        SBE_PML,
+        SBE_PMN,
+        STE_PML,
+        STE_PMN,
+        SM_PSEL,
+        SM_PSEN,
+        SM_PEEL,
+        SM_PEEN,
+        SM_SSEL,
+        SM_SSEN,
+        SM_SEEL,
+        SM_SEEN,
+        SM_PML,
+        SM_PMN,
+        SM_SML,
+        SM_SMN,
+        LOG_HCT,
+        LOG_HCB,
+        LOG_FCT,
+        LOG_FCB,
+        EESS,
+        EEPP,
+        PE_PE,
+        LOG_CTS,
+        LOG_CTE
+    }
+}
