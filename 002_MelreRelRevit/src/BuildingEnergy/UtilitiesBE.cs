@@ -30,7 +30,7 @@ namespace MelreRel.Revit.BuildingEnergy
       }
     }
 
-    public static void ShowMessage(string messageCode, string[] args)
+    public static void ShowMessage(string messageCode, params string[] args)
     {
       try
       {
@@ -44,7 +44,7 @@ namespace MelreRel.Revit.BuildingEnergy
       }
     }
 
-    public static DialogResult ShowMessageYesNo(string messageCode, string[] args)
+    public static DialogResult ShowMessageYesNo(string messageCode, params string[] args)
     {
       try{
         Progress.Hide();

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Markup;
-using Tallenex.Mui;
+using Ac.Mui;
 
 namespace MelreRel.Wpf.Controls.Converters
 {

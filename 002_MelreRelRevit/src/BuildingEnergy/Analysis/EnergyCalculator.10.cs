@@ -3,7 +3,7 @@ using System;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using static MelreRel.Revit.BuildingEnergy.Analysis.EnergyData;
+using MelreRel.Revit.BuildingEnergy.Analysis.EnergyData;
 using Autodesk.Revit.DB.Analysis;
 using MelreRel.Revit.Extentions.Utilities;
 using MelreRel.Geometry;

@@ -18,7 +18,7 @@ using static MelreRel.Geometry.GeometryUtils;
 using static MelreRel.Geometry.LinearAlgebra;
 using static MelreRel.Geometry.RoomUtils.RoomUtils;
 using static MelreRel.Geometry.SplitUtils.SplitUtils;
-using static MelreRel.Revit.BuildingEnergy.Analysis.EnergyData;
+using MelreRel.Revit.BuildingEnergy.Analysis.EnergyData;
 using static MelreRel.Revit.UnitUtilities.UnitsFromApiConversionExtensionMethods;
 using static MelreRel.Revit.UnitUtilities.UnitsToApiConversionExtensionMethods;
 using static MelreRel.Revit.BuildingEnergy.BuildingEnergyUtils;
@@ -166,6 +166,72 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             #region 11
             return 1.0;
             #endregion
+            }
+        #endregion
+
+        #region Element
+        /// <summary>
+        /// Heat transfer of one element of the space: U; Hel = U · net area [m²] · bu · k1 · ka,
+        /// where k1 (orientation, wind and height) applies to exterior elements only; Hψ from the
+        /// element's linear thermal bridges; the ground coefficients of underground surfaces, which
+        /// clear Hel; then P and the heat capacity. Ground values of other elements are reset.
+        /// </summary>
+        private void CalculateEnergy(SpatialElement room, agaDataBase baseElement)
+            {
+            try
+                {
+                baseElement.Hg = 0;
+                baseElement.Hge = 0;
+                baseElement.Hgi = 0;
+                baseElement.Pg = 0;
+
+                Element element = baseElement.OriginatingElement;
+                baseElement.U = GetUvalue(baseElement);
+                baseElement.ka = GetDKa(room, element, baseElement.ToRoomSpatialElement);
+                double k1 = baseElement.Exposure == "E" ? GetK1(room, baseElement) : 1.0;
+                double area = DUT_SQUARE_METERS_FromApi(baseElement.AreaNetto);
+                baseElement.Hel = baseElement.U * area * GetBu(room, element, baseElement) * k1 * baseElement.ka;
+                baseElement.Hpsi = GetHpsi(baseElement);
+
+                CalculateHg(ref baseElement);
+                CalculateP(room, ref baseElement);
+                CalculateCm(room, ref baseElement);
+                }
+            catch (Exception)
+                {
+                }
+            }
+
+        /// <summary>
+        /// Linear thermal bridges Ψ [W/(m·K)] times their length [m]: a corner takes the mean Ψ_c
+        /// of its two walls along the corner edge; an opening Ψ along its perimeter; a wall Ψ, Ψ_s,
+        /// Ψ_b and Ψ_gf along its horizontal length; other surfaces Ψ along their perimeter.
+        /// </summary>
+        private double GetHpsi(agaDataBase baseElement)
+            {
+            if (baseElement is agaEnergyAnalysisAdditionalObject corner)
+                {
+                var walls = corner.Objects.OfType<agaEnergyAnalysisSurface>().ToList();
+                if (walls.Count == 0) return 0.0;
+                double psiC = walls.Average(w => w.OriginatingElement.GetParameterValueAsDoubleNotNullable(EnergyParametersConstantsBE.Psi_c_ParameterName));
+                return psiC * DUT_METERS_FromApi(corner.Height);
+                }
+            Element element = baseElement.OriginatingElement;
+            if (element == null) return 0.0;
+            double psi = element.GetParameterValueAsDoubleNotNullable(EnergyParametersConstantsBE.Psi_ParameterName);
+            if (baseElement is agaEnergyAnalysisOpening)
+                {
+                return psi * DUT_METERS_FromApi(2 * (baseElement.Height + baseElement.Width));
+                }
+            if (baseElement.Type == "W")
+                {
+                double psiWall = psi
+                    + element.GetParameterValueAsDoubleNotNullable(EnergyParametersConstantsBE.Psi_s_ParameterName)
+                    + element.GetParameterValueAsDoubleNotNullable(EnergyParametersConstantsBE.Psi_b_ParameterName)
+                    + element.GetParameterValueAsDoubleNotNullable(EnergyParametersConstantsBE.Psi_gf_ParameterName);
+                return psiWall * DUT_METERS_FromApi(baseElement.Width);
+                }
+            return psi * DUT_METERS_FromApi(2 * (baseElement.Height + baseElement.Width));
             }
         #endregion
 
@@ -686,9 +752,8 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 var point = LocationUtils.GetLocationPointPoint(se);
                 if (point != null)
                     {
-                    // The elevation is converted with the square-meter converter even though Z is
-                    // a length.
-                    double xx = DUT_SQUARE_METERS_FromApi(point.Z);
+                    // The elevation is a length, converted to metres like _MaximumElevation.
+                    double xx = DUT_METERS_FromApi(point.Z);
                     // h is the height below _MaximumElevation. It stays 0 when the element has no
                     // location point.
                     h = _MaximumElevation - xx;

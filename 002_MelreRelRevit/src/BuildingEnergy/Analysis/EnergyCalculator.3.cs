@@ -18,7 +18,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
 {
     public partial class EnergyCalculator
     {
-        public bool RecalculateUnheatedTeta_01(List<acEnergyAnalysisDetailModel.EnergyAnalysisUnheatedSpacesData> qSpaces, List<string> qRoomsIds, string tetaParameterName, bool calculateSpaces, int cycleCount, string initialValueFromField = null)
+        public bool RecalculateUnheatedTeta_01(List<acEnergyAnalysisDetailModel.EnergyAnalysisUnheatedSpacesData> qSpaces, List<string> qRoomsIds, string tetaParameterName, bool calculateSpaces = true, int cycleCount = 3, string initialValueFromField = null)
         {
             try
             {

@@ -24,7 +24,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
         /// each surface's openings and the surface itself, and stores the totals on the space. The
         /// space is passed by ref because ventilation steps replace it through ref calls.
         /// </summary>
-        public void CalculateEnergy4Space(ref agaEnergyAnalysisSpace space, bool updateParameters, bool recalculateVentilation, bool calculateSol)
+        public void CalculateEnergy4Space(ref agaEnergyAnalysisSpace space, bool updateParameters, bool recalculateVentilation = true, bool calculateSol = true)
         {
             double Hel = 0;
             double Hg = 0;

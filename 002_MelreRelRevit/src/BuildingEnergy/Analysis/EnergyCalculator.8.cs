@@ -21,7 +21,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             if (elem == null) return;
             double inclinationAngle = 0.0;
             IsCalculator.ResultType irr_type = IsCalculator.ResultType.Undefined;
-            double I_s = _IsCalculator.GetIs(_month, baseElement, out inclinationAngle, out irr_type);
+            double I_s = _IsCalculator.GetIs(_month, baseElement, ref inclinationAngle, ref irr_type);
             double AreaNetto_M2 = baseElement.AreaNetto.DUT_SQUARE_METERS_FromApi();
             double fi_sol = 0.0;
             double fi_sop = 0.0;
@@ -389,7 +389,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             double teta_dif_we = 0.0;
             // The weekday and weekend differences come from each interior setpoint against the
             // element-specific exterior temperature.
-            GetTemperatureDiference_teta_et_Celcius(baseElement, teta_it_wd, teta_it_we, out teta_dif_wd, out teta_dif_we);
+            GetTemperatureDiference_teta_et_Celcius(baseElement, teta_it_wd, teta_it_we, ref teta_dif_wd, ref teta_dif_we);
 
             double Q_wd = H * teta_dif_wd * _UsageDaysPerMonth * 24.0 * Math.Pow(10, -3);
             double Q_we = H * teta_dif_we * _WeekendDaysPerMonth * 24.0 * Math.Pow(10, -3);

@@ -347,7 +347,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             int month = MelreRel.ElementUtils.ParameterUtilsAc.GetParameterValueAsInteger(_document.ProjectInformation, EnergyParametersConstantsBE.Month_ParameterName, -10);
             if (month < 1)
             {
-                UtilitiesBE.ShowMessage("message007", new string[] { EnergyParametersConstantsBE.Teta_et_ParameterName });
+                UtilitiesBE.ShowMessage("message006");
                 return Result.Failed;
             }
 
@@ -876,7 +876,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             // with the same count, because names are later split on '-'. With no hyphens, a number
             // of one letter A to Z is rejected.
             bool check = true;
-            foreach (SpatialElement oSpatialElement in _spatialElementsRvt)
+            foreach (SpatialElement oSpatialElement in _spatialElementsRvt.Where(item => item != null))
             {
                 int index = oSpatialElement.Number.IndexOf('-');
 
@@ -938,6 +938,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             foreach (EnergyAnalysisSpace eaSpace in _energyAnalysisSpacesFromRevitModel)
             {
                 SpatialElement room = ElementUtils.CollectorUtils.GetElement(_document, eaSpace.CADObjectUniqueId) as SpatialElement;
+                if (room == null) continue;
                 try
                 {
                     Progress.SetComment(room.Number);
@@ -1244,7 +1245,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 double teta_it_WE = 0.0;
 
                 agaEnergyAnalysisSpace space1 = space;
-                ec.GetSpaceElementTeta_it_Parameters(ref space1, out teta_it_WD, out teta_it_WE);
+                ec.GetSpaceElementTeta_it_Parameters(ref space1, ref teta_it_WD, ref teta_it_WE);
                 ec.SetParameterTeta(space.SpatialElement, EnergyParametersConstantsBE.Teta_it_WD_ParameterName, teta_it_WD);
                 ec.SetParameterTeta(space.SpatialElement, EnergyParametersConstantsBE.Teta_it_WE_ParameterName, teta_it_WE);
             }
@@ -1508,7 +1509,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
         {
             SpatialElement spatialElement = null;
 
-            var list = _spatialElementsRvt.Select(item => new { item, number = item.Number }).
+            var list = _spatialElementsRvt.Where(item => item != null).Select(item => new { item, number = item.Number }).
                 Where(c => c.number == Number).
                 Select(c => new { c.number, c.item });
 

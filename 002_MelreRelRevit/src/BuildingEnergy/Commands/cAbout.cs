@@ -7,7 +7,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Ac.AppApi.Controllers.Interfaces;
 using Ac.Mui;
-using Ac.Mui.Utils;
+using static Ac.Mui.Utils;
 using Ac.Products.Licence;
 using System.Windows.Forms;
 using BE = MelreRel.Revit.BuildingEnergy;

@@ -1,7 +1,6 @@
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.Attributes;
-using MelreRel.Revit.BuildingEnergy.Utilities.Interface;
 using Ac.AppApi.Controllers.Interfaces;
 
 namespace MelreRel.Revit.BuildingEnergy.Commands

@@ -67,7 +67,7 @@ namespace MelreRel.Revit.BuildingEnergy.Controllers
 
       miSelectPsi = new ToolStripMenuItem();
       miSelectPsi.Name = "miSelectPsi";
-      miSelectPsi.Text = Ac.Mui.Localization.GetString("FormSelectPsiValue");
+      miSelectPsi.Text = Ac.Mui.Localization.GetString("menuItemSelectPsi");
       miSelectPsi.Click += miSelectPsi_Click;
       extcMenu.Items.Insert(index, miSelectPsi);
 

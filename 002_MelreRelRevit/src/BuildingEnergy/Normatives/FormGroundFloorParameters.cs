@@ -176,6 +176,7 @@ namespace MelreRel.Revit.BuildingEnergy.Normatives
                     if (param.Name == EnergyParametersConstantsBE.Liamda_h_ParameterName)
                     {
                         _checkBoxHorizontal = new CheckBox();
+                        _checkBoxHorizontal.Name = "checkBoxHorizontal";
                         _checkBoxHorizontal.Text = Localization.GetString("labelHorizontalEdgeInsulation");
                         _checkBoxHorizontal.Font = new Font(_checkBoxHorizontal.Font.FontFamily, _checkBoxHorizontal.Font.Size, FontStyle.Bold);
                         _checkBoxHorizontal.AutoSize = true;
@@ -187,6 +188,7 @@ namespace MelreRel.Revit.BuildingEnergy.Normatives
                     else if (param.Name == EnergyParametersConstantsBE.Liamda_v_ParameterName)
                     {
                         _checkBoxVertical = new CheckBox();
+                        _checkBoxVertical.Name = "checkBoxVertical";
                         _checkBoxVertical.Text = Localization.GetString("labelVerticalEdgeInsulation");
                         _checkBoxVertical.Font = new Font(_checkBoxVertical.Font.FontFamily, _checkBoxVertical.Font.Size, FontStyle.Bold);
                         _checkBoxVertical.AutoSize = true;
@@ -220,6 +222,7 @@ namespace MelreRel.Revit.BuildingEnergy.Normatives
                         CheckBox CheckBoxValue = new CheckBox();
 
                         CheckBoxValue.Text = string.Empty;
+                        CheckBoxValue.Name = param.Name;
 
                         if (xparam != null)
                         {

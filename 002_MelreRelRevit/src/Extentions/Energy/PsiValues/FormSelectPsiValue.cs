@@ -197,7 +197,7 @@ internal partial class FormSelectPsiValue : Form
         {
             // Each thickness is shown with two decimals in the current culture, e.g. 0.12 becomes
             // "0,12" under a comma separator.
-            string itemText = string.Format("{0:0" + decimalFormat + "00}", thickness);
+            string itemText = string.Format("{0:0.00}", thickness);
             this.ComboBoxInsulationThickness.Items.Add(new MyListBoxItem(thickness, itemText));
         }
 
@@ -267,7 +267,7 @@ internal partial class FormSelectPsiValue : Form
         set
         {
             string decimalFormat = System.Threading.Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator;
-            string itemText = string.Format("{0:0" + decimalFormat + "00}", value);
+            string itemText = string.Format("{0:0.00}", value);
 
             var item = new MyListBoxItem(value, itemText);
 

@@ -29,10 +29,12 @@ namespace MelreRel.Revit.Extentions.Energy.PsiValues
             parameterList.Add("GroupNr");
             parameterList.Add("GroupTitle");
             parameterList.Add("SubGroupNr");
+            parameterList.Add("SubGroupType");
             parameterList.Add("Parameter");
             parameterList.Add("EnergyGroups");
             parameterList.Add("d1");
             parameterList.Add("U1");
+            parameterList.Add("U2");
             parameterList.Add(EnergyParametersConstantsBE.Psi_ParameterName);
 
             string fullFileName = Path.Combine(LibraryLocation, fileName);

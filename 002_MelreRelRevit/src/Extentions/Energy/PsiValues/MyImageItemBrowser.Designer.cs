@@ -171,6 +171,8 @@ namespace MelreRel.Revit.Extentions.Energy.PsiValues
             this.ListViewImages.Size = new Size(668, 426);
             this.ListViewImages.TabIndex = 2;
             this.ListViewImages.UseCompatibleStateImageBehavior = false;
+            this.ListViewImages.DoubleClick += new EventHandler(this.ListViewImages_DoubleClick);
+            this.ListViewImages.SelectedIndexChanged += new EventHandler(this.ListViewImages_SelectedIndexChanged);
             //
             // ImageListImagesLarge
             //

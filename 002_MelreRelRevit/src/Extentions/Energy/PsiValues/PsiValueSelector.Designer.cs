@@ -176,7 +176,7 @@ internal class PsiValueSelector : UserControl
             image = _psiValueSubGroup.ListItemLargeImage;
         }
 
-        image = Utilities.ImageUtils.ScaleAndCenterImageToFit(image, PictureBoxGroupImage.Size.Width, PictureBoxGroupImage.Size.Height, Color.White);
+        image = MelreRel.Utilities.ImageUtils.ScaleAndCenterImageToFit(image, PictureBoxGroupImage.Size.Width, PictureBoxGroupImage.Size.Height, Color.White);
         PictureBoxGroupImage.Image = image;
         if (_psiValueSubGroup != null)
         {
@@ -217,6 +217,9 @@ internal class PsiValueSelector : UserControl
             else if (_psiValueSubGroup is PsiValueSubGroupU1U2)
             {
                 PsiValueSubGroupU1U2 psiValueSubGroupU1U = (PsiValueSubGroupU1U2)_psiValueSubGroup;
+                DataGridViewPsiValues.Columns[DataGridViewTextBoxColumnPsi2.Name].Visible = true;
+                DataGridViewPsiValues.Columns[DataGridViewTextBoxColumnPsi3.Name].Visible = true;
+                DataGridViewPsiValues.Width = 550;
                 int num = 1;
                 foreach (KeyValuePair<PsiValueRow, Dictionary<PsiValueColumn, decimal>> value4 in psiValueSubGroupU1U.Values)
                 {

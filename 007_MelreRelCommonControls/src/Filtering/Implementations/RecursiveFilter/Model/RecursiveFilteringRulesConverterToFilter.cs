@@ -1,6 +1,5 @@
 #nullable enable
 
-using MelreRel.BimCore.Filtering.ParameterFilters;
 using MelreRel.Common.Filtering.Implementations;
 using MelreRel.Common.Filtering.Implementations.LogicFilters;
 using MelreRel.Common.Filtering.Interfaces;

@@ -1,0 +1,9 @@
+namespace MelreRel.Wpf.Extensions
+{
+    /// <summary>
+    /// Constructed by MelreRel.Wpf.Preload.Preloader so that this assembly loads at start-up.
+    /// </summary>
+    public class WpfStylesPreload
+    {
+    }
+}
