@@ -84,6 +84,19 @@ namespace MelreRel.Revit
                         string GroupingsFileName) : base(ParametersFileName, GroupingsFileName)
                     { }
 
+                    /// <summary>
+                    /// Builds the browser table of the calculated spaces, one row per space with a
+                    /// spatial element, and a controller whose columns and tree levels come from the
+                    /// space parameters and grouping files beside the add-in.
+                    /// </summary>
+                    public static AnalyticalSpacesController Init(EnergyData.agaEnergyData energyData, out DataTable dt)
+                    {
+                        dt = new DataTable();
+                        dt.Columns.Add("AGAElementHid", typeof(object));
+                        FillAnalyticalSpacesDataFromEnergyData(energyData, ref dt);
+                        return new AnalyticalSpacesController(GlobalConstantsAnalysis.ParametersAnalysis_Space, GlobalConstantsAnalysis.GroupingAnalysis_Space);
+                    }
+
 
                     #endregion
 

@@ -23,6 +23,9 @@ namespace MelreRel.Revit.BuildingEnergy.Applications
             // created.
             if (CheckCurrentPackageAndSoftware.Check() == false) { return Result.Failed; }
 
+            // The commands' licence check asks the licence manager for this product.
+            MelreRel.Licensing.Licenses.BuildingEnergyLicenceCheck = CurrentPackage.CheckLicence;
+
             //Inicialización de strings de multiidioma
             Ac.Mui.Localization.Language = MelreRel.Utilities.AppDomainUtils.ConfigAppDomain.GetDesiredLanguage("en");
 

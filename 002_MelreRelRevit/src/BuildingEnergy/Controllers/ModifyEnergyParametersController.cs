@@ -199,12 +199,12 @@ namespace MelreRel.Revit.BuildingEnergy.Controllers
     }
 
     /// <summary>
-    /// This only closes the browser with the DefineGroundFloorParameters exit code. Nothing is
-    /// changed here.
+    /// This only closes the browser with the DataSelected exit code, on which Core runs
+    /// SetFloorParameters and reloads the browser. Nothing is changed here.
     /// </summary>
     private void miDefineGroundFloorParameters_Click(object sender, EventArgs e)
     {
-      Close4Refresh(null, FormExitCodes.DefineGroundFloorParameters);
+      Close4Refresh(null, FormExitCodes.DataSelected);
     }
     /// <summary>
     /// Shows the ground-floor dialog until it returns something other than Retry. Retry means the
@@ -321,7 +321,7 @@ namespace MelreRel.Revit.BuildingEnergy.Controllers
 
       if (SelectPsiValue.Run(els, _document, LibraryLocation, energyCategoryId, columns[0].Name))
       {
-        Close4Refresh(els, FormExitCodes.ModifyForRefresh);
+        Close4Refresh(els, FormExitCodes.RequireUpdate);
       }
     }
 

@@ -56,8 +56,8 @@ namespace MelreRel.Revit.Extentions.Utilities
                 {
                     Autodesk.Revit.DB.Definition external = group.Definitions.get_Item(definition.Name)
                         ?? group.Definitions.Create(new ExternalDefinitionCreationOptions(definition.Name, definition.SpecTypeId) { Visible = !definition.Hidden });
-                    Binding binding = definition.Instance
-                        ? (Binding)app.Create.NewInstanceBinding(definition.Categories)
+                    Autodesk.Revit.DB.Binding binding = definition.Instance
+                        ? (Autodesk.Revit.DB.Binding)app.Create.NewInstanceBinding(definition.Categories)
                         : app.Create.NewTypeBinding(definition.Categories);
                     if (!doc.ParameterBindings.Insert(external, binding, definition.GroupTypeId) && reInsertBound)
                         doc.ParameterBindings.ReInsert(external, binding, definition.GroupTypeId);
