@@ -201,6 +201,8 @@ namespace Autodesk.Revit.DB
         public string FamilyName { get; set; } = "";
     }
 
+    public enum CategoryType { Invalid = 0, Model = 1, Annotation = 2, Internal = 3, AnalyticalModel = 4 }
+
     public class Category
     {
         internal Category(ElementId id, string name)
@@ -213,6 +215,21 @@ namespace Autodesk.Revit.DB
         public string Name { get; }
         public BuiltInCategory BuiltInCategory => Enum.IsDefined(typeof(BuiltInCategory), Id.Value) ? (BuiltInCategory)Id.Value : BuiltInCategory.INVALID;
         public bool AllowsBoundParameters => true;
+
+        /// <summary>Model for every category but project information, phases (Internal) and levels (Annotation).</summary>
+        public CategoryType CategoryType
+        {
+            get
+            {
+                switch (BuiltInCategory)
+                {
+                    case BuiltInCategory.OST_ProjectInformation:
+                    case BuiltInCategory.OST_Phases: return CategoryType.Internal;
+                    case BuiltInCategory.OST_Levels: return CategoryType.Annotation;
+                    default: return CategoryType.Model;
+                }
+            }
+        }
 
         public override bool Equals(object obj) => obj is Category other && other.Id == Id;
         public override int GetHashCode() => Id.GetHashCode();

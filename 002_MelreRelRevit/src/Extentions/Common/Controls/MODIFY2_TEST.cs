@@ -143,18 +143,39 @@ namespace MelreRel.Revit.Extentions.Common.Controls
             return true;
         }
 
-        /// <summary>Rows ordered by the grouping fields, then by id; then the kept sort, if any.</summary>
+        /// <summary>
+        /// Rows ordered by the grouping fields, then by the sort kept under the sort/filter key (a
+        /// parameter column), then by id.
+        /// </summary>
         private void LoadGrid()
         {
             IOrderedEnumerable<Element> rows = _elements.OrderBy(e => 0);
             foreach (string name in _filterSelected.GroupingFields)
                 rows = rows.ThenBy(e => Convert.ToString(BidBrowserModify2.GetCellValue(e.LookupParameter(name))));
-            elementBrowser.bidBrowser.LoadData(rows.ThenBy(e => e.Id.Value).ToList(), _fields, _allowEdit);
 
             SortFilterController2 sortFilter = FormMultiConfigurationController?.SortFilterController;
-            DataGridView grid = elementBrowser.bidBrowser.gridElements;
-            if (sortFilter?.SortColumn != null && grid.Columns.Contains(sortFilter.SortColumn))
-                grid.Sort(grid.Columns[sortFilter.SortColumn], sortFilter.SortDescending ? System.ComponentModel.ListSortDirection.Descending : System.ComponentModel.ListSortDirection.Ascending);
+            string sortColumn = sortFilter?.SortColumn;
+            bool sorted = sortColumn != null && _fields.Any(f => f.Name == sortColumn);
+            if (sorted)
+            {
+                Comparer<object> comparer = Comparer<object>.Create(CompareValues);
+                rows = sortFilter.SortDescending
+                    ? rows.ThenByDescending(e => BidBrowserModify2.GetCellValue(e.LookupParameter(sortColumn)), comparer)
+                    : rows.ThenBy(e => BidBrowserModify2.GetCellValue(e.LookupParameter(sortColumn)), comparer);
+            }
+            elementBrowser.bidBrowser.LoadData(rows.ThenBy(e => e.Id.Value).ToList(), _fields, _allowEdit);
+            if (sorted)
+                elementBrowser.bidBrowser.gridElements.Columns[sortColumn].HeaderCell.SortGlyphDirection = sortFilter.SortDescending ? SortOrder.Descending : SortOrder.Ascending;
+        }
+
+        /// <summary>Empty values first; values of one type by their own order, others as text.</summary>
+        private static int CompareValues(object a, object b)
+        {
+            if (a == null || b == null)
+                return a == null ? (b == null ? 0 : -1) : 1;
+            if (a.GetType() == b.GetType() && a is IComparable comparable)
+                return comparable.CompareTo(b);
+            return string.Compare(Convert.ToString(a), Convert.ToString(b), StringComparison.CurrentCulture);
         }
 
         private List<string> GetParameterNames()

@@ -7,8 +7,8 @@ using MelreRel.ElementExtentions;
 namespace MelreRel.Revit.Extentions.Common.Controls
 {
     /// <summary>
-    /// Lets the user choose element categories: those that have elements in the container's
-    /// documents, limited to CategoryIds when it is set.
+    /// Lets the user choose element categories: the model categories that have elements in the
+    /// container's documents, limited to CategoryIds when it is set.
     /// </summary>
     public class ModifyElementsCategories
     {
@@ -37,7 +37,7 @@ namespace MelreRel.Revit.Extentions.Common.Controls
                 foreach (Element element in new FilteredElementCollector(document).WhereElementIsNotElementType())
                 {
                     Category category = element.Category;
-                    if (category == null || categories.Contains(category))
+                    if (category == null || category.CategoryType != CategoryType.Model || categories.Contains(category))
                         continue;
                     if (CategoryIds != null && !CategoryIds.Contains(category.Id.Value))
                         continue;

@@ -308,8 +308,8 @@ internal partial class FormSelectPsiValue : Form
         fMetroListItemBrowser.Text = Ac.Mui.Localization.GetString("buttonSelectWallType");
         fMetroListItemBrowser.SelectedItem = this._wallType;
         fMetroListItemBrowser.ShowDialog();
-        // If the browser returns no PsiValueWallType, _wallType becomes null and the refresh below
-        // reads its Id.
+        // The browser hands back the wall type it was given unless another is chosen; its OK needs
+        // a selection, so the refresh below always has a wall type.
         this._wallType = fMetroListItemBrowser.SelectedItem as PsiValueWallType;
         fMetroListItemBrowser = null;
 

@@ -126,6 +126,7 @@ internal class PsiValueSelector : UserControl
         {
             if (Convert.ToDecimal(item.Cells[DataGridViewTextBoxColumnD1.Name].Value) == d1)
             {
+                DataGridViewPsiValues.ClearSelection();
                 item.Cells[columnName].Selected = true;
                 item.DefaultCellStyle.ForeColor = SystemColors.ControlText;
             }

@@ -16,7 +16,11 @@ namespace Ac.Gui.Controls
         {
             try
             {
-                Process.Start(url);
+                // Mono's shell execution does not hand URLs on to the desktop; xdg-open does.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    Process.Start(new ProcessStartInfo("xdg-open", "\"" + url + "\"") { UseShellExecute = false });
+                else
+                    Process.Start(url);
             }
             catch (Exception ex)
             {
