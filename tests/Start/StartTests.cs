@@ -71,7 +71,8 @@ namespace MelreRel.Tests.Start
                 }
                 for (int i = 0; i < 50 && (!File.Exists(log) || File.ReadAllLines(log).Length < 2); i++) System.Threading.Thread.Sleep(100);
 
-                Assert.Equal(new[] { cEHelp.GetHelpURL(), commandUpdate.UpdateUrl }, File.ReadAllLines(log));
+                // The two openers run side by side, so their lines may come in either order.
+                Assert.Equal(new[] { cEHelp.GetHelpURL(), commandUpdate.UpdateUrl }.OrderBy(u => u), File.ReadAllLines(log).OrderBy(u => u));
             }
             finally
             {
