@@ -53,7 +53,7 @@ namespace MelreRel.Tests.Support
 
         private void Tick()
         {
-            Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && !_handled.Contains(f));
+            Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal && !_handled.Contains(f));
             if (form == null) return;
             _handled.Add(form);
             // Mono draws a message box's text itself and keeps it in a private field.
@@ -61,7 +61,9 @@ namespace MelreRel.Tests.Support
             Seen.Add(text as string ?? form.Text);
             if (_steps.Count > 0)
             {
-                _steps.Dequeue()(form);
+                // Posted, so that a step that opens a further dialog does not hold up the timer.
+                Action<Form> step = _steps.Dequeue();
+                form.BeginInvoke((Action)(() => step(form)));
             }
             else
             {
