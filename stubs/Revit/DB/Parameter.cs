@@ -231,10 +231,20 @@ namespace Autodesk.Revit.DB
 
         public ElementId AsElementId() => _value as ElementId ?? ElementId.InvalidElementId;
 
+        /// <summary>The value as the host shows it: numbers of a metric document in metric display units.</summary>
         public string AsValueString()
         {
             if (_value == null) return null;
-            return _value is double d ? d.ToString(System.Globalization.CultureInfo.CurrentCulture) : _value.ToString();
+            if (!(_value is double d)) return _value.ToString();
+            if (Element.Document?.DisplayUnitSystem == DisplayUnit.METRIC)
+            {
+                ForgeTypeId spec = Definition.GetDataType();
+                if (spec == SpecTypeId.Length) d *= 0.3048;
+                else if (spec == SpecTypeId.Area || spec == SpecTypeId.HvacPower) d *= 0.09290304;
+                else if (spec == SpecTypeId.Volume) d *= 0.028316846592;
+                else if (spec == SpecTypeId.HvacTemperature) d -= 273.15;
+            }
+            return Math.Round(d, 3).ToString(System.Globalization.CultureInfo.CurrentCulture);
         }
 
         public bool Set(double value) => StorageType == StorageType.Double && Write(value);
