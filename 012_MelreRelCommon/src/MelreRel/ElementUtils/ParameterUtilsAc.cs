@@ -133,21 +133,7 @@ namespace MelreRel.ElementUtils
         /// </summary>
         public static bool SetParameterValue(this Element e, string name, int value)
         {
-            Parameter parameter = GetParameter(e, name);
-            if (parameter == null) return false;
-            try
-            {
-                switch (parameter.StorageType)
-                {
-                    case StorageType.Integer: return parameter.Set(value);
-                    case StorageType.Double: return parameter.Set((double)value);
-                    default: return false;
-                }
-            }
-            catch (Exception)
-            {
-                return false;
-            }
+            return SetDouble(GetParameter(e, name), value);
         }
 
         /// <summary>

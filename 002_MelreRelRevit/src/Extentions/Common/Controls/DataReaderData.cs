@@ -141,14 +141,7 @@ namespace MelreRel.Revit.Extentions.Common.Controls
         /// <summary>The parameter's value as display text (display units, '.' decimals); "" without value.</summary>
         internal static string GetDisplayValue(Parameter parameter)
         {
-            if (parameter == null || !parameter.HasValue) return "";
-            switch (parameter.StorageType)
-            {
-                case StorageType.String: return parameter.AsString() ?? "";
-                case StorageType.Integer: return parameter.AsInteger().ToString(CultureInfo.InvariantCulture);
-                case StorageType.Double: return Math.Round(parameter.AsDouble().To_Parameter_Dut(parameter), 6).ToString(CultureInfo.InvariantCulture);
-                default: return "";
-            }
+            return Convert.ToString(BidBrowserModify2.GetCellValue(parameter), CultureInfo.InvariantCulture) ?? "";
         }
 
         /// <summary>

@@ -81,6 +81,19 @@ namespace MelreRel.Revit.Extentions.Common.Normatives
         }
 
         /// <summary>
+        /// The rows of a data file, each captioned "parameter - row name"; rows are filtered to the
+        /// project when a document is given for it. Empty when the file cannot be read.
+        /// </summary>
+        internal static IEnumerable<KeyValuePair<string, DataRow>> ReadEntries(Document document, string file, string prefix, Document projectFilter)
+        {
+            DataTable table = new DataReaderData(document, file).ToDataTable(projectFilter);
+            if (table == null) yield break;
+            string title = DataReaderData.FileNameInfoData.GetCalculationParameterName(file, prefix);
+            foreach (DataRow row in table.Rows)
+                yield return new KeyValuePair<string, DataRow>(title + " - " + row[0], row);
+        }
+
+        /// <summary>
         /// Shows the rows of the standard's files with the prefix (PD_, CP_HP_, ...); the user picks
         /// one and edits its values. OK writes them to Project Information (parameters the standard
         /// defines but the project lacks are created first) and returns Succeeded; Cancel returns
@@ -97,12 +110,8 @@ namespace MelreRel.Revit.Extentions.Common.Normatives
             List<KeyValuePair<string, DataRow>> entries = new List<KeyValuePair<string, DataRow>>();
             foreach (string file in System.IO.Directory.GetFiles(_standardDirectory, SearchPattern).OrderBy(f => f, StringComparer.Ordinal))
             {
-                if (!Path.GetFileName(file).StartsWith(prefix, StringComparison.Ordinal)) continue;
-                DataTable table = new DataReaderData(_document, file).ToDataTable(null);
-                if (table == null) continue;
-                string title = DataReaderData.FileNameInfoData.GetCalculationParameterName(file, prefix);
-                foreach (DataRow row in table.Rows)
-                    entries.Add(new KeyValuePair<string, DataRow>(title + " - " + row[0], row));
+                if (Path.GetFileName(file).StartsWith(prefix, StringComparison.Ordinal))
+                    entries.AddRange(ReadEntries(_document, file, prefix, null));
             }
             if (entries.Count == 0)
             {

@@ -128,14 +128,11 @@ namespace MelreRel.Revit.Extentions.Common.Controls.DataReader
 
         private void AddEntries(string file)
         {
-            DataTable table = new DataReaderData(_document, file).ToDataTable(dataReader.UseProjectInfoFilter ? _document : null);
-            if (table == null) return;
             string prefix = Path.GetFileName(file).StartsWith("PD_", StringComparison.Ordinal) ? "PD_" : NormativeData.CP_FileNamePrefix;
-            foreach (DataRow row in table.Rows)
+            foreach (KeyValuePair<string, DataRow> entry in NormativeData.ReadEntries(_document, file, prefix, dataReader.UseProjectInfoFilter ? _document : null))
             {
-                string caption = DataReaderData.FileNameInfoData.GetCalculationParameterName(file, prefix) + " - " + row[0];
-                _entries.Add(new KeyValuePair<string, DataRow>(caption, row));
-                comboBoxData.Items.Add(caption);
+                _entries.Add(entry);
+                comboBoxData.Items.Add(entry.Key);
             }
         }
 
