@@ -1,7 +1,14 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using MelreRel.BimCore.Services.ElementProviders;
+using MelreRel.Common.Filtering.Implementations;
+using MelreRel.Common.Filtering.Interfaces;
+using MelreRel.Common.Filtering.Model;
+using MelreRel.CommonControls.Filtering.Implementations.Persistance;
+using MelreRel.CommonControls.Filtering.Implementations.RecursiveFilter.Model;
 using MelreRel.ElementExtentions.StorageClasses;
 using MelreRel.Geometry;
 using MelreRel.Revit.ExcelReader.Utils;
@@ -62,6 +69,58 @@ namespace MelreRel.Tests.Libraries
             List<Element> walls = new ElementsProviderOfType(typeof(Wall)).Provide(doc);
 
             Assert.Equal(new Element[] { wall }, walls);
+        }
+
+        private class NameFilter : IFilterBy<string, string, object>
+        {
+            private readonly Func<string, object, bool> _rule;
+            private readonly object _value;
+
+            public NameFilter(string name, Func<string, object, bool> rule, object value = null)
+            {
+                Name = name;
+                _rule = rule;
+                _value = value;
+            }
+
+            public string Name { get; }
+
+            public bool Passes(string element) => _rule(element, _value);
+
+            public IFilterBy<string, string, object> WithValue(object value) => new NameFilter(Name, _rule, value);
+        }
+
+        [Fact]
+        public void RecursiveFilteringRules_join_each_set_by_its_operation_and_a_broken_set_filters_nothing()
+        {
+            var available = new List<IFilterBy<string, string, object>>
+            {
+                new NameFilter("StartsWith", (e, v) => e.StartsWith((string)v)),
+                new NameFilter("Length", (e, v) => e.Length == (int)v),
+                new NameFilter("EndsWith", (e, v) => e.EndsWith((string)v)),
+            };
+            var model = new RecursiveFilterSetModel
+            {
+                BooleanOperation = BooleanOperation.And,
+                Filters = { new PersistedFilterRule { FilterName = "StartsWith", Value = "w" }, new PersistedFilterRule { FilterName = "Unknown", Value = 1 } },
+                RecursiveSets = new List<RecursiveFilterSetModel>
+                {
+                    new RecursiveFilterSetModel
+                    {
+                        BooleanOperation = BooleanOperation.Or,
+                        Filters = { new PersistedFilterRule { FilterName = "Length", Value = 4 }, new PersistedFilterRule { FilterName = "EndsWith", Value = "dow" } }
+                    }
+                }
+            };
+            string[] names = { "wall", "window", "wallpaper", "door" };
+
+            IFilter<string> filter = RecursiveFilteringRulesConverterToFilter<string, string>.ConstructRecursiveFilter(model, available);
+            Assert.Equal(new[] { "wall", "window" }, names.Where(filter.Passes));
+
+            model.RecursiveSets[0].BooleanOperation = (BooleanOperation)7;
+            Assert.Equal(new[] { "wall", "window", "wallpaper" }, names.Where(RecursiveFilteringRulesConverterToFilter<string, string>.ConstructRecursiveFilter(model, available).Passes));
+            model.BooleanOperation = (BooleanOperation)7;
+            Assert.IsType<EmptyFilter<string>>(RecursiveFilteringRulesConverterToFilter<string, string>.ConstructRecursiveFilter(model, available));
         }
 
         [Fact]
