@@ -25,8 +25,6 @@ namespace MelreRel.Tests.Modify
 
         public ModifyTests()
         {
-            // The wall type's Width, as the host has it, for the ground-floor pick.
-            _b.WallType.AddParameter("Width", SpecTypeId.Length, _b.WallType.Width);
             foreach (var (number, x) in new[] { ("101", 0.0), ("102", 4.0) })
             {
                 Space s = _b.AddSpace(number, x, 0, x + 4, 5, 3);

@@ -340,7 +340,15 @@ namespace Autodesk.Revit.DB
     public class WallType : ElementType
     {
         public WallKind Kind { get; set; } = WallKind.Basic;
-        public double Width { get; set; }
+
+        /// <summary>Thickness in feet, also the type's read-only built-in Width parameter, as in the host.</summary>
+        public double Width
+        {
+            get => BuiltInDouble(BuiltInParameter.WALL_ATTR_WIDTH_PARAM);
+            set => SetBuiltIn(BuiltInParameter.WALL_ATTR_WIDTH_PARAM, value);
+        }
+
+        public WallType() { AddParameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM, 0.0).IsReadOnly = true; }
     }
 
     public class Wall : Element

@@ -29,6 +29,7 @@ namespace Autodesk.Revit.DB
         FLOOR_HEIGHTABOVELEVEL_PARAM = -1001504,
         ALL_MODEL_MARK = -1001203,
         ELEM_TYPE_PARAM = -1002052,
+        WALL_ATTR_WIDTH_PARAM = -1001000,
     }
 
     /// <summary>Identifier of a data type, unit or parameter group.</summary>
@@ -112,6 +113,7 @@ namespace Autodesk.Revit.DB
             { BuiltInParameter.FLOOR_HEIGHTABOVELEVEL_PARAM, "Height Offset From Level" },
             { BuiltInParameter.ALL_MODEL_MARK, "Mark" },
             { BuiltInParameter.ELEM_TYPE_PARAM, "Type" },
+            { BuiltInParameter.WALL_ATTR_WIDTH_PARAM, "Width" },
         };
 
         private static readonly Dictionary<BuiltInCategory, string> CategoryLabels = new Dictionary<BuiltInCategory, string>
@@ -147,7 +149,8 @@ namespace Autodesk.Revit.DB
                 case BuiltInParameter.ROOM_AREA:
                 case BuiltInParameter.ROOM_AREA_PER_PERSON_PARAM: return SpecTypeId.Area;
                 case BuiltInParameter.ROOM_HEIGHT:
-                case BuiltInParameter.FLOOR_HEIGHTABOVELEVEL_PARAM: return SpecTypeId.Length;
+                case BuiltInParameter.FLOOR_HEIGHTABOVELEVEL_PARAM:
+                case BuiltInParameter.WALL_ATTR_WIDTH_PARAM: return SpecTypeId.Length;
                 case BuiltInParameter.ROOM_VOLUME: return SpecTypeId.Volume;
                 case BuiltInParameter.ROOM_OUTDOOR_AIRFLOW_PARAM: return SpecTypeId.AirFlow;
                 case BuiltInParameter.ROOM_DESIGN_HEATING_LOAD_PARAM:
