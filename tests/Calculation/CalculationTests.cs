@@ -6,8 +6,10 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
 using ClosedXML.Excel;
+using MelreRel.Revit.Extentions.Common.Controls;
 using MelreRel.Revit.Extentions.Common.Normatives;
 using MelreRel.Revit.Extentions.Export;
+using MelreRel.Tests.Configuration;
 using MelreRel.Tests.Support;
 using Xunit;
 
@@ -93,6 +95,25 @@ namespace MelreRel.Tests.Calculation
             double qh = Q(b, room, "Qtr") + Q(b, room, "Qve") - b.Get(room, "ηgnh") * Q(b, room, "Qgain");
             Assert.Equal(qh, Q(b, room, "Qh"), 2);
             Assert.Equal(Q(b, room, "Qh"), Q(b, b.Doc.ProjectInformation, "Qh"), 6);
+        }
+
+        [Fact]
+        public void An_ntvp_typed_in_project_data_is_read_as_typed_and_energy_is_shown_in_kWh()
+        {
+            var b = OneRoom(out Space room);
+            b.Run("ProjectData", f =>
+            {
+                ConfigurationTests.Edit(f, "ntv", "0");
+                ConfigurationTests.Edit(f, "ntvp", "1.5");
+                Ui.Click(f, "buttonOK");
+            });
+            b.Run("EnergyFor1MonthConfig", f => Ui.Click(f, "buttonOK"));
+
+            Assert.Equal(Result.Succeeded, b.Run("EnergyFor1Month", OkAnalyticalSpaces));
+
+            // 1.5 l/(s·m²) on 20 m² of a 60 m³ room: 1.5 · 3.6 · 20 / 60 = 1.8 air changes per hour.
+            Assert.Equal(1.8, b.Get(room, "ntv"), 6);
+            Assert.Equal(Htr * 24.9 * 31 * 24 / 1000, (double)BidBrowserModify2.GetCellValue(room.LookupParameter("Qtr")), 2);
         }
 
         [Fact]

@@ -216,7 +216,7 @@ namespace MelreRel.Tests.Configuration
             Ui.Click(form, "buttonOK");
         };
 
-        private static void Edit(Form form, string parameter, string value)
+        internal static void Edit(Form form, string parameter, string value)
         {
             DataGridView grid = Ui.Find<DataGridView>(form, "dataGridViewValues");
             grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Parameter"].Value == parameter).Cells["Value"].Value = value;

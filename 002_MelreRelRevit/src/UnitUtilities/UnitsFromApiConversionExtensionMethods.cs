@@ -6,7 +6,7 @@ namespace MelreRel.Revit.UnitUtilities
 {
     /// <summary>
     /// Converts internal units into display values: metres, square and cubic metres, degrees
-    /// Celsius, m³/h, l/(s·m²), degrees. Plain static methods, so they can also be imported with
+    /// Celsius, m³/h, l/(s·m²), kWh, degrees. Plain static methods, so they can also be imported with
     /// `using static`; the extension forms are in UnitsFromApiExtensions.
     /// </summary>
     public static class UnitsFromApiConversionExtensionMethods
@@ -39,6 +39,8 @@ namespace MelreRel.Revit.UnitUtilities
             if (spec == SpecTypeId.Volume) return DUT_CUBIC_METERS_FromApi(value);
             if (spec == SpecTypeId.HvacTemperature) return DUT_CELSIUS_FromApi(value);
             if (spec == SpecTypeId.HvacPower) return value / InternalPowerInWatt;
+            if (spec == SpecTypeId.Energy) return value / DUT_KILOWATT_HOURS_ToApi(1);
+            if (spec == SpecTypeId.AirFlowDensity) return DUT_LITERS_PER_SECOND_SQUARE_METER_FromApi(value);
             if (spec == SpecTypeId.Angle) return DUT_DEGREES_AND_MINUTES_FromApi(value);
             return value;
         }

@@ -41,6 +41,8 @@ namespace MelreRel.Revit.UnitUtilities
             if (spec == SpecTypeId.Volume) return value * CubicFeetInCubicMetre;
             if (spec == SpecTypeId.HvacTemperature) return DUT_CELSIUS_ToApi(value);
             if (spec == SpecTypeId.HvacPower) return DUT_WATTS_ToApi(value);
+            if (spec == SpecTypeId.Energy) return DUT_KILOWATT_HOURS_ToApi(value);
+            if (spec == SpecTypeId.AirFlowDensity) return DUT_METERS_ToApi(value / 1000);
             if (spec == SpecTypeId.Angle) return DUT_DEGREES_AND_MINUTES_ToApi(value);
             return value;
         }

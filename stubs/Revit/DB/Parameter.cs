@@ -1,6 +1,6 @@
 // Stand-in for the Revit API (Autodesk.Revit.DB), the host program: parameters, their definitions
 // and data types, parameter bindings and shared-parameter files. Values are stored in internal
-// units (feet, square feet, cubic feet, kelvin, internal power).
+// units (feet, square feet, cubic feet, kelvin, internal power and energy).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,6 +60,8 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId HvacTemperature { get; } = new ForgeTypeId("spec:hvac.temperature");
         public static ForgeTypeId HvacPower { get; } = new ForgeTypeId("spec:hvac.power");
         public static ForgeTypeId AirFlow { get; } = new ForgeTypeId("spec:hvac.airflow");
+        public static ForgeTypeId AirFlowDensity { get; } = new ForgeTypeId("spec:hvac.airflowdensity");
+        public static ForgeTypeId Energy { get; } = new ForgeTypeId("spec:energy");
         public static ForgeTypeId HeatTransferCoefficient { get; } = new ForgeTypeId("spec:hvac.heattransfercoefficient");
 
         public static class String
@@ -246,6 +248,8 @@ namespace Autodesk.Revit.DB
                 else if (spec == SpecTypeId.Area || spec == SpecTypeId.HvacPower) d *= 0.09290304;
                 else if (spec == SpecTypeId.Volume) d *= 0.028316846592;
                 else if (spec == SpecTypeId.HvacTemperature) d -= 273.15;
+                else if (spec == SpecTypeId.Energy) d *= 0.09290304 / 3.6e6;
+                else if (spec == SpecTypeId.AirFlowDensity) d *= 304.8;
             }
             return Math.Round(d, 3).ToString(System.Globalization.CultureInfo.CurrentCulture);
         }
@@ -486,6 +490,8 @@ namespace Autodesk.Revit.DB
             { "HVAC_TEMPERATURE", SpecTypeId.HvacTemperature },
             { "HVAC_POWER", SpecTypeId.HvacPower },
             { "HVAC_AIR_FLOW", SpecTypeId.AirFlow },
+            { "HVAC_AIR_FLOW_DENSITY", SpecTypeId.AirFlowDensity },
+            { "ENERGY", SpecTypeId.Energy },
             { "HVAC_COEFFICIENT_OF_HEAT_TRANSFER", SpecTypeId.HeatTransferCoefficient },
         };
 
