@@ -208,7 +208,8 @@ namespace MelreRel.Revit
                                         if (ndi != null)
                                         {
                                             NormativeDataItem cndi = ndi.Clone();
-                                            cndi.Value = (double)row.Cells["Value"].Value;
+                                            // A cleared cell keeps the item's value.
+                                            if (row.Cells["Value"].Value is double value) cndi.Value = value;
                                             normativeDataItems.NormativeData.NormativeDataItems.Add(cndi);
                                         }
                                     }
@@ -222,6 +223,7 @@ namespace MelreRel.Revit
 
                                     MelreRel.ElementUtils.DocumentRefreshUtils.RegenerateDocument(_document);
                                 }
+                                form.Dispose();
                             }
                         }
                     }
@@ -241,8 +243,8 @@ namespace MelreRel.Revit
 
                     /// <summary>
                     /// Handles a comma typed as the decimal separator. Text such as "12,5" becomes
-                    /// "12.5" and is parsed with the current culture, giving 12.5 when that culture
-                    /// uses '.'. Text without a comma is left to the grid's own parsing.
+                    /// "12.5" and is parsed with the invariant culture, giving 12.5 whatever the
+                    /// current culture. Text without a comma is left to the grid's own parsing.
                     /// </summary>
                     private void Normatyve_CellValidating(object sender, DataGridViewCellValidatingEventArgs e)
                     {
@@ -258,7 +260,7 @@ namespace MelreRel.Revit
                                 {
                                     try
                                     {
-                                        _changedValue = double.Parse(FormattedValue.Replace(",", "."));
+                                        _changedValue = double.Parse(FormattedValue.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     catch (Exception)
                                     {

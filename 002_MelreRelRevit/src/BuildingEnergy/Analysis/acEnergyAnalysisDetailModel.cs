@@ -282,8 +282,9 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 Progress.Hide();
                 return Result.Succeeded;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                UtilitiesBE.ShowText(ex.Message);
             }
             return Result.Failed;
         }
@@ -471,7 +472,9 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             }
 
             // Only an OK close of the dialog counts as success.
-            if (formAnasliticalSpaces.DialogResult == DialogResult.OK)
+            DialogResult dialogResult = formAnasliticalSpaces.DialogResult;
+            formAnasliticalSpaces.Dispose();
+            if (dialogResult == DialogResult.OK)
                 return Result.Succeeded;
             return Result.Failed;
         }
@@ -1443,7 +1446,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                     }
                     else
                     {
-                        oParameter.Set(1.0);
+                        ParameterUtilsAc.SetParameterValue(space.SpatialElement, EnergyParametersConstantsBE.Dkc_ParameterName, 1.0);
                     }
                 }
                 else

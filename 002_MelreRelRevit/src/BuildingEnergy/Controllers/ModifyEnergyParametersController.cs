@@ -424,9 +424,9 @@ namespace MelreRel.Revit.BuildingEnergy.Controllers
 
       string defaultSelectedParametersPath = Path.Combine(Path.Combine(LibraryLocation, beFolder), selectedParametersFileName);
       string currentSelectedParametersPath = ApplicationData.GetFilePath(selectedParametersFileName);
-      // The default file under LibraryLocation\BE is copied into application data. File.Copy
-      // without overwrite throws if the destination file already exists.
-      File.Copy(defaultSelectedParametersPath, currentSelectedParametersPath);
+      // The default file under LibraryLocation\BE is copied into application data, replacing the
+      // copy of an earlier request.
+      File.Copy(defaultSelectedParametersPath, currentSelectedParametersPath, true);
 
       System.Threading.Thread.Sleep(400);
 
@@ -464,7 +464,7 @@ namespace MelreRel.Revit.BuildingEnergy.Controllers
       // file.
       string defaultSelectedFilterPath = Path.Combine(Path.Combine(LibraryLocation, beFolder), groupingFileName);
       string currentSelectedFilterPath = ApplicationData.GetFilePath(groupingFileName);
-      File.Copy(defaultSelectedFilterPath, currentSelectedFilterPath);
+      File.Copy(defaultSelectedFilterPath, currentSelectedFilterPath, true);
 
       System.Threading.Thread.Sleep(400);
 

@@ -236,8 +236,7 @@ namespace MelreRel.Revit.BuildingEnergy.Normatives
             IClonable_Clone();
 
         /// <summary>
-        /// Copies every text criterion plus HostCategoryId; CategoryId is not copied, so the clone
-        /// starts at INVALID and loses any category id filter.
+        /// Copies every text criterion plus HostCategoryId and CategoryId.
         /// </summary>
         public ElementFilterInfo Clone()
         {
@@ -260,6 +259,7 @@ namespace MelreRel.Revit.BuildingEnergy.Normatives
                 HostType = HostType,
                 Document = Document,
                 HostCategoryId = HostCategoryId,
+                CategoryId = CategoryId,
                 Mark = Mark,
                 SystemType = SystemType,
                 SystemName = SystemName,

@@ -48,19 +48,18 @@ namespace MelreRel.Revit.BuildingEnergy.Normatives
         }
 
         /// <summary>
-        /// Equality rests only on hash codes, so two parameters with the same Name are equal, even
-        /// when the other object is of another type with a colliding hash.
+        /// Two parameters with the same Name are equal; an object of another type never is.
         /// </summary>
         public override bool Equals(object? obj)
         {
             if (obj == null)
                 return false;
-            return obj.GetHashCode() == GetHashCode();
+            return obj is EnergyParameter other && other.Name == Name;
         }
 
         /// <summary>
-        /// Throws when Name is null, and Equals calls this, so Name must be set before an instance
-        /// is compared or put in a hashed collection.
+        /// Throws when Name is null, so Name must be set before an instance is put in a hashed
+        /// collection.
         /// </summary>
         public override int GetHashCode()
         {

@@ -56,10 +56,10 @@ namespace MelreRel.Revit.BuildingEnergy.Normatives
             {
                 // ask to save normatives
                 DialogResult dr = MessageBox.Show("Do you want to save changes ?", "Saving", MessageBoxButtons.YesNo);
-                if (dr == System.Windows.Forms.DialogResult.Yes)
+                if (dr == System.Windows.Forms.DialogResult.Yes && _normatives != null)
                 {
                     // FileMode.Create truncates any existing file, so the saved dataset replaces
-                    // it entirely.
+                    // it entirely; a dataset never read leaves the file as it is.
                     using (FileStream fsSource = new FileStream(normativePath,
                         FileMode.Create, FileAccess.ReadWrite, FileShare.None))
                     {
