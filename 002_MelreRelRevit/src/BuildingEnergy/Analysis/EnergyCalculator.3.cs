@@ -90,8 +90,9 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 Progress.ProgressMargue();
                 return true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                UtilitiesBE.ShowText(ex.Message);
             }
             return false;
         }

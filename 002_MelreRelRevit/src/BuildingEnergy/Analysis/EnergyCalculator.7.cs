@@ -294,9 +294,10 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
 
                 if (spaceTypeParameter != null && spaceTypeParameter.HasValue && spaceTypeParameter.StorageType == StorageType.String)
                 {
-                    // The third parameter's string is returned as read, without the emptiness
-                    // check the other two get.
-                    return element.GetParameterValueString(EnergyParametersConstantsBE.SpaceType3_ParameterName);
+                    // An empty string falls through to the other two, as theirs do.
+                    var bufferValue3 = element.GetParameterValueString(EnergyParametersConstantsBE.SpaceType3_ParameterName);
+                    if (!string.IsNullOrEmpty(bufferValue3))
+                        return bufferValue3;
                 }
             }
 

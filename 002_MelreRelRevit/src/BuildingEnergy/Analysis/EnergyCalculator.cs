@@ -233,8 +233,8 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 else
                 {
                     // This needs _month to be 1..12. The parameter falls back to 0 when it is
-                    // unset, and then DaysInMonth throws, the catch swallows it, and Init returns
-                    // false.
+                    // unset, and then DaysInMonth throws, the catch shows the error, and Init
+                    // returns false.
                     _DaysPerMonth = DateTime.DaysInMonth(_year, _month);
                     // Usage and weekend days are prorated from the annual split by the month's
                     // length. Example: 250 usage days in a 31-day month give 21.23 usage days and
@@ -317,7 +317,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             }
             catch (Exception ex)
             {
-                
+                UtilitiesBE.ShowText(ex.Message);
             }
 
             return false;

@@ -230,6 +230,7 @@ namespace MelreRel.Revit.BuildingEnergy.Core
 
                 ExceptionHandler.Show(exception);
             }
+            _transaction?.Dispose();
 
             // The progress window is hidden on every path, including after an exception.
             Progress.Hide();
@@ -418,8 +419,9 @@ namespace MelreRel.Revit.BuildingEnergy.Core
 
                 analsys.Proceed(uiApp, this.transactionName, null, false);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                ExceptionHandler.Show(ex);
             }
 
             return Result.Cancelled;
@@ -659,13 +661,14 @@ namespace MelreRel.Revit.BuildingEnergy.Core
                     LibraryUtilities.GetLibraryLocation(DbDocument.DisplayUnitSystem,
                     LibraryUtilities.GetInstalledLibraryLocation(CurrentComponent.InstalledComponent?.LibraryLocation) , true) );
                 // A null path means no standards library was found, and that counts as Cancelled.
-                // Exceptions are swallowed in the same way.
+                // An exception is shown and also counts as Cancelled.
                 if (path != null)
                     if (CalculationStandard.SetDirectory(DbDocument, path))
                         return Result.Succeeded;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                ExceptionHandler.Show(ex);
             }
 
             return Result.Cancelled;
@@ -714,8 +717,9 @@ namespace MelreRel.Revit.BuildingEnergy.Core
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                ExceptionHandler.Show(ex);
             }
 
             return Result.Cancelled;
