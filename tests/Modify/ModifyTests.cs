@@ -208,6 +208,31 @@ namespace MelreRel.Tests.Modify
         }
 
         [Fact]
+        public void A_ground_floor_value_that_is_not_a_number_is_reported_and_nothing_is_written()
+        {
+            Select(_floors.ToArray());
+
+            Result result = Run("ModifyElements",
+                editor => OpenMenuOn(editor, "U").Items["miDefineGroundFloorParameters"].PerformClick(),
+                ground =>
+                {
+                    Ui.Find<CheckBox>(ground, "checkBoxHorizontal").Checked = true;
+                    Ui.Find<TextBox>(ground, "λh").Text = "0.3";
+                    Ui.Find<TextBox>(ground, "Dh").Text = "1,2m";
+                    Ui.Click(ground, "buttonOK");
+                    Assert.True(ground.Visible);
+                    AssertValue(0, _floors[0], "λh");
+                    Ui.Click(ground, "buttonCancel");
+                },
+                box => Ui.Click(box, "OK"),
+                editorAgain => Ui.Click(editorAgain, "buttonOK"));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Contains(string.Format(Text("message018"), "Dh"), _b.LastDialogs);
+            foreach (Floor floor in _floors) AssertValue(0, floor, "λh");
+        }
+
+        [Fact]
         public void ModifyElements1_edits_without_the_energy_menu_and_a_pick_adds_the_picked_element()
         {
             Select(_walls[0]);

@@ -103,7 +103,11 @@ namespace MelreRel.Revit.BuildingEnergy
           Image image = mainButton.LargeImage; ;
           MelreRel.Utilities.ImageUtils.AddUpdateImage(ref image, MelreRel.Revit.BuildingEnergy.Properties.Resources.RecommendedUpdate32);
 
+          Image previous = mainButton.LargeImage;
           mainButton.LargeImage = new Bitmap(image);
+          // The replaced image, which may hold its file open, and the marked one are no longer shown.
+          previous.Dispose();
+          image.Dispose();
 
         } catch {
         }

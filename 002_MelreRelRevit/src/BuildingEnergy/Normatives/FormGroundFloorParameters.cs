@@ -88,6 +88,7 @@ namespace MelreRel.Revit.BuildingEnergy.Normatives
             string longestText = allNormatives.First(val => val.Name.Length == longestStringLen).Name;
             Graphics graphics = Graphics.FromHwnd(Handle);
             result.Width = Convert.ToInt32(graphics.MeasureString(longestText, result.Font).Width);
+            graphics.Dispose();
 
             contentTablePanel.Controls.Add(result, 1, rowIndex);
 
@@ -104,7 +105,8 @@ namespace MelreRel.Revit.BuildingEnergy.Normatives
                         value = revitParam.AsInteger();
                         break;
                     case EnergyParameter.ValueType.Number:
-                        value = revitParam.AsDouble();
+                        // In display units, as the list values are and as OK converts them back.
+                        value = revitParam.AsDouble().To_Parameter_Dut(revitParam);
                         break;
                     case EnergyParameter.ValueType.Text:
                         value = revitParam.AsString();
@@ -119,7 +121,7 @@ namespace MelreRel.Revit.BuildingEnergy.Normatives
                     double val = (double)value;
                     // An entry matches on value, and on its stored label too when a text companion
                     // parameter exists, which separates entries that share the same value.
-                    var item = allNormatives.FirstOrDefault(it => it.Value == val && (textParam == null || textParam.AsString() == it.Name));
+                    var item = allNormatives.FirstOrDefault(it => Math.Abs(it.Value - val) < 0.000001 && (textParam == null || textParam.AsString() == it.Name));
 
                     if (item != null)
                     {
@@ -545,6 +547,18 @@ namespace MelreRel.Revit.BuildingEnergy.Normatives
 
         private void buttonOk_Click(object sender, EventArgs e)
         {
+            // A number box whose text does not parse stops OK before any value is written; the
+            // dialog stays open for the user to correct it.
+            foreach (TextBox box in contentTablePanel.Controls.OfType<TextBox>())
+            {
+                EnergyParameter.ValueType type = GetParameter(box.Name).Type;
+                if ((type == EnergyParameter.ValueType.Int && !int.TryParse(box.Text, out _)) || (type == EnergyParameter.ValueType.Number && !double.TryParse(box.Text, out _)))
+                {
+                    UtilitiesBE.ShowMessage(type == EnergyParameter.ValueType.Int ? "message017" : "message018", box.Name);
+                    return;
+                }
+            }
+
             // Parameters are matched to rows by counting only rows that hold a control in column
             // 1. Checkbox rows are skipped this way because their checkbox sits in column 0,
             // keeping the index aligned with the order used at load.
@@ -580,8 +594,7 @@ namespace MelreRel.Revit.BuildingEnergy.Normatives
                                     case EnergyParameter.ValueType.Number:
                                         // Entered numbers are in display units and are converted
                                         // to internal units through the target parameter before
-                                        // storing; text that does not parse throws here, part-way
-                                        // through the writes.
+                                        // storing; the text was checked above to parse.
                                         double value = double.Parse(textBox.Text).Parameter_DUT_ToApi(parameter);
                                         parameter.Set(value);
                                         break;

@@ -104,11 +104,12 @@ namespace MelreRel.Revit.Extentions.Energy
                 }
                 return updatedList;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Ac.Gui.Forms.ExceptionHandler.Show(ex);
             }
-            // Any failure, including a missing file or a null list, gives null rather than an
-            // exception, so callers must check for null.
+            // Any failure, including a missing file or a null list, is shown to the user and gives
+            // null rather than an exception, so callers must check for null.
             return null;
         }
     }

@@ -204,20 +204,20 @@ internal partial class FormSelectPsiValue : Form
         this._ignoreEvents = false;
 
         // The previous item is kept only if MyListBoxItem equality matches it against a rebuilt
-        // entry; otherwise the first thickness is chosen. SelectedIndex = 0 throws when no
-        // thickness was collected, for example when no group is assigned.
+        // entry; otherwise the first thickness is chosen. When no thickness was collected, for
+        // example when no subgroup fits the wall type, nothing is selected.
         if (selectedItem != null)
         {
             if (this.ComboBoxInsulationThickness.Items.Contains(selectedItem))
             {
                 this.ComboBoxInsulationThickness.SelectedItem = selectedItem;
             }
-            else
+            else if (this.ComboBoxInsulationThickness.Items.Count > 0)
             {
                 this.ComboBoxInsulationThickness.SelectedIndex = 0;
             }
         }
-        else
+        else if (this.ComboBoxInsulationThickness.Items.Count > 0)
         {
             this.ComboBoxInsulationThickness.SelectedIndex = 0;
         }
@@ -272,12 +272,12 @@ internal partial class FormSelectPsiValue : Form
             var item = new MyListBoxItem(value, itemText);
 
             // A new item is built to look up an existing entry, so this relies on MyListBoxItem
-            // comparing by value; a thickness not in the list falls back to the first entry.
+            // comparing by value; a thickness not in the list falls back to the first entry, if any.
             if (this.ComboBoxInsulationThickness.Items.Contains(item))
             {
                 this.ComboBoxInsulationThickness.SelectedItem = item;
             }
-            else
+            else if (this.ComboBoxInsulationThickness.Items.Count > 0)
             {
                 this.ComboBoxInsulationThickness.SelectedIndex = 0;
             }
@@ -311,6 +311,7 @@ internal partial class FormSelectPsiValue : Form
         // The browser hands back the wall type it was given unless another is chosen; its OK needs
         // a selection, so the refresh below always has a wall type.
         this._wallType = fMetroListItemBrowser.SelectedItem as PsiValueWallType;
+        fMetroListItemBrowser.Dispose();
         fMetroListItemBrowser = null;
 
         this.RefreshAvailableSubGroups();

@@ -178,7 +178,11 @@ internal class PsiValueSelector : UserControl
         }
 
         image = MelreRel.Utilities.ImageUtils.ScaleAndCenterImageToFit(image, PictureBoxGroupImage.Size.Width, PictureBoxGroupImage.Size.Height, Color.White);
-        PictureBoxGroupImage.Image = image;
+        // The replaced image is this selector's own scaled copy, shown nowhere else.
+        using (PictureBoxGroupImage.Image)
+        {
+            PictureBoxGroupImage.Image = image;
+        }
         if (_psiValueSubGroup != null)
         {
             string columnName = DataGridViewTextBoxColumnPsi1.Name;
@@ -287,6 +291,7 @@ internal class PsiValueSelector : UserControl
             myImageItemBrowser.SelectedItem = PsiValueSubGroup;
             myImageItemBrowser.ShowDialog();
             PsiValueSubGroup = myImageItemBrowser.SelectedItem as PsiValueSubGroup;
+            myImageItemBrowser.Dispose();
         }
     }
 
@@ -338,6 +343,11 @@ internal class PsiValueSelector : UserControl
             if (disposing && components != null)
             {
                 components.Dispose();
+            }
+
+            if (disposing)
+            {
+                PictureBoxGroupImage.Image?.Dispose();
             }
         }
         finally

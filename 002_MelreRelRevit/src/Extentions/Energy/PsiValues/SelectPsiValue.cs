@@ -272,6 +272,7 @@ namespace MelreRel.Revit.Extentions.Energy.PsiValues
             {
                 selections = null;
             }
+            formSelectPsiValue.Dispose();
             return selections;
         }
 
