@@ -50,6 +50,18 @@ namespace MelreRel.Tests.Calculation
 
         private static void OkAnalyticalSpaces(Form form) => Ui.Click(form, "buttonOK");
 
+        /// <summary>Office project data (5 days a week, 12 heating and 12 HVAC hours) for the one-month energy.</summary>
+        private static void OfficeData(Building b)
+        {
+            b.Run("ProjectData", f =>
+            {
+                ListBox list = Ui.Find<ListBox>(f, "listBoxData");
+                list.SelectedItem = list.Items.Cast<object>().First(i => i.ToString().Contains("Office"));
+                Ui.Click(f, "buttonOK");
+            });
+            b.Run("EnergyFor1MonthConfig", f => Ui.Click(f, "buttonOK"));
+        }
+
         [Fact]
         public void Heating_power_writes_the_design_heating_load_of_the_room()
         {
@@ -84,9 +96,16 @@ namespace MelreRel.Tests.Calculation
         public void Energy_for_one_month_writes_the_monthly_results_on_the_room_and_the_project()
         {
             var b = OneRoom(out Space room);
+            foreach (var wall in b.AnalysisSpace(room).Surfaces.Where(s => s.Name.EndsWith("-W")))
+                b.Set(b.Doc.GetElement(wall.OriginatingElementId.HostElementId), ("α", 0.6));
             b.Run("EnergyFor1MonthConfig", f => Ui.Click(f, "buttonOK"));
 
             Assert.Equal(Result.Succeeded, b.Run("EnergyFor1Month", OkAnalyticalSpaces));
+
+            // Opaque walls: Rse·U·A·(α·Is − 0.5·45) with January's Is N 10, E 17, S 38, W 17 W/m²;
+            // the sky takes more than the sun gives on all but the south wall.
+            double sop = 0.04 * 0.25 * (12 * (0.6 * 10 - 22.5) + 2 * 15 * (0.6 * 17 - 22.5) + 10.2 * (0.6 * 38 - 22.5));
+            Assert.Equal(sop, b.Get(room, "Φsop"), 6);
 
             // January, θet −4.9 °C, 31 days of 24 h.
             double qtr = Htr * 24.9 * 31 * 24 / 1000;
@@ -114,6 +133,21 @@ namespace MelreRel.Tests.Calculation
             // 1.5 l/(s·m²) on 20 m² of a 60 m³ room: 1.5 · 3.6 · 20 / 60 = 1.8 air changes per hour.
             Assert.Equal(1.8, b.Get(room, "ntv"), 6);
             Assert.Equal(Htr * 24.9 * 31 * 24 / 1000, (double)BidBrowserModify2.GetCellValue(room.LookupParameter("Qtr")), 2);
+        }
+
+        [Fact]
+        public void Mechanical_ventilation_loses_energy_only_in_its_hours()
+        {
+            var b = OneRoom(out Space room);
+            b.Set(room, ("Mechanical ventilation", true), ("Outdoor Airflow", 1.0));
+            OfficeData(b);
+
+            Assert.Equal(Result.Succeeded, b.Run("EnergyFor1Month", OkAnalyticalSpaces));
+
+            // Office: 12 HVAC hours on each of the 250/365·31 usage days of January, none at weekends.
+            double qev = b.Get(room, "Hev") * (b.Get(room, "θit_WD") + 4.9) * 250.0 / 365 * 31 * 12 / 1000;
+            Assert.True(qev > 1);
+            Assert.Equal(qev, Q(b, room, "Qev"), 2);
         }
 
         [Fact]
@@ -185,6 +219,111 @@ namespace MelreRel.Tests.Calculation
             double expected = (toHeated * 20 + toOutside * -23) / (toHeated + toOutside);
             Assert.Equal(expected, b.Get(cold, "θit"), 1);
             Assert.InRange(b.Get(cold, "θit"), -23, 20);
+        }
+
+        [Fact]
+        public void The_weekend_loss_to_a_neighbour_follows_its_weekend_temperature()
+        {
+            var b = OneRoom(out Space room, "DIN V 18599");
+            Space next = b.AddSpace("102", 4, 0, 8, 5, 3);
+            var shared = b.AnalysisSpace(room).Surfaces.Single(s => s.Name == "E-101-E-W");
+            shared.Name = "E-101-102-I-W";
+            shared.SurfaceType = Autodesk.Revit.DB.Analysis.EnergyAnalysisSurfaceType.InteriorWall;
+            b.AddWall(next, "W", (4, 5), (4, 0), 3, new XYZ(-1, 0, 0), "I", room, (Wall)b.Doc.GetElement(shared.OriginatingElementId.HostElementId));
+            b.AddWall(next, "S", (4, 0), (8, 0), 3, new XYZ(0, -1, 0));
+            b.AddWall(next, "E", (8, 0), (8, 5), 3, new XYZ(1, 0, 0));
+            b.AddWall(next, "N", (8, 5), (4, 5), 3, new XYZ(0, 1, 0));
+            b.AddFloorAndRoof(next, 4, 0, 8, 5, 3);
+            OfficeData(b);
+            Assert.Equal(Result.Succeeded, b.Run("EnergyFor1Month", OkAnalyticalSpaces));
+            double qel = Q(b, room, "Qel"), weekend = b.Get(next, "θit_WE");
+
+            // The neighbour is kept cooler at weekends only.
+            b.Set(next, ("θitwe", 16.0));
+            Assert.Equal(Result.Succeeded, b.Run("EnergyFor1Month", OkAnalyticalSpaces));
+
+            // The shared wall, 15 / (1/0.25 − 0.04 + 0.13) W/K, on January's 115/365·31 weekend days.
+            double change = 15 / (1 / 0.25 - 0.04 + 0.13) * (weekend - b.Get(next, "θit_WE")) * 115.0 / 365 * 31 * 24 / 1000;
+            Assert.True(change > 1);
+            Assert.Equal(change, Q(b, room, "Qel") - qel, 2);
+        }
+
+        [Fact]
+        public void A_room_with_external_doors_and_no_area_per_person_has_no_door_loss()
+        {
+            var b = OneRoom(out Space room);
+            b.Set(room, ("Special Mark", "T"));
+            b.Run("PowerCalculationConfig", f => Ui.Click(f, "buttonOK"));
+
+            Assert.Equal(Result.Succeeded, b.Run("PowerCalculation", OkAnalyticalSpaces));
+
+            Assert.Equal(0, b.Get(room, "Hde"));
+            Assert.Equal((Htr + b.Get(room, "Hve")) * 43, b.Get(room, "Design Heating Load"), 6);
+        }
+
+        /// <summary>
+        /// A room 10 × 10 m, 3 m high, with walls U 0.25 and 0.4 m thick and a floor whose analysis
+        /// surface is an underground slab; λgr 2 W/(m·K), periodic penetration depth δ 2 m.
+        /// </summary>
+        private static Building GroundRoom(out Space room, out Autodesk.Revit.DB.Analysis.EnergyAnalysisSurface floor)
+        {
+            var b = new Building();
+            room = b.AddSpace("101", 0, 0, 10, 10, 3);
+            b.AddWall(room, "S", (0, 0), (10, 0), 3, new XYZ(0, -1, 0));
+            b.AddWall(room, "E", (10, 0), (10, 10), 3, new XYZ(1, 0, 0));
+            b.AddWall(room, "N", (10, 10), (0, 10), 3, new XYZ(0, 1, 0));
+            b.AddWall(room, "W", (0, 10), (0, 0), 3, new XYZ(-1, 0, 0));
+            b.AddFloorAndRoof(room, 0, 0, 10, 10, 3);
+            floor = b.AnalysisSpace(room).Surfaces.Single(s => s.Name == "B-101-E-F");
+            floor.Type = Autodesk.Revit.DB.Analysis.gbXMLSurfaceType.UndergroundSlab;
+            return b;
+        }
+
+        [Fact]
+        public void A_basement_floor_loses_heat_by_its_depth_and_its_walls_thickness()
+        {
+            var b = GroundRoom(out Space room, out var floor);
+            // The room lies 3 m below the ground, its walls in the soil; the floor is U 1.0.
+            floor.Name = "B-101-U-F";
+            foreach (var wall in b.AnalysisSpace(room).Surfaces.Where(s => s.Name.EndsWith("-W")))
+            {
+                wall.Name = wall.Name.Replace("-E-", "-U-");
+                wall.SurfaceType = Autodesk.Revit.DB.Analysis.EnergyAnalysisSurfaceType.Wall;
+                wall.Type = Autodesk.Revit.DB.Analysis.gbXMLSurfaceType.UndergroundWall;
+            }
+            b.Set(b.FloorType, ("U-Value", 1.0));
+            b.Set(b.Doc.ProjectInformation, ("Ground Elevation", 3 / Building.Ft));
+            b.Run("PowerCalculationConfig", f => Ui.Click(f, "buttonOK"));
+
+            Assert.Equal(Result.Succeeded, b.Run("PowerCalculation", OkAnalyticalSpaces));
+
+            // EN ISO 13370. Walls, h 3 m, dw = λ/U = 8 m, dt = 0.4 + 8 m:
+            // 120 m² · 2λ/(πh) · (1 + 0.5dt/(dt + h)) · ln(h/dw + 1).
+            double walls = 120 * 4 / (Math.PI * 3) * (1 + 0.5 * 8.4 / 11.4) * Math.Log(3 / 8.0 + 1);
+            // Floor, z 3 m, dt = 0.4 + λ/U = 2.4 m, B' = 100 / (0.5 · 40) = 5 m:
+            // 100 m² · 2λ/(πB' + dt + 0.5z) · ln(πB'/(dt + 0.5z) + 1).
+            double slab = 100 * 4 / (Math.PI * 5 + 2.4 + 1.5) * Math.Log(Math.PI * 5 / 3.9 + 1);
+            Assert.Equal(walls + slab, b.Get(room, "Hg"), 6);
+        }
+
+        [Fact]
+        public void Edge_insulation_lowers_the_ground_loss_of_a_floor_once()
+        {
+            var b = GroundRoom(out Space room, out var floor);
+            // Horizontal edge insulation 1 m wide, 0.1 m thick, λ 0.04 W/(m·K).
+            b.Set(b.Doc.GetElement(floor.OriginatingElementId.HostElementId), ("Dh", 1 / Building.Ft), ("d_h", 0.1 / Building.Ft), ("λh", 0.04));
+            b.Run("PowerCalculationConfig", f => Ui.Click(f, "buttonOK"));
+
+            Assert.Equal(Result.Succeeded, b.Run("PowerCalculation", OkAnalyticalSpaces));
+
+            // EN ISO 13370: P 40 m, B' 5 m, dt = λ/U = 6.67 m ≥ B', so Uo = λ/(0.457B' + dt);
+            // d' = (d/λh − d/λ)·λ = 4.9 m, ΔΨ = −λ/π · (ln(D/dt + 1) − ln(D/(dt + d') + 1)).
+            double dt = 2 / 0.3, d = 4.9;
+            double uo = 2 / (0.457 * 5 + dt);
+            double dPsi = -2 / Math.PI * (Math.Log(1 / dt + 1) - Math.Log(1 / (dt + d) + 1));
+            Assert.Equal(100 * (uo + 2 * dPsi / 5), b.Get(room, "Hg"), 6);
+            double e = Math.Exp(-1 / 2.0);
+            Assert.Equal(0.37 * 40 * 2 * ((1 - e) * Math.Log(2 / (dt + d) + 1) + e * Math.Log(2 / dt + 1)), b.Get(room, "Hge"), 6);
         }
 
         [Theory]

@@ -73,7 +73,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                             width = d.wall == null ? 0 : d.wall.Width
                         })
                         .OrderBy(d => d.width)
-                        .Where(d => d.d.item.EnergyElement.Type == gbXMLSurfaceType.UndergroundSlab && d.d.wall != null)
+                        .Where(d => d.d.item.EnergyElement.Type == gbXMLSurfaceType.UndergroundWall && d.d.wall != null)
                         .Select(d => new { d.d.item, d.width });
 
                     // With no qualifying wall the thickness falls back to zero and only the
@@ -176,11 +176,11 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             {
                 //obvodove steny
                 foreach (var item in sur.EnergySpace.Surfaces
-                    .Where(item => item.EnergyElement.Type == gbXMLSurfaceType.UndergroundSlab)
+                    .Where(item => item.EnergyElement.Type == gbXMLSurfaceType.UndergroundWall)
                     .Select(item => new { item }))
 
                 {
-                    // Below ground only underground slabs with exposure "U" add to the perimeter.
+                    // Below ground only underground walls with exposure "U" add to the perimeter.
                     if (item.item.Exposure == "U")//obvodove steny v zemi
                     {
                         P += item.item.Width;
@@ -195,9 +195,9 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                     .Select(item => new { item }))
 
                 {
-                    // Above ground every surface with exposure "E" counts, and underground ones
+                    // Above ground every wall with exposure "E" counts, and underground ones
                     // are left out.
-                    if (item.item.Exposure == "E") //obvodove steny nezapoctej steny v zemi
+                    if (item.item.Exposure == "E" && item.item.Type == "W") //obvodove steny nezapoctej steny v zemi
                     {
                         P += item.item.Width;
                     }

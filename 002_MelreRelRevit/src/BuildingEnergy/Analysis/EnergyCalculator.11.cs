@@ -81,8 +81,8 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             {
             Autodesk.Revit.DB.SpatialElement se = space.SpatialElement;
             eta_gnH = 0.0;
-            // A gama of exactly zero matches no branch, so eta_gnH stays 0 and eta_gnC keeps the
-            // value it had before the call.
+            eta_gnC = 0.0;
+            // A gama of exactly zero matches no branch, so eta_gnH and eta_gnC stay 0.
             if (gama > 0.0 && gama != 1.0)
                 {
                 // gama is the gain-to-loss ratio and alpha the time-constant exponent. Example:
@@ -648,9 +648,9 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 nnv = _ntv;
                 }
             // The full air change rate is stored before infiltration is taken off. If nnv is below
-            // _nin, the value returned is negative.
+            // _nin, infiltration covers it all and the value returned is 0.
             ParameterUtilsAc.SetParameterValue(se, EnergyParametersConstantsBE.ntv_ParameterName, nnv);
-            return nnv - _nin;
+            return Math.Max(nnv - _nin, 0.0);
             }
         private double GetVolume4ntv(Autodesk.Revit.DB.SpatialElement se)
             {
@@ -671,10 +671,8 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                         switch (postfix)
                             {
                             case "a":
-                                // This lambda throws on any space whose number is empty. The inner
-                                // catch then drops the partner search and uses the room's own
-                                // volume.
-                                var listQ = _energyData.Spaces.Select(item => new { item, postfix = item.SpatialElement.Number.Substring(item.SpatialElement.Number.Length - 1) }).
+                                // Spaces with an empty number have no postfix and are skipped.
+                                var listQ = _energyData.Spaces.Where(item => !string.IsNullOrEmpty(item.SpatialElement.Number)).Select(item => new { item, postfix = item.SpatialElement.Number.Substring(item.SpatialElement.Number.Length - 1) }).
                                     Select(d => new { d, number = d.item.SpatialElement.Number.Substring(0, d.item.SpatialElement.Number.Length - 1) }).
                                     Where(d => d.number == number && d.d.postfix == "b").
                                     Select(d => d.d.item.SpatialElement).
@@ -682,7 +680,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                                 if (listQ.Count == 1) { seB = listQ[0]; }
                                 break;
                             case "b":
-                                var list = _energyData.Spaces.Select(item => new { item, postfix = item.SpatialElement.Number.Substring(item.SpatialElement.Number.Length - 1) }).
+                                var list = _energyData.Spaces.Where(item => !string.IsNullOrEmpty(item.SpatialElement.Number)).Select(item => new { item, postfix = item.SpatialElement.Number.Substring(item.SpatialElement.Number.Length - 1) }).
                                     Select(d => new { d, number = d.item.SpatialElement.Number.Substring(0, d.item.SpatialElement.Number.Length - 1) }).
                                     Where(d => d.number == number && d.d.postfix == "a").
                                     Select(d => d.d.item.SpatialElement).
@@ -796,9 +794,9 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                     double nmpd = DUT_SQUARE_METERS_FromApi(armpd);
                     double h = GetH(se);
 
-                    // If the area per person is 0, nmpd is 0 and Hde becomes infinite or NaN
-                    // instead of raising an exception.
-                    Hde = 0.525 * Dkb * (_Apd / nmpd) * _k_d1 * _k_d2 * (1 + 0.2 * h);
+                    // With no area per person there are no persons to count, and Hde stays 0.
+                    if (Math.Abs(nmpd) > 0.001)
+                        Hde = 0.525 * Dkb * (_Apd / nmpd) * _k_d1 * _k_d2 * (1 + 0.2 * h);
                     }
                 Autodesk.Revit.DB.Parameter p = ParameterUtilsAc.GetParameter(se, EnergyParametersConstantsBE.Hde_ParameterName);
                 if (p != null)

@@ -21,10 +21,14 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
 {
     public partial class EnergyCalculator
     {
-        private bool IsHeated1(EnergyData.agaEnergyAnalysisSpace space)
+        private bool IsHeated1(EnergyData.agaEnergyAnalysisSpace space, HashSet<EnergyData.agaEnergyAnalysisSpace> visited = null)
         {
             bool res = false;
             var sp = space.SpatialElement;
+            // visited holds the spaces on the path of this walk. Coming back to one of them proves
+            // nothing, so a loop of neighbours with no heated space in it is unheated.
+            visited = visited ?? new HashSet<EnergyData.agaEnergyAnalysisSpace>();
+            if (!visited.Add(space)) return false;
             // An explicit heated flag short-circuits all the surface checks.
             if (Get_HeatedSpace(sp))
             {
@@ -86,7 +90,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 }
                 // This recursion walks neighbouring spaces. Each visited space also gets its flag
                 // written through Set_WarmSpace.
-                if (!IsHeated1(roomWithoutHeating))
+                if (!IsHeated1(roomWithoutHeating, new HashSet<EnergyData.agaEnergyAnalysisSpace>(visited)))
                 {
                     res = false;
                     Set_WarmSpace(sp, res);
@@ -356,16 +360,16 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             double AreaNetto = floor.AreaNetto.DUT_SQUARE_METERS_FromApi();
             var Hgds = AreaNetto * U;
             var P = GetP(floor, false);
-            // The perimeter term P·deltaPsi is added on top of the area term.
-            baseElement.Hg = Hgds + P * deltaPsi;
+            // U already holds the edge correction 2·deltaPsi/B_prim, that is P·deltaPsi over the area.
+            baseElement.Hg = Hgds;
             baseElement.P = P;
             switch (choosenAlgor)
             {
                 case GroundCalculationAlgorithmEnum.OnGroundHorizontal:
                     // Horizontal insulation blends the two logarithmic terms with the factor
-                    // e^(newdHoriz/_delta). The vertical case below uses e^(-2·newdHoriz/_delta)
+                    // e^(-newdHoriz/_delta). The vertical case below uses e^(-2·newdHoriz/_delta)
                     // instead.
-                    baseElement.Hge = 0.37 * P * _liamdaGR * ((1 - Math.Pow(Math.E, newdHoriz / _delta)) * Math.Log((_delta / (d_t + newdVert)) + 1) + Math.Pow(Math.E, newdHoriz / _delta) * Math.Log((_delta / d_t) + 1));
+                    baseElement.Hge = 0.37 * P * _liamdaGR * ((1 - Math.Pow(Math.E, -newdHoriz / _delta)) * Math.Log((_delta / (d_t + newdVert)) + 1) + Math.Pow(Math.E, -newdHoriz / _delta) * Math.Log((_delta / d_t) + 1));
                     break;
                 case GroundCalculationAlgorithmEnum.OnGroundVertical:
                     baseElement.Hge = 0.37 * P * _liamdaGR * ((1 - Math.Pow(Math.E, -2 * newdHoriz / _delta)) * Math.Log((_delta / (d_t + newdVert)) + 1) + Math.Pow(Math.E, -2 * newdHoriz / _delta) * Math.Log((_delta / d_t) + 1));

@@ -48,10 +48,9 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 double Ff1 = Get_Ff1(inclinationAngle);
                 // This is a fixed temperature difference of 45 in the sky-radiation term.
                 double Dtet = 45;
-                // Math.Abs keeps the result non-negative even when sky radiation is larger than
-                // absorbed solar.
+                // When sky radiation is larger than absorbed solar the result is negative, a loss.
                 fi_sop = Rse * agaU_Value * AreaNetto_M2 *
-                    Math.Abs(alpha * I_s - Ff1 * Dtet);
+                    (alpha * I_s - Ff1 * Dtet);
             }
             // Both values are written every time, so the type that does not apply is reset to 0.
             baseElement.Fi_sol = fi_sol;
@@ -358,12 +357,12 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 }
 
                 double dTewd = GetTemperatureDiferenceTetaEMN(se, EnergyParametersConstantsBE.Teta_it_WD_ParameterName);
-                // This term has an extra hours factor that the other loss terms lack: Hev * dT *
-                // days * 24 * HVAC hours / 1000.
-                double Qev_wd = Hev * dTewd * _UsageDaysPerMonth * 24.0 * hourHVACwd * Math.Pow(10, -3);
+                // Mechanical ventilation runs only its HVAC hours a day: Hev * dT * days * HVAC
+                // hours / 1000.
+                double Qev_wd = Hev * dTewd * _UsageDaysPerMonth * hourHVACwd * Math.Pow(10, -3);
 
                 double dTewe = GetTemperatureDiferenceTetaEMN(se, EnergyParametersConstantsBE.Teta_it_WE_ParameterName);
-                double Qev_we = Hev * dTewe * _WeekendDaysPerMonth * 24.0 * hourHVACwe * Math.Pow(10, -3);
+                double Qev_we = Hev * dTewe * _WeekendDaysPerMonth * hourHVACwe * Math.Pow(10, -3);
 
                 double Qev = Qev_wd + Qev_we;
                 space.Qev = Qev;

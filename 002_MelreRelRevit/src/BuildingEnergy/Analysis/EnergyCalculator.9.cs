@@ -241,9 +241,9 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
 
         /// <summary>
         /// With a neighbouring room the difference is taken against that room's temperature;
-        /// otherwise against the outdoor monthly value. Both the weekday and the weekend result
-        /// subtract the neighbour's weekday setpoint; the weekend value read above is not used. On
-        /// exception the ref outputs keep what the caller passed in.
+        /// otherwise against the outdoor monthly value. The weekday result subtracts the
+        /// neighbour's weekday setpoint and the weekend result its weekend setpoint. On exception
+        /// the ref outputs keep what the caller passed in.
         /// </summary>
         private void GetTemperatureDiferenceTetaEMN1(agaDataBase baseElement, double θit_WD, double θit_WE, ref double td_θit_WD, ref double td_θit_WE) {
             try {
@@ -254,7 +254,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
                     double tetaIC_WE = GetTetaCelcius(ele, EnergyParametersConstantsBE.Teta_it_WE_ParameterName);
 
                     td_θit_WD = θit_WD - tetaIC_WD; // Delta_teta_it,WD_C
-                    td_θit_WE = θit_WE - tetaIC_WD; // Delta_teta_it,WE_C
+                    td_θit_WE = θit_WE - tetaIC_WE; // Delta_teta_it,WE_C
                 } else {
                     td_θit_WD = θit_WD - _tetaEMNCelcius; // Delta_teta_it,WD_C
                     td_θit_WE = θit_WE - _tetaEMNCelcius; // Delta_teta_it,WE_C
@@ -276,7 +276,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
                     double tetaIC_WE = GetTetaCelcius(ele, EnergyParametersConstantsBE.Teta_it_WE_ParameterName);
 
                     td_θit_WD = θit_WD - tetaIC_WD; // Delta_teta_it,WD_C
-                    td_θit_WE = θit_WE - tetaIC_WD; // Delta_teta_it,WE_C
+                    td_θit_WE = θit_WE - tetaIC_WE; // Delta_teta_it,WE_C
                 } else {
                     td_θit_WD = θit_WD - _teta_et_Celcius; // Delta_teta_it,WD_C
                     td_θit_WE = θit_WE - _teta_et_Celcius; // Delta_teta_it,WE_C
@@ -479,9 +479,9 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
 
             double h = UnitsFromApiConversionExtensionMethods.DUT_METERS_FromApi(GroundElevation - (elevationFromLevel + h_Offest_From_Level));
 
-            // Uo uses the characteristic dimension Bprim, the buried depth h and dt; dt must be
-            // nonzero.
-            double Uo = ((2 * _liamdaGR) / ((Math.PI * Bprim) + (0.5 * h))) * Math.Log((Math.PI * Bprim) / dt + 0.5 * h + 1);
+            // Uo uses the characteristic dimension Bprim, the buried depth h and dt:
+            // 2λ/(πB' + dt + 0.5h) · ln(πB'/(dt + 0.5h) + 1).
+            double Uo = ((2 * _liamdaGR) / ((Math.PI * Bprim) + dt + (0.5 * h))) * Math.Log((Math.PI * Bprim) / (dt + 0.5 * h) + 1);
 
             baseElement.U = Uo;
             baseElement.dt = dt;
@@ -559,7 +559,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
 
             d_hPrim = temp1 * _liamdaGR;
 
-            return (_liamdaGR / Math.PI) * ((Math.Log((Dh / dt) + 1)) - (Math.Log((Dh / (dt + d_hPrim)) + 1)));
+            return -(_liamdaGR / Math.PI) * ((Math.Log((Dh / dt) + 1)) - (Math.Log((Dh / (dt + d_hPrim)) + 1)));
         }
 
         /// <summary>
@@ -573,7 +573,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
 
             d_vPrim = temp1 * _liamdaGR;
 
-            return (_liamdaGR / Math.PI) * ((Math.Log((2 * Dv / dt) + 1)) - (Math.Log((2 * Dv / (dt + d_vPrim)) + 1)));
+            return -(_liamdaGR / Math.PI) * ((Math.Log((2 * Dv / dt) + 1)) - (Math.Log((2 * Dv / (dt + d_vPrim)) + 1)));
         }
 
         /// <summary>
