@@ -66,6 +66,8 @@ namespace MelreRel.Tests.Calculation
         public void Heating_power_writes_the_design_heating_load_of_the_room()
         {
             var b = OneRoom(out Space room);
+            // An analysis space whose room no longer resolves is skipped.
+            b.Doc.EnergyAnalysisSpaces.Add(new Autodesk.Revit.DB.Analysis.EnergyAnalysisSpace { CADObjectUniqueId = "deleted-room" });
             b.Run("PowerCalculationConfig", f => Ui.Click(f, "buttonOK"));
 
             Assert.Equal(Result.Succeeded, b.Run("PowerCalculation", OkAnalyticalSpaces));
