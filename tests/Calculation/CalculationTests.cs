@@ -337,13 +337,7 @@ namespace MelreRel.Tests.Calculation
             // Office project data: 5 days a week, 12 heating hours, weekends off, set-back 4 K
             // on weekdays and 6 K on weekends.
             var b = OneRoom(out Space room, standard);
-            b.Run("ProjectData", f =>
-            {
-                ListBox list = Ui.Find<ListBox>(f, "listBoxData");
-                list.SelectedItem = list.Items.Cast<object>().First(i => i.ToString().Contains("Office"));
-                Ui.Click(f, "buttonOK");
-            });
-            b.Run("EnergyFor1MonthConfig", f => Ui.Click(f, "buttonOK"));
+            OfficeData(b);
 
             Assert.Equal(Result.Succeeded, b.Run("EnergyFor1Month", OkAnalyticalSpaces));
 
