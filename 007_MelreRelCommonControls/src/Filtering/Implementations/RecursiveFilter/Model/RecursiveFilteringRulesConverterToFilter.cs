@@ -5,7 +5,6 @@ using MelreRel.Common.Filtering.Implementations.LogicFilters;
 using MelreRel.Common.Filtering.Interfaces;
 using MelreRel.Common.Filtering.Model;
 using MelreRel.CommonControls.Filtering.Implementations.Persistance;
-using MelreRel.Repository.Data.Factory.Interfaces;
 using System;
 using System.Collections.Generic;
 
