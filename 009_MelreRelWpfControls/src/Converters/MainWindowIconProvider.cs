@@ -63,8 +63,6 @@ namespace MelreRel.Wpf.Controls.Converters
             {
                 var icon = _default;
 
-                icon = _default;
-
                 // Side effect: a bound Window gets its Icon assigned, and the image is also
                 // returned.
                 if (value is Window window)
