@@ -1,7 +1,6 @@
 using Autodesk.Revit.UI;
 using Autodesk.Revit.Attributes;
 
-using Ac.AppApi;
 using Autodesk.Revit.DB;
 
 namespace MelreRel.Revit.BuildingEnergy.Applications

@@ -1,12 +1,9 @@
 using MelreRel.Revit.Extentions.Energy;
-using MelreRel.Revit.Extentions.Spaces;
 using MelreRel.Revit.Extentions.Utilities;
 using MelreRel.Revit.UnitUtilities;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.DB.Mechanical;
-using R = Autodesk.Revit.DB;
-using BE = MelreRel.Revit.BuildingEnergy;
 using MelreRel.Revit.Extentions.Common.Controls;
 using MelreRel.Revit.Extentions.Common.Controls.DataSerializations;
 using System.Windows.Forms;

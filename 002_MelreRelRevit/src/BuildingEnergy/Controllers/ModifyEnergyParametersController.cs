@@ -8,7 +8,6 @@ using MelreRel.Revit.Extentions.Common;
 using MelreRel.Revit.Extentions.Common.Controls;
 using MelreRel.Revit.Extentions.Common.Controls.DataSerializations;
 using MelreRel.Revit.Extentions.Common.Interfaces;
-using MelreRel.Revit.Extentions.BID;
 using MelreRel.Revit.Extentions.Energy;
 using MelreRel.Revit.Extentions.Energy.PsiValues;
 using MelreRel.Revit.Extentions.Licencing;

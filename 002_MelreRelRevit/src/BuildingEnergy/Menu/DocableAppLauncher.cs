@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
-using Ac.AppApi;
 using Ac.AppApi.Models.Menu;
 using Ac.AppApi.Controllers.Interfaces;
 
