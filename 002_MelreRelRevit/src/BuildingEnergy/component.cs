@@ -81,11 +81,11 @@ namespace MelreRel.Revit.BuildingEnergy
       mainButton.LargeImage = global::MelreRel.Revit.BuildingEnergy.Properties.Resources.BE_32x32;
 
       try {
-        var currentDictionary = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+        var currentDirectory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
         string strFile = Component.Parameters.GetValue("ImageFileName");
         if(strFile != null) {
-          string imagePath = Path.Combine(currentDictionary, strFile);
+          string imagePath = Path.Combine(currentDirectory, strFile);
 
           if(File.Exists(imagePath)) {
             Bitmap bitmap = new Bitmap(imagePath);

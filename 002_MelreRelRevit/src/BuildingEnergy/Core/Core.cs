@@ -359,23 +359,23 @@ namespace MelreRel.Revit.BuildingEnergy.Core
 
             try
             {
-                String levelName = "";
+                String categoryName = "";
 
                 // The collector takes space instances only, not types. All of them are selected,
                 // so the analysis covers every space in the model.
                 var collector = new FilteredElementCollector(uiApp.ActiveUIDocument.Document).OfCategory(BuiltInCategory.OST_MEPSpaces).WhereElementIsNotElementType();
                 SelectionUtils.SelectElements(uiApp.ActiveUIDocument, collector);
-                // After the loop, levelName holds the category name of the last space, or stays
+                // After the loop, categoryName holds the category name of the last space, or stays
                 // empty when there are no spaces. The empty case is the "nothing found" check
                 // below.
                 foreach (Element element in collector)
                 {
-                    if (element.Category.Name != levelName)
-                        levelName = element.Category.Name;
+                    if (element.Category.Name != categoryName)
+                        categoryName = element.Category.Name;
                 }
 
 
-                if (string.IsNullOrEmpty(levelName))
+                if (string.IsNullOrEmpty(categoryName))
                 {
                     UtilitiesBE.ShowMessage("messageNoElementsFound");
                     return Result.Cancelled;
@@ -391,8 +391,8 @@ namespace MelreRel.Revit.BuildingEnergy.Core
                     LibraryUtilities.GetInstalledLibraryLocation(CurrentComponent.InstalledComponent?.LibraryLocation) , true) ;
                 // Configuration file names take the category name. For example, "Spaces" gives
                 // "groupingaps_spaps_Spaces.xml".
-                formController.groupingFileName = ("groupingaps_spaps_" + levelName + ".xml");
-                formController.selectedParametersFileName = ("spaps_" + levelName + ".xml");
+                formController.groupingFileName = ("groupingaps_spaps_" + categoryName + ".xml");
+                formController.selectedParametersFileName = ("spaps_" + categoryName + ".xml");
                 formController.DefaultConfiguration = new DefaultConfigurationControler(formController, "BEASP01");
 
 

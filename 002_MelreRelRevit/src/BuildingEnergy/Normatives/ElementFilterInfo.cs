@@ -276,9 +276,9 @@ namespace MelreRel.Revit.BuildingEnergy.Normatives
         /// </summary>
         public override bool Equals(object? obj)
         {
-            if (obj is ElementFilterInfo elementBase && elementBase != null)
+            if (obj is ElementFilterInfo other && other != null)
             {
-                return this.Equals((ElementFilterInfo)elementBase);
+                return this.Equals((ElementFilterInfo)other);
             }
 
             return false;

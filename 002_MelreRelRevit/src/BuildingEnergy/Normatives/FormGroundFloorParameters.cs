@@ -218,7 +218,7 @@ namespace MelreRel.Revit.BuildingEnergy.Normatives
 
                     // The displayed value is read from the first element only; an empty element
                     // sequence makes First throw.
-                    Parameter xparam = ParameterUtilsAc.GetParameter(_elements.First(), param.Name);
+                    Parameter revitParam = ParameterUtilsAc.GetParameter(_elements.First(), param.Name);
                     if (param.Type == EnergyParameter.ValueType.Bool)
                     {
                         CheckBox CheckBoxValue = new CheckBox();
@@ -226,9 +226,9 @@ namespace MelreRel.Revit.BuildingEnergy.Normatives
                         CheckBoxValue.Text = string.Empty;
                         CheckBoxValue.Name = param.Name;
 
-                        if (xparam != null)
+                        if (revitParam != null)
                         {
-                            CheckBoxValue.Checked = xparam.AsInteger() > 0;
+                            CheckBoxValue.Checked = revitParam.AsInteger() > 0;
                         }
 
                         contentTablePanel.Controls.Add(CheckBoxValue, 1, rowIndex);
@@ -237,9 +237,9 @@ namespace MelreRel.Revit.BuildingEnergy.Normatives
                     {
                         TextBox textBoxValue = new TextBox();
 
-                        if (xparam != null)
+                        if (revitParam != null)
                         {
-                            SetTextBoxValue(ref textBoxValue, param, xparam);
+                            SetTextBoxValue(ref textBoxValue, param, revitParam);
                         }
 
                         textBoxValue.Name = param.Name;
@@ -436,15 +436,15 @@ namespace MelreRel.Revit.BuildingEnergy.Normatives
                 {
                     // Unchecked groups are written as zero rather than left as entered, so OK
                     // stores 0 for every parameter of a disabled group.
-                    System.Windows.Forms.Control c1 = GuiControlUtils.GetControlByName(contentTablePanel.Controls, EnergyParametersConstantsBE.Dh_ParameterName) as TextBox;
-                    c1.Text = "0";
-                    c1.Enabled = false;
-                    System.Windows.Forms.Control c2 = GuiControlUtils.GetControlByName(contentTablePanel.Controls, EnergyParametersConstantsBE.d_h_ParameterName) as TextBox;
-                    c2.Text = "0";
-                    c2.Enabled = false;
-                    System.Windows.Forms.Control c3 = GuiControlUtils.GetControlByName(contentTablePanel.Controls, EnergyParametersConstantsBE.Liamda_h_ParameterName) as TextBox;
-                    c3.Text = "0";
-                    c3.Enabled = false;
+                    System.Windows.Forms.Control dhBox = GuiControlUtils.GetControlByName(contentTablePanel.Controls, EnergyParametersConstantsBE.Dh_ParameterName) as TextBox;
+                    dhBox.Text = "0";
+                    dhBox.Enabled = false;
+                    System.Windows.Forms.Control d_hBox = GuiControlUtils.GetControlByName(contentTablePanel.Controls, EnergyParametersConstantsBE.d_h_ParameterName) as TextBox;
+                    d_hBox.Text = "0";
+                    d_hBox.Enabled = false;
+                    System.Windows.Forms.Control liamda_hBox = GuiControlUtils.GetControlByName(contentTablePanel.Controls, EnergyParametersConstantsBE.Liamda_h_ParameterName) as TextBox;
+                    liamda_hBox.Text = "0";
+                    liamda_hBox.Enabled = false;
                     GuiControlUtils.GetControlByName(contentTablePanel.Controls, "pb" + EnergyParametersConstantsBE.Liamda_h_ParameterName).Enabled = false;
                 }
 
@@ -457,15 +457,15 @@ namespace MelreRel.Revit.BuildingEnergy.Normatives
                 }
                 else if (isLoaded)
                 {
-                    System.Windows.Forms.Control c4 = GuiControlUtils.GetControlByName(contentTablePanel.Controls, EnergyParametersConstantsBE.Dv_ParameterName) as TextBox;
-                    c4.Text = "0";
-                    c4.Enabled = false;
-                    System.Windows.Forms.Control c5 = GuiControlUtils.GetControlByName(contentTablePanel.Controls, EnergyParametersConstantsBE.d_v_ParameterName) as TextBox;
-                    c5.Text = "0";
-                    c5.Enabled = false;
-                    System.Windows.Forms.Control c6 = GuiControlUtils.GetControlByName(contentTablePanel.Controls, EnergyParametersConstantsBE.Liamda_v_ParameterName) as TextBox;
-                    c6.Text = "0";
-                    c6.Enabled = false;
+                    System.Windows.Forms.Control dvBox = GuiControlUtils.GetControlByName(contentTablePanel.Controls, EnergyParametersConstantsBE.Dv_ParameterName) as TextBox;
+                    dvBox.Text = "0";
+                    dvBox.Enabled = false;
+                    System.Windows.Forms.Control d_vBox = GuiControlUtils.GetControlByName(contentTablePanel.Controls, EnergyParametersConstantsBE.d_v_ParameterName) as TextBox;
+                    d_vBox.Text = "0";
+                    d_vBox.Enabled = false;
+                    System.Windows.Forms.Control liamda_vBox = GuiControlUtils.GetControlByName(contentTablePanel.Controls, EnergyParametersConstantsBE.Liamda_v_ParameterName) as TextBox;
+                    liamda_vBox.Text = "0";
+                    liamda_vBox.Enabled = false;
                     GuiControlUtils.GetControlByName(contentTablePanel.Controls, "pb" + EnergyParametersConstantsBE.Liamda_v_ParameterName).Enabled = false;
                 }
             }
@@ -486,9 +486,9 @@ namespace MelreRel.Revit.BuildingEnergy.Normatives
         {
             // All parameters sharing the picked element's SelectedElementId are filled from the
             // one picked element, not only the parameter whose button was pressed.
-            var Openings = _parameters.Where(par => par.PickInfo != null && (par.PickInfo.SelectedElementId == PickedParam.PickInfo.SelectedElementId)).ToList();
+            var parametersOfPickedElement = _parameters.Where(par => par.PickInfo != null && (par.PickInfo.SelectedElementId == PickedParam.PickInfo.SelectedElementId)).ToList();
 
-            foreach (var param in Openings)
+            foreach (var param in parametersOfPickedElement)
             {
 
                 if (_parameters.IndexOf(param) > -1)

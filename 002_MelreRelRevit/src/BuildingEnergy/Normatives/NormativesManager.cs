@@ -40,11 +40,11 @@ namespace MelreRel.Revit.BuildingEnergy.Normatives
 
         }
 
-        public NormativesManager(Document document, string normativePath1)
+        public NormativesManager(Document document, string normativeFolder)
         {
             normativePath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-            normativePath = normativePath1;
-            // The folder comes from normativePath1, and the file name is always Normatives.xml.
+            normativePath = normativeFolder;
+            // The folder comes from normativeFolder, and the file name is always Normatives.xml.
             normativePath = Path.Combine(normativePath, "Normatives.xml");
         }
 
