@@ -56,7 +56,7 @@ namespace MelreRel.Revit.BuildingEnergy.Controllers
     public void InitController(ref ElementBrowserModify2 elementBrowser)
     {
       _elementBrowser = elementBrowser;
-      _uiApp = _elementBrowser.uiApp as UIApplication;
+      _uiApp = _elementBrowser.uiApp;
       _document = _elementBrowser.uiApp.ActiveUIDocument.Document;
 
       ContextMenuStrip extcMenu = elementBrowser.bidBrowser.GridContextMenu;

@@ -278,7 +278,7 @@ namespace MelreRel.Revit.BuildingEnergy.Normatives
         {
             if (obj is ElementFilterInfo other && other != null)
             {
-                return this.Equals((ElementFilterInfo)other);
+                return this.Equals(other);
             }
 
             return false;
