@@ -8,7 +8,6 @@ using MelreRel.Revit.Extentions.Common;
 using MelreRel.Revit.Extentions.Common.Controls;
 using MelreRel.Revit.Extentions.Common.Controls.DataSerializations;
 using MelreRel.Revit.Extentions.Common.Interfaces;
-using MelreRel.Revit.Extentions.BID;
 using MelreRel.Revit.Extentions.Energy;
 using MelreRel.Revit.Extentions.Energy.PsiValues;
 using MelreRel.Revit.Extentions.Licencing;
@@ -57,7 +56,7 @@ namespace MelreRel.Revit.BuildingEnergy.Controllers
     public void InitController(ref ElementBrowserModify2 elementBrowser)
     {
       _elementBrowser = elementBrowser;
-      _uiApp = _elementBrowser.uiApp as UIApplication;
+      _uiApp = _elementBrowser.uiApp;
       _document = _elementBrowser.uiApp.ActiveUIDocument.Document;
 
       ContextMenuStrip extcMenu = elementBrowser.bidBrowser.GridContextMenu;
