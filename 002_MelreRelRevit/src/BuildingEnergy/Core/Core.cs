@@ -298,7 +298,7 @@ namespace MelreRel.Revit.BuildingEnergy.Core
                 _transaction.RollBack();
 
 
-            AnalyseQuantities1 analsys = new AnalyseQuantities1();
+            AnalyseQuantities analsys = new AnalyseQuantities();
             analsys.selectedParametersFilePreffix = "spap_";
             analsys.groupingFilePreffix = "groupingap_";
 
@@ -386,7 +386,7 @@ namespace MelreRel.Revit.BuildingEnergy.Core
                 }
 
 
-                AnalyseQuantities1 analsys = new AnalyseQuantities1 { selectedParametersFilePreffix = "spaps_", groupingFilePreffix = "groupingaps_" };
+                AnalyseQuantities analsys = new AnalyseQuantities { selectedParametersFilePreffix = "spaps_", groupingFilePreffix = "groupingaps_" };
 
 
                 // configuracion del Form

@@ -11,7 +11,7 @@ using MelreRel.Revit.Extentions.Common.Controls.DataSerializations;
 namespace MelreRel.Revit.Extentions.BID.AnalyzeQuantities
 {
     /// <summary>
-    /// The report of AnalyseQuantities1. gridReport holds the columns colId, colElement and one per
+    /// The report of AnalyseQuantities. gridReport holds the columns colId, colElement and one per
     /// selected parameter (named after it). With a grouping, each group starts with a row tagged
     /// "Group" (colElement: the grouping values and the element count) and ends with a row tagged
     /// "Total"; the last row, tagged "Total", sums every element. Element rows carry their
@@ -30,14 +30,14 @@ namespace MelreRel.Revit.Extentions.BID.AnalyzeQuantities
         public Button buttonCancel;
         public Button buttonSettings;
 
-        private readonly AnalyseQuantities1 _analysis;
+        private readonly AnalyseQuantities _analysis;
         private readonly List<Element> _elements;
         private readonly bool _allowEdit;
         private List<Field> _fields;
         private ElementFilterSelected _grouping;
         private bool _building;
 
-        public FormAnalyseQuantities(AnalyseQuantities1 analysis, List<Element> elements, bool allowEdit)
+        public FormAnalyseQuantities(AnalyseQuantities analysis, List<Element> elements, bool allowEdit)
         {
             _analysis = analysis;
             _elements = elements;

@@ -22,7 +22,7 @@ namespace MelreRel.Revit.Extentions.BID.AnalyzeQuantities
     /// a grand total. The settings are kept in the controller's selected-parameters file (a list of
     /// ParameterInfo) and grouping file (an ElementFilterSelected) in the per-user data folder.
     /// </summary>
-    public class AnalyseQuantities1
+    public class AnalyseQuantities
     {
         /// <summary>Prefix of the selected-parameters file, used when the controller names none.</summary>
         public string selectedParametersFilePreffix;
