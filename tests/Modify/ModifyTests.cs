@@ -14,7 +14,7 @@ using Xunit;
 namespace MelreRel.Tests.Modify
 {
     /// <summary>
-    /// The element editor (MODIFY2_TEST) run from Core's ModifyElements and ModifyElements1 on a
+    /// The element editor (FormModifyElements2) run from Core's ModifyElements and ModifyElements1 on a
     /// configured building, with the energy controller's Psi and ground-floor menu items.
     /// </summary>
     public class ModifyTests
@@ -68,7 +68,7 @@ namespace MelreRel.Tests.Modify
             DataGridView grid = Grid(editor);
             grid.ClearSelection();
             foreach (DataGridViewRow row in grid.Rows) row.Cells[column].Selected = true;
-            ContextMenuStrip menu = ((MODIFY2_TEST)editor).elementBrowser.bidBrowser.cmGrid;
+            ContextMenuStrip menu = ((FormModifyElements2)editor).elementBrowser.bidBrowser.cmGrid;
             menu.Show(grid, new Point(20, 20));
             return menu;
         }
@@ -86,7 +86,7 @@ namespace MelreRel.Tests.Modify
             form.VisibleChanged += shown;
         }
 
-        private static string Text(string key) => Ac.Mui.Localization.GetString(typeof(MODIFY2_TEST).Assembly, key, key);
+        private static string Text(string key) => Ac.Mui.Localization.GetString(typeof(FormModifyElements2).Assembly, key, key);
 
         private void AssertValue(double expected, Element element, string name) => Assert.Equal(expected, _b.Get(element, name), 6);
 
@@ -241,7 +241,7 @@ namespace MelreRel.Tests.Modify
             Result result = Run("ModifyElements1", editor =>
             {
                 Assert.Equal(new[] { _walls[0].Id.Value }, RowIds(editor));
-                Assert.Null(((MODIFY2_TEST)editor).elementBrowser.bidBrowser.cmGrid.Items["miSelectPsi"]);
+                Assert.Null(((FormModifyElements2)editor).elementBrowser.bidBrowser.cmGrid.Items["miSelectPsi"]);
                 WhenShownAgain(editor, again =>
                 {
                     Assert.Equal(_walls.Select(w => w.Id.Value), RowIds(again));

@@ -326,13 +326,13 @@ namespace MelreRel.Revit.BuildingEnergy.Controllers
     }
 
     /// <summary>
-    /// Does nothing unless the browser is hosted in a MODIFY2_TEST form. The document is
+    /// Does nothing unless the browser is hosted in a FormModifyElements2 form. The document is
     /// regenerated before the elements are reselected and the form is closed with the given exit
     /// code.
     /// </summary>
     private void Close4Refresh(List<Element> elements, FormExitCodes exitCode)
     {
-      MODIFY2_TEST form = _elementBrowser.FindForm() as MODIFY2_TEST;
+      FormModifyElements2 form = _elementBrowser.FindForm() as FormModifyElements2;
 
       if (form != null)
       {

@@ -749,13 +749,13 @@ namespace MelreRel.Revit.BuildingEnergy.Core
 
 
 
-            MODIFY2_TEST form;
+            FormModifyElements2 form;
             bool reload;
             // The form is rebuilt whenever it asks for an update or reports selected data. Other
             // exit codes end the outer loop.
             do
             {
-                form = new MODIFY2_TEST(true);
+                form = new FormModifyElements2(true);
                 form.Text = Localization.GetString("commandModifyEnergyParameters");
                 form.LibraryLocation = LibraryUtilities.GetLibraryLocation(DbDocument.DisplayUnitSystem,
                     LibraryUtilities.GetInstalledLibraryLocation(CurrentComponent.InstalledComponent?.LibraryLocation) , true) ;
@@ -832,7 +832,7 @@ namespace MelreRel.Revit.BuildingEnergy.Core
         /// </summary>
         private Result ModifyElements1()
         {
-            MODIFY2_TEST form = new MODIFY2_TEST(true);
+            FormModifyElements2 form = new FormModifyElements2(true);
             form.Text = Localization.GetString("commandModifyElements");
             form.LibraryLocation = LibraryUtilities.GetLibraryLocation(DbDocument.DisplayUnitSystem,
                 LibraryUtilities.GetInstalledLibraryLocation(CurrentComponent.InstalledComponent?.LibraryLocation) , true);

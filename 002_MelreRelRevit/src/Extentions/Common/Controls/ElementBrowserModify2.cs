@@ -8,7 +8,7 @@ using MelreRel.ElementExtentions;
 namespace MelreRel.Revit.Extentions.Common.Controls
 {
     /// <summary>
-    /// The element browser of MODIFY2_TEST: the grid control bidBrowser and what a controller asks
+    /// The element browser of FormModifyElements2: the grid control bidBrowser and what a controller asks
     /// of it (the application, the elements and the selected cells).
     /// </summary>
     public class ElementBrowserModify2 : UserControl
@@ -23,7 +23,7 @@ namespace MelreRel.Revit.Extentions.Common.Controls
             Controls.Add(bidBrowser);
         }
 
-        /// <summary>The application the browser works in; set by MODIFY2_TEST.ShowDialog(UIApplication).</summary>
+        /// <summary>The application the browser works in; set by FormModifyElements2.ShowDialog(UIApplication).</summary>
         public UIApplication uiApp
         {
             get { return _uiApp; }

@@ -9,7 +9,7 @@ using ElementFilter = MelreRel.Revit.Extentions.Common.Controls.DataSerializatio
 namespace MelreRel.Revit.Extentions.Common.Interfaces
 {
     /// <summary>
-    /// A controller of the Modify2 element browser (MODIFY2_TEST). The form hands its browser to
+    /// A controller of the Modify2 element browser (FormModifyElements2). The form hands its browser to
     /// InitController before it is shown, and asks the other members for its configuration.
     /// </summary>
     public interface IModifyElementsController2

@@ -22,7 +22,7 @@ namespace MelreRel.Revit.Extentions.Common.Controls
     /// buttonCancel with Cancel, buttonPickElement with ExitCode = PickElementFromDocument (the
     /// caller picks an element and shows the form again), buttonColumns chooses the columns.
     /// </summary>
-    public class MODIFY2_TEST : Form
+    public class FormModifyElements2 : Form
     {
         public ElementBrowserModify2 elementBrowser;
         public FlowLayoutPanel panelButtons;
@@ -41,7 +41,7 @@ namespace MelreRel.Revit.Extentions.Common.Controls
         private bool _pickPending;
 
         /// <summary>allowEdit: whether the cells can be edited.</summary>
-        public MODIFY2_TEST(bool allowEdit)
+        public FormModifyElements2(bool allowEdit)
         {
             _allowEdit = allowEdit;
             InitializeComponent();
@@ -223,7 +223,7 @@ namespace MelreRel.Revit.Extentions.Common.Controls
         /// Shown again after a pick: the picked (now selected) elements are selected in the grid;
         /// one of the editor's categories that is not listed yet gets a row.
         /// </summary>
-        private void MODIFY2_TEST_VisibleChanged(object sender, EventArgs e)
+        private void FormModifyElements2_VisibleChanged(object sender, EventArgs e)
         {
             if (!Visible || !_pickPending || _uiApp == null)
                 return;
@@ -238,7 +238,7 @@ namespace MelreRel.Revit.Extentions.Common.Controls
             elementBrowser.bidBrowser.SelectElements(picked.Select(p => p.Id).ToList());
         }
 
-        private void MODIFY2_TEST_FormClosing(object sender, FormClosingEventArgs e)
+        private void FormModifyElements2_FormClosing(object sender, FormClosingEventArgs e)
         {
             SortFilterController2 sortFilter = FormMultiConfigurationController?.SortFilterController;
             DataGridView grid = elementBrowser.bidBrowser.gridElements;
@@ -292,7 +292,7 @@ namespace MelreRel.Revit.Extentions.Common.Controls
             panelButtons.Controls.Add(buttonPickElement);
             panelButtons.Controls.Add(buttonColumns);
 
-            Name = "MODIFY2_TEST";
+            Name = "FormModifyElements2";
             ClientSize = new System.Drawing.Size(900, 500);
             Controls.Add(elementBrowser);
             Controls.Add(panelButtons);
@@ -300,8 +300,8 @@ namespace MelreRel.Revit.Extentions.Common.Controls
             StartPosition = FormStartPosition.CenterScreen;
             ShowInTaskbar = false;
             MinimizeBox = false;
-            VisibleChanged += MODIFY2_TEST_VisibleChanged;
-            FormClosing += MODIFY2_TEST_FormClosing;
+            VisibleChanged += FormModifyElements2_VisibleChanged;
+            FormClosing += FormModifyElements2_FormClosing;
             ResumeLayout(false);
             PerformLayout();
         }
