@@ -271,7 +271,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                         // In Numeric mode the project values are read as plain Celsius numbers and
                         // only θe is converted to internal units. In HVACTemperature mode every
                         // value is read in internal units and converted to Celsius.
-                        _teta_et_Celcius = ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(projectInfo, EnergyParametersConstantsBE.Teta_e_ParameterName_ParameterName);
+                        _teta_et_Celcius = ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(projectInfo, EnergyParametersConstantsBE.Teta_e_ParameterName);
                         _tetaE = _teta_et_Celcius.DUT_CELSIUS_ToApi();
                         _tetaEMCelcius = ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(projectInfo, EnergyParametersConstantsBE.TetaEM_ParameterName);
                         _tetaEMDCelcius = ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(projectInfo, EnergyParametersConstantsBE.TetaEMD_ParameterName);

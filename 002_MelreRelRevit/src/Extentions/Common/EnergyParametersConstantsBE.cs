@@ -87,7 +87,7 @@ namespace MelreRel.Revit.Extentions.Common
         public static string Delta_Teta_ihwd_ParameterName = "Δθihwd";
         public static string Delta_Teta_ihwe_ParameterName = "Δθihwe";
         public static string InternalTemperatureNumeric_ParameterName = "θi";
-        public static string Teta_e_ParameterName_ParameterName = "θe";
+        public static string Teta_e_ParameterName = "θe";
         public static string Teta_et_ParameterName = "θet";
         public static string TetaEM_ParameterName = "θem";
         public static string TetaIM_ParameterName = "θim";
