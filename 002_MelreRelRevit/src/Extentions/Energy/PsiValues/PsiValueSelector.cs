@@ -147,9 +147,9 @@ internal class PsiValueSelector : UserControl
         if (_psiValueGroup != null)
         {
             List<TextWithFilter> list = new List<TextWithFilter>();
-            foreach (PsiValueSubGroup value in _psiValueGroup.SubGroups.Values)
+            foreach (PsiValueSubGroup subGroup in _psiValueGroup.SubGroups.Values)
             {
-                foreach (TextWithFilter item in value.FilteredByEnergyCats)
+                foreach (TextWithFilter item in subGroup.FilteredByEnergyCats)
                 {
                     if (!list.Contains(item))
                     {
@@ -159,9 +159,9 @@ internal class PsiValueSelector : UserControl
             }
 
             labelGroupTitle.Text = _psiValueGroup.Title + " (" + _psiValueGroup.Nr + ".";
-            foreach (TextWithFilter item2 in list)
+            foreach (TextWithFilter energyCategory in list)
             {
-                labelGroupTitle.Text = labelGroupTitle.Text + " " + item2.DisplayIndex;
+                labelGroupTitle.Text = labelGroupTitle.Text + " " + energyCategory.DisplayIndex;
             }
 
             labelGroupTitle.Text = labelGroupTitle.Text + " " + _psiValueGroup.Parameter + ")";
@@ -199,16 +199,16 @@ internal class PsiValueSelector : UserControl
             dataTable.Columns.Add("Psi3", typeof(string));
             if (_psiValueSubGroup is PsiValueSubGroupU1)
             {
-                foreach (KeyValuePair<PsiValueRow, decimal> value2 in ((PsiValueSubGroupU1)_psiValueSubGroup).Values)
+                foreach (KeyValuePair<PsiValueRow, decimal> entry in ((PsiValueSubGroupU1)_psiValueSubGroup).Values)
                 {
-                    string text = value2.Key.Title;
-                    string text2 = value2.Key.D1.ToString();
+                    string title = entry.Key.Title;
+                    string d1 = entry.Key.D1.ToString();
                     DataRow dataRow = dataTable.NewRow();
-                    text = text.Replace("  ", " ");
-                    text = text.Replace(" (", Environment.NewLine + "(");
-                    dataRow["U"] = text;
-                    dataRow["d1"] = text2;
-                    decimal value = value2.Value;
+                    title = title.Replace("  ", " ");
+                    title = title.Replace(" (", Environment.NewLine + "(");
+                    dataRow["U"] = title;
+                    dataRow["d1"] = d1;
+                    decimal value = entry.Value;
                     string value3 = string.Format("{0:0.00}", value);
                     dataRow["Psi1"] = value3;
                     dataTable.Rows.Add(dataRow);
@@ -221,38 +221,38 @@ internal class PsiValueSelector : UserControl
             }
             else if (_psiValueSubGroup is PsiValueSubGroupU1U2)
             {
-                PsiValueSubGroupU1U2 psiValueSubGroupU1U = (PsiValueSubGroupU1U2)_psiValueSubGroup;
+                PsiValueSubGroupU1U2 subGroupU1U2 = (PsiValueSubGroupU1U2)_psiValueSubGroup;
                 DataGridViewPsiValues.Columns[DataGridViewTextBoxColumnPsi2.Name].Visible = true;
                 DataGridViewPsiValues.Columns[DataGridViewTextBoxColumnPsi3.Name].Visible = true;
                 DataGridViewPsiValues.Width = 550;
                 int num = 1;
-                foreach (KeyValuePair<PsiValueRow, Dictionary<PsiValueColumn, decimal>> value4 in psiValueSubGroupU1U.Values)
+                foreach (KeyValuePair<PsiValueRow, Dictionary<PsiValueColumn, decimal>> entry in subGroupU1U2.Values)
                 {
-                    string text3 = value4.Key.Title;
-                    string text4 = value4.Key.D1.ToString();
-                    DataRow dataRow2 = dataTable.NewRow();
-                    text3 = text3.Replace("  ", " ");
-                    text3 = text3.Replace(" (", Environment.NewLine + "(");
-                    dataRow2["U"] = text3;
-                    dataRow2["d1"] = text4;
-                    int num2 = 1;
-                    foreach (KeyValuePair<PsiValueColumn, decimal> item3 in value4.Value)
+                    string title = entry.Key.Title;
+                    string d1 = entry.Key.D1.ToString();
+                    DataRow dataRow = dataTable.NewRow();
+                    title = title.Replace("  ", " ");
+                    title = title.Replace(" (", Environment.NewLine + "(");
+                    dataRow["U"] = title;
+                    dataRow["d1"] = d1;
+                    int columnNumber = 1;
+                    foreach (KeyValuePair<PsiValueColumn, decimal> column in entry.Value)
                     {
-                        string text5 = item3.Key.Title;
-                        decimal value5 = item3.Value;
-                        if (num2 <= 3)
+                        string columnTitle = column.Key.Title;
+                        decimal value5 = column.Value;
+                        if (columnNumber <= 3)
                         {
-                            text5 = text5.Replace("  ", " ");
-                            text5 = text5.Replace(" (", Environment.NewLine + "(");
-                            DataGridViewPsiValues.Columns[DataGridViewTextBoxColumnPsi1.Name.Substring(0, DataGridViewTextBoxColumnPsi1.Name.Length - 1) + num2.ToString()].HeaderText = text5;
+                            columnTitle = columnTitle.Replace("  ", " ");
+                            columnTitle = columnTitle.Replace(" (", Environment.NewLine + "(");
+                            DataGridViewPsiValues.Columns[DataGridViewTextBoxColumnPsi1.Name.Substring(0, DataGridViewTextBoxColumnPsi1.Name.Length - 1) + columnNumber.ToString()].HeaderText = columnTitle;
                             string value6 = string.Format("{0:0.00}", value5);
-                            dataRow2["Psi" + num2.ToString()] = value6;
+                            dataRow["Psi" + columnNumber.ToString()] = value6;
                         }
 
-                        num2++;
+                        columnNumber++;
                     }
 
-                    dataTable.Rows.Add(dataRow2);
+                    dataTable.Rows.Add(dataRow);
                     num++;
                 }
             }
@@ -264,16 +264,16 @@ internal class PsiValueSelector : UserControl
         buttonSelectType.Enabled = true;
         if (_psiValueSubGroup != null && _psiValueGroup != null)
         {
-            int num3 = 0;
-            foreach (PsiValueSubGroup value7 in _psiValueGroup.SubGroups.Values)
+            int availableCount = 0;
+            foreach (PsiValueSubGroup subGroup in _psiValueGroup.SubGroups.Values)
             {
-                if (value7.IsAvailable)
+                if (subGroup.IsAvailable)
                 {
-                    num3++;
+                    availableCount++;
                 }
             }
 
-            if (num3 == 1)
+            if (availableCount == 1)
             {
                 buttonSelectType.Enabled = false;
             }
