@@ -208,9 +208,7 @@ internal class PsiValueSelector : UserControl
                     title = title.Replace(" (", Environment.NewLine + "(");
                     dataRow["U"] = title;
                     dataRow["d1"] = d1;
-                    decimal value = entry.Value;
-                    string value3 = string.Format("{0:0.00}", value);
-                    dataRow["Psi1"] = value3;
+                    dataRow["Psi1"] = string.Format("{0:0.00}", entry.Value);
                     dataTable.Rows.Add(dataRow);
                 }
 
@@ -225,7 +223,6 @@ internal class PsiValueSelector : UserControl
                 DataGridViewPsiValues.Columns[DataGridViewTextBoxColumnPsi2.Name].Visible = true;
                 DataGridViewPsiValues.Columns[DataGridViewTextBoxColumnPsi3.Name].Visible = true;
                 DataGridViewPsiValues.Width = 550;
-                int num = 1;
                 foreach (KeyValuePair<PsiValueRow, Dictionary<PsiValueColumn, decimal>> entry in subGroupU1U2.Values)
                 {
                     string title = entry.Key.Title;
@@ -239,21 +236,18 @@ internal class PsiValueSelector : UserControl
                     foreach (KeyValuePair<PsiValueColumn, decimal> column in entry.Value)
                     {
                         string columnTitle = column.Key.Title;
-                        decimal value5 = column.Value;
                         if (columnNumber <= 3)
                         {
                             columnTitle = columnTitle.Replace("  ", " ");
                             columnTitle = columnTitle.Replace(" (", Environment.NewLine + "(");
                             DataGridViewPsiValues.Columns[DataGridViewTextBoxColumnPsi1.Name.Substring(0, DataGridViewTextBoxColumnPsi1.Name.Length - 1) + columnNumber.ToString()].HeaderText = columnTitle;
-                            string value6 = string.Format("{0:0.00}", value5);
-                            dataRow["Psi" + columnNumber.ToString()] = value6;
+                            dataRow["Psi" + columnNumber.ToString()] = string.Format("{0:0.00}", column.Value);
                         }
 
                         columnNumber++;
                     }
 
                     dataTable.Rows.Add(dataRow);
-                    num++;
                 }
             }
 
