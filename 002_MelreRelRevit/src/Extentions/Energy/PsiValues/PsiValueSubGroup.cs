@@ -1,4 +1,3 @@
-using Ac.Gui.List;
 using System.Collections.Generic;
 using System.Drawing;
 

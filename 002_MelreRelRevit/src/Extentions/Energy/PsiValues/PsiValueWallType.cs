@@ -1,4 +1,3 @@
-using Ac.Gui.List;
 using System.Drawing;
 
 namespace MelreRel.Revit.Extentions.Energy.PsiValues
