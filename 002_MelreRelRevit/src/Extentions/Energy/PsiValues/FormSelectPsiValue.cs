@@ -188,8 +188,6 @@ internal partial class FormSelectPsiValue : Form
             }
         }
 
-        string decimalFormat = System.Threading.Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator;
-
         var selectedItem = this.ComboBoxInsulationThickness.SelectedItem as MyListBoxItem;
         this.ComboBoxInsulationThickness.Items.Clear();
 
@@ -266,7 +264,6 @@ internal partial class FormSelectPsiValue : Form
         }
         set
         {
-            string decimalFormat = System.Threading.Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator;
             string itemText = string.Format("{0:0.00}", value);
 
             var item = new MyListBoxItem(value, itemText);

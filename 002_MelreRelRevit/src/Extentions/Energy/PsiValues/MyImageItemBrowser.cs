@@ -32,7 +32,7 @@ namespace MelreRel.Revit.Extentions.Energy.PsiValues
             InitializeComponent();
             if (base.DesignMode == false)
             {
-                Localization.SetControlsText((Control)this);
+                Localization.SetControlsText(this);
             }
         }
 
@@ -104,7 +104,6 @@ namespace MelreRel.Revit.Extentions.Energy.PsiValues
         {
             if (ListViewImages.SelectedItems.Count > 0)
             {
-                ListViewItem item = ListViewImages.SelectedItems[0];
                 _selectedItem = ListViewImages.SelectedItems[0].Tag as IMyImageItem;
             }
             else
