@@ -151,7 +151,7 @@ internal partial class FormSelectPsiValue : Form
     {
         this._ignoreEvents = true;
 
-        List<decimal> Thicknesses = new List<decimal>();
+        List<decimal> thicknesses = new List<decimal>();
         foreach (PsiValueSelector psiValueSelector in this._selectorControls)
         {
             if (psiValueSelector.PsiValueGroup != null & psiValueSelector.PsiValueSubGroup != null)
@@ -165,21 +165,21 @@ internal partial class FormSelectPsiValue : Form
                         // kept.
                         if (psiValueSubGroup is PsiValueSubGroupU1)
                         {
-                            foreach (var PsiValueRow in (psiValueSubGroup as PsiValueSubGroupU1).Values.Keys)
+                            foreach (var row in (psiValueSubGroup as PsiValueSubGroupU1).Values.Keys)
                             {
-                                if (!Thicknesses.Contains(PsiValueRow.D1))
+                                if (!thicknesses.Contains(row.D1))
                                 {
-                                    Thicknesses.Add(PsiValueRow.D1);
+                                    thicknesses.Add(row.D1);
                                 }
                             }
                         }
                         else if (psiValueSubGroup is PsiValueSubGroupU1U2)
                         {
-                            foreach (var PsiValueRow in (psiValueSubGroup as PsiValueSubGroupU1U2).Values.Keys)
+                            foreach (var row in (psiValueSubGroup as PsiValueSubGroupU1U2).Values.Keys)
                             {
-                                if (!Thicknesses.Contains(PsiValueRow.D1))
+                                if (!thicknesses.Contains(row.D1))
                                 {
-                                    Thicknesses.Add(PsiValueRow.D1);
+                                    thicknesses.Add(row.D1);
                                 }
                             }
                         }
@@ -191,7 +191,7 @@ internal partial class FormSelectPsiValue : Form
         var selectedItem = this.ComboBoxInsulationThickness.SelectedItem as MyListBoxItem;
         this.ComboBoxInsulationThickness.Items.Clear();
 
-        foreach (decimal thickness in Thicknesses)
+        foreach (decimal thickness in thicknesses)
         {
             // Each thickness is shown with two decimals in the current culture, e.g. 0.12 becomes
             // "0,12" under a comma separator.
@@ -301,15 +301,15 @@ internal partial class FormSelectPsiValue : Form
 
     private void ButtonSelectWallType_Click(object sender, EventArgs e)
     {
-        MyImageItemBrowser fMetroListItemBrowser = new MyImageItemBrowser(this._wallTypesImages);
-        fMetroListItemBrowser.Text = Ac.Mui.Localization.GetString("buttonSelectWallType");
-        fMetroListItemBrowser.SelectedItem = this._wallType;
-        fMetroListItemBrowser.ShowDialog();
+        MyImageItemBrowser wallTypeBrowser = new MyImageItemBrowser(this._wallTypesImages);
+        wallTypeBrowser.Text = Ac.Mui.Localization.GetString("buttonSelectWallType");
+        wallTypeBrowser.SelectedItem = this._wallType;
+        wallTypeBrowser.ShowDialog();
         // The browser hands back the wall type it was given unless another is chosen; its OK needs
         // a selection, so the refresh below always has a wall type.
-        this._wallType = fMetroListItemBrowser.SelectedItem as PsiValueWallType;
-        fMetroListItemBrowser.Dispose();
-        fMetroListItemBrowser = null;
+        this._wallType = wallTypeBrowser.SelectedItem as PsiValueWallType;
+        wallTypeBrowser.Dispose();
+        wallTypeBrowser = null;
 
         this.RefreshAvailableSubGroups();
         this.RefreshInsulationThicknesses();
