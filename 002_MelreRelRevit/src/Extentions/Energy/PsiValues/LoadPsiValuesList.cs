@@ -127,15 +127,15 @@ namespace MelreRel.Revit.Extentions.Energy.PsiValues
 
                     // Text such as "1; 2,3" is split on both separators and trimmed. Tokens with
                     // no matching DisplayIndex are dropped.
-                    var energyCats1 = energyGroups.Split(new string[] { ";", "," }, StringSplitOptions.RemoveEmptyEntries);
-                    foreach (string en in energyCats1)
+                    var groupIndexes = energyGroups.Split(new string[] { ";", "," }, StringSplitOptions.RemoveEmptyEntries);
+                    foreach (string groupIndex in groupIndexes)
                     {
-                        var version = en.Trim();
-                        foreach (var i in energyCats)
+                        var displayIndex = groupIndex.Trim();
+                        foreach (var energyCat in energyCats)
                         {
-                            if (version == i.DisplayIndex)
+                            if (displayIndex == energyCat.DisplayIndex)
                             {
-                                subGroup.EnergyCats.Add(i);
+                                subGroup.EnergyCats.Add(energyCat);
                                 break;
                             }
                         }
