@@ -59,10 +59,10 @@ namespace MelreRel.Revit.Extentions.Energy
                     // Bit k (counting from 1 at the least significant bit) selects the group whose
                     // Id is k; e.g. groupFlag 5 (binary 101) selects Ids 1 and 3. SingleOrDefault
                     // throws if two groups share that Id.
-                    var x = energyCats.SingleOrDefault(cat => cat.Id == bitNum);
-                    if (x != null)
+                    var group = energyCats.SingleOrDefault(cat => cat.Id == bitNum);
+                    if (group != null)
                     {
-                        exportedCategories.Add(x);
+                        exportedCategories.Add(group);
                     }
                 }
             }
