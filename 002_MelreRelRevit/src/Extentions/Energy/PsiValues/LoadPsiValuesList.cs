@@ -268,11 +268,11 @@ namespace MelreRel.Revit.Extentions.Energy.PsiValues
                         string key = "energy_psi_" + group.Nr + "_" + subGroup.Nr;
 
                         images.TryGetValue(key, out object image);
-                        Bitmap imgg = image as Bitmap;
+                        Bitmap bitmap = image as Bitmap;
 
                         subGroup.ListItemKey = group.Nr + "." + subGroup.Nr;
                         subGroup.ListItemText = group.Nr + "." + subGroup.Nr;
-                        subGroup.ListItemLargeImage = imgg;
+                        subGroup.ListItemLargeImage = bitmap;
                     }
                     catch (Exception)
                     {
