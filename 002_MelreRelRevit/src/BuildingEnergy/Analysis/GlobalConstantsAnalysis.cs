@@ -1,6 +1,3 @@
-using MelreRel.Revit.Extentions.Analysis;
-
-
 namespace MelreRel.Revit.BuildingEnergy.Analysis
 {
     /// <summary>

@@ -6,9 +6,6 @@ using Autodesk.Revit.DB.Analysis;
 
 using MelreRel.ElementExtentions;
 using MelreRel.Utilities.Extensions;
-using MelreRel.Utilities.Extensions.DrawingExtensions;
-
-using MelreRel.Revit.EnergyCalculators.Contours;
 
 namespace MelreRel.Revit.BuildingEnergy.Analysis.EnergyData
 {

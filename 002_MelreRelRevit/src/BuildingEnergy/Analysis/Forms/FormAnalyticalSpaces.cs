@@ -4,21 +4,14 @@ using System.Data;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
-using MelreRel.Revit.Extentions.Analysis;
 using MelreRel.Revit.Extentions.Common;
 using MelreRel.Revit.Extentions.Common.Controls;
-using MelreRel.Revit.Extentions.Common.ConstParameters;
 using MelreRel.Revit.Extentions.Common.Interfaces;
 using MelreRel.Revit.Extentions.Common.Normatives;
-using MelreRel.Revit.Extentions.Common.Translators.Data;
-using MelreRel.Revit.Extentions.Filters;
-using MelreRel.Revit.Extentions.MyLogger;
 using MelreRel.Revit.Extentions.Utilities;
 
 using MelreRel.Utilities;
 using MelreRel.ElementExtentions;
-using MelreRel.Revit.EnergyCalculators;
-
 
 namespace MelreRel.Revit.BuildingEnergy.Analysis.Forms
 {
