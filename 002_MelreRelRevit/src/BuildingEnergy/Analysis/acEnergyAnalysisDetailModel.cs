@@ -1728,7 +1728,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 foreach (var cat in dicElements.Values.Select(element => new { element, catId = ElementIdExtensions.IntOrLong(element.Category.Id) }).Select(c => new { catId = c.catId }).Distinct().ToList())
                 {
                     // Parameter definitions are matched to each element category by category id.
-                    var lstPD = lstDB.SelectMany(pd => pd.Categories, (pd, pdcatId) => new { pd, pdcatId }).Where(c => (long)c.pdcatId.Id == cat.catId).Select(c => new { c.pd.Name, c.pdcatId.Id }).ToList();
+                    var lstPD = lstDB.SelectMany(pd => pd.Categories, (pd, pdcatId) => new { pd, pdcatId }).Where(c => c.pdcatId.Id == cat.catId).Select(c => new { c.pd.Name, c.pdcatId.Id }).ToList();
 
                     //фоурах по све елементе
 
@@ -1754,7 +1754,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
 
                 //ИНФОРМАЦИЈЕ О ПРОЈЕКТУ
 
-                var lstPDProjectInfo = lstDB.SelectMany(pd => pd.Categories, (pd, pdcatId) => new { pd, pdcatId }).Where(c => (long)c.pdcatId.Id == (long)BuiltInCategory.OST_ProjectInformation).Select(c => new { c.pd.Name, c.pdcatId.Id }).ToList();
+                var lstPDProjectInfo = lstDB.SelectMany(pd => pd.Categories, (pd, pdcatId) => new { pd, pdcatId }).Where(c => c.pdcatId.Id == (long)BuiltInCategory.OST_ProjectInformation).Select(c => new { c.pd.Name, c.pdcatId.Id }).ToList();
                 Element projectInfoElement = _document.ProjectInformation;
                 foreach (var itempd in lstPDProjectInfo)
                 {
@@ -2068,7 +2068,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                         break;
                     }
                 }
-                if (selectCurve == (Autodesk.Revit.DB.Curve)null) return null;
+                if (selectCurve == null) return null;
 
                 XYZ pointFirst = CurveUtils.GetEndPoint(selectCurve, 0);
                 XYZ pointSecond = CurveUtils.GetEndPoint(selectCurve, 1);

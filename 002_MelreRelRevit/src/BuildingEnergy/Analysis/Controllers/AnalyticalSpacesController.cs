@@ -385,7 +385,7 @@ namespace MelreRel.Revit
                             uiApp,
                             elementBrowser._dataTable,
                             elementBrowser.selectedParameters,
-                            (BidBrowserControler)elementBrowser.controler,
+                            elementBrowser.controler,
                             false
                             );
 

@@ -40,10 +40,10 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis.Forms
             if (c == null) return DialogResult.Abort;
             if (c.InitElementBrowserData(this, _uiApp, data, ref bid) == false) return DialogResult.Abort;
 
-            (bid.bidBrowser.GridContextMenu.Items["miUnhideHiddenElements"] as ToolStripItem).Visible = false;
-            (bid.bidBrowser.GridContextMenu.Items["miIsolateSelectedElementsInActiveView"] as ToolStripItem).Visible = false;
-            (bid.bidBrowser.GridContextMenu.Items["miShowElementById"] as ToolStripItem).Visible = false;
-            (bid.bidBrowser.GridContextMenu.Items["miSeparator"] as ToolStripItem).Visible = false;
+            bid.bidBrowser.GridContextMenu.Items["miUnhideHiddenElements"].Visible = false;
+            bid.bidBrowser.GridContextMenu.Items["miIsolateSelectedElementsInActiveView"].Visible = false;
+            bid.bidBrowser.GridContextMenu.Items["miShowElementById"].Visible = false;
+            bid.bidBrowser.GridContextMenu.Items["miSeparator"].Visible = false;
 
             bid.pnDynamicSection.Visible = false;
 
