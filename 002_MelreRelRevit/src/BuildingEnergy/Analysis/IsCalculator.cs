@@ -60,8 +60,8 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
         /// <summary>
         /// Compared with the category id widened to long, so both int and long id storage match.
         /// </summary>
-        long _intCategoryWindows = -2000014;
-        long _intCategoryDoors = -2000023;
+        long _intCategoryWindows = (long)BuiltInCategory.OST_Windows;
+        long _intCategoryDoors = (long)BuiltInCategory.OST_Doors;
         #endregion
 
         /// <summary>
