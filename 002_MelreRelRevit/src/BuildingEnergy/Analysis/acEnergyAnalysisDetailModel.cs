@@ -1032,8 +1032,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
         {
             categories = null;
 
-            DefinitionBindingMapIterator dbmi = null;
-            dbmi = bm.ForwardIterator();
+            DefinitionBindingMapIterator dbmi = bm.ForwardIterator();
             while (dbmi.MoveNext())
             {
                 if (dbmi.Key != null && dbmi.Key.Name == name)

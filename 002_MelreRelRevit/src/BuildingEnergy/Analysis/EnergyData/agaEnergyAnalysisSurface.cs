@@ -33,8 +33,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis.EnergyData
             Width = EnergyElement.Width;
             // Only the first polyloop counts, and a surface without polyloops gets a gross area of
             // 0.
-            double areaBrutto = EnergyElement.GetPolyloops().FirstOrDefault()?.ComputeArea() ?? 0;
-            AreaBrutto = areaBrutto;
+            AreaBrutto = EnergyElement.GetPolyloops().FirstOrDefault()?.ComputeArea() ?? 0;
             // Vypočítat nettto hodnotu plochy, pokud je aspoň jeden otvor
             if (Openings.Count > 0)
             {

@@ -82,9 +82,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis.Forms
 
             if (tag != null)
             {
-                var cdt = tag.GetCommandValue(TreeViewNodeCommandType.Command_03) as DataTable;
-
-                dataGridView.DataSource = cdt;
+                dataGridView.DataSource = tag.GetCommandValue(TreeViewNodeCommandType.Command_03) as DataTable;
             }
         }
     }
