@@ -368,7 +368,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
         public Result CalculateEnergySeason()
         {
             DocumentRefreshUtils.RegenerateDocument(_document);
-            double vv2 = MelreRel.ElementUtils.ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(_document.ProjectInformation, EnergyParametersConstantsBE.HeatingSeasonDays_ParameterName);
+            double heatingSeasonDays = MelreRel.ElementUtils.ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(_document.ProjectInformation, EnergyParametersConstantsBE.HeatingSeasonDays_ParameterName);
 
             DocumentRefreshUtils.RegenerateDocument(_document);
 
@@ -646,15 +646,15 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 string toRoom2 = "";
 
                 index++;
-                string s3 = parts[index];
+                string exposureOrRoom = parts[index];
 
-                if (s3 == "E" || s3 == "I" || s3 == "U")
+                if (exposureOrRoom == "E" || exposureOrRoom == "I" || exposureOrRoom == "U")
                 {
-                    exposure = s3;
+                    exposure = exposureOrRoom;
                 }
                 else
                 {
-                    toRoom2 = s3;
+                    toRoom2 = exposureOrRoom;
 
                     if (part != roomName)
                     {
@@ -704,15 +704,15 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 string toRoom2 = "";
 
                 index++;
-                string s3 = parts[index];
+                string exposureOrRoom = parts[index];
 
-                if (s3 == "E" || s3 == "I" || s3 == "U")
+                if (exposureOrRoom == "E" || exposureOrRoom == "I" || exposureOrRoom == "U")
                 {
-                    exposure = s3;
+                    exposure = exposureOrRoom;
                 }
                 else
                 {
-                    toRoom2 = s3;
+                    toRoom2 = exposureOrRoom;
 
                     if (part != roomName)
                     {
@@ -1361,8 +1361,8 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
 
                     List<List<SurfaceData>> listLists = new List<List<SurfaceData>>();
                     List<SurfaceData> listSurfaceData0 = new List<SurfaceData>();
-                    XYZ vv = VectorUtils.GetVectorOfCurve(LocationUtils.GetLocationCurveCurve(list[0].item.OriginatingElement));
-                    listSurfaceData0.Add(new SurfaceData(vv, list[0].item));
+                    XYZ firstWallVector = VectorUtils.GetVectorOfCurve(LocationUtils.GetLocationCurveCurve(list[0].item.OriginatingElement));
+                    listSurfaceData0.Add(new SurfaceData(firstWallVector, list[0].item));
                     listLists.Add(listSurfaceData0);
                     iCount++;
 
@@ -1370,7 +1370,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                     {
                         var v = list[i];
 
-                        XYZ vvi = VectorUtils.GetVectorOfCurve(LocationUtils.GetLocationCurveCurve(v.item.OriginatingElement));
+                        XYZ wallVector = VectorUtils.GetVectorOfCurve(LocationUtils.GetLocationCurveCurve(v.item.OriginatingElement));
 
                         bool needToAdd = false;
 
@@ -1379,7 +1379,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                             foreach (SurfaceData sdTemp in listTemp)
                             {
                                 XYZ sdTempVector = sdTemp.Vector;
-                                double? d = AngleUtils.GetAngleNullable(vvi, sdTempVector);
+                                double? d = AngleUtils.GetAngleNullable(wallVector, sdTempVector);
 
                                 if (d != null)
                                 {
@@ -1399,8 +1399,8 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                         if (!needToAdd)
                         {
                             List<SurfaceData> listSurfaceData = new List<SurfaceData>();
-                            XYZ vvii = VectorUtils.GetVectorOfCurve(LocationUtils.GetLocationCurveCurve(list[i].item.OriginatingElement));
-                            listSurfaceData.Add(new SurfaceData(vvii, list[i].item));
+                            XYZ newGroupVector = VectorUtils.GetVectorOfCurve(LocationUtils.GetLocationCurveCurve(list[i].item.OriginatingElement));
+                            listSurfaceData.Add(new SurfaceData(newGroupVector, list[i].item));
                             listLists.Add(listSurfaceData);
                             iCount++;
                         }
@@ -1415,7 +1415,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                         }
                         else
                         {
-                            List<bool> lst = new List<bool>();
+                            List<bool> groupsWithOpenings = new List<bool>();
                             foreach (var liste in listLists)
                             {
                                 var lista = liste.Select(item => new { item, openingsCount = item.Surface.Openings.Count() }).OrderByDescending(c => c.openingsCount).Select(c => new { Number = c.item.Surface.EnergySpace.SpatialElement.Number, elementName = c.item.Surface.EnergySpace.SpatialElement.Name, c.item, OpeningsCount = c.openingsCount }).ToList();
@@ -1424,20 +1424,20 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                                 {
                                     if (lista[0].OpeningsCount > 0)
                                     {
-                                        lst.Add(true);
+                                        groupsWithOpenings.Add(true);
                                     }
                                 }
                             }
 
-                            if (lst.Count == 0)
+                            if (groupsWithOpenings.Count == 0)
                             {
                                 oParameter.Set(1.0);
                             }
-                            else if (lst.Count == 1)
+                            else if (groupsWithOpenings.Count == 1)
                             {
                                 oParameter.Set(1.1);
                             }
-                            else if (lst.Count > 1)
+                            else if (groupsWithOpenings.Count > 1)
                             {
                                 oParameter.Set(1.2);
                             }
@@ -2215,15 +2215,15 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 string toRoom2 = "";
 
                 index++;
-                string s3 = parts[index];
+                string exposureOrRoom = parts[index];
 
-                if (s3 == "E" || s3 == "I" || s3 == "U")
+                if (exposureOrRoom == "E" || exposureOrRoom == "I" || exposureOrRoom == "U")
                 {
-                    exposure = s3;
+                    exposure = exposureOrRoom;
                 }
                 else
                 {
-                    toRoom2 = s3;
+                    toRoom2 = exposureOrRoom;
 
                     if (part != roomName)
                     {
