@@ -197,9 +197,9 @@ namespace MelreRel.Revit
                                     // A clone with a fresh item list is built so that formulaData
                                     // and its items are not modified. Edited values go into cloned
                                     // items.
-                                    FormulaData normativeDataItems = formulaData.Clone(false);
-                                    normativeDataItems.NormativeData = new NormativeData();
-                                    normativeDataItems.NormativeData.NormativeDataItems = new List<NormativeDataItem>();
+                                    FormulaData editedFormulaData = formulaData.Clone(false);
+                                    editedFormulaData.NormativeData = new NormativeData();
+                                    editedFormulaData.NormativeData.NormativeDataItems = new List<NormativeDataItem>();
                                     foreach (DataGridViewRow row in form.dataGrid.Rows)
                                     {
                                         var ndi = row.Cells[NormativeDataItem_ColumnName].Value as NormativeDataItem;
@@ -210,7 +210,7 @@ namespace MelreRel.Revit
                                             NormativeDataItem cndi = ndi.Clone();
                                             // A cleared cell keeps the item's value.
                                             if (row.Cells["Value"].Value is double value) cndi.Value = value;
-                                            normativeDataItems.NormativeData.NormativeDataItems.Add(cndi);
+                                            editedFormulaData.NormativeData.NormativeDataItems.Add(cndi);
                                         }
                                     }
 
@@ -218,7 +218,7 @@ namespace MelreRel.Revit
                                     // selected element.
                                     foreach (Autodesk.Revit.DB.Element el in _elementBrowser.GetSelectedElementInfoCSList())
                                     {
-                                        normativeDataItems.Serialize(el);
+                                        editedFormulaData.Serialize(el);
                                     }
 
                                     MelreRel.ElementUtils.DocumentRefreshUtils.RegenerateDocument(_document);
@@ -464,11 +464,11 @@ namespace MelreRel.Revit
                                                     // A cell that is not an ElementInfoCS throws here
                                                     // and is absorbed by the catch below. Elements that
                                                     // are not Rooms are skipped.
-                                                    Room mostRelevantObject = (dt.Rows[0]["AGAElementHid"] as MelreRel.ElementExtentions.ElementInfoCS).Element as Room;
-                                                    if (mostRelevantObject != null)
+                                                    Room room = (dt.Rows[0]["AGAElementHid"] as MelreRel.ElementExtentions.ElementInfoCS).Element as Room;
+                                                    if (room != null)
                                                     {
                                                         TreeNode node = childNode;
-                                                        DetailModel.SetSpaces(mostRelevantObject, ref energyAnalysisSpace, ref node);
+                                                        DetailModel.SetSpaces(room, ref energyAnalysisSpace, ref node);
                                                     }
                                                 }
                                                 else
