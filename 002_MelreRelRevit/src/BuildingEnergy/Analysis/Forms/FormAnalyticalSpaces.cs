@@ -47,11 +47,11 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis.Forms
 
             bid.pnDynamicSection.Visible = false;
 
-            var cvml = bid.controler as IFormModifyElementsGroupingByParametersControllerCompact;
+            var groupingController = bid.controler as IFormModifyElementsGroupingByParametersControllerCompact;
 
-            if (cvml != null)
+            if (groupingController != null)
             {
-                cvml.InitController(ref bid);
+                groupingController.InitController(ref bid);
             }
 
             IsLoaded = true;
