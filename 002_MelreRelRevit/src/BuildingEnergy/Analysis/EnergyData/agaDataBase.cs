@@ -52,7 +52,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis.EnergyData
 
                 var ToRoomNew = "";
                 int I = 0;
-                var sbExposure = "";
+                var exposure = "";
 
 
                 // Fields are set in order. A name with too few parts throws, and the catch keeps
@@ -80,7 +80,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis.EnergyData
 
                 if (nextInfo == "E" || nextInfo == "I" || nextInfo == "U")
                 {
-                    sbExposure = nextInfo;
+                    exposure = nextInfo;
                 }
                 else
                 {
@@ -106,11 +106,11 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis.EnergyData
                     }
 
                     I = I + 1;
-                    sbExposure = strTab[I];
+                    exposure = strTab[I];
                 }
 
                 ToRoom = ToRoomNew;
-                Exposure = sbExposure;
+                Exposure = exposure;
 
                 I = I + 1;
                 Type = strTab[I];
