@@ -368,7 +368,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
         public Result CalculateEnergySeason()
         {
             DocumentRefreshUtils.RegenerateDocument(_document);
-            double vv2 = MelreRel.ElementUtils.ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(_document.ProjectInformation, EnergyParametersConstantsBE.HeatingSeasonDays_ParameterName);
+            double heatingSeasonDays = MelreRel.ElementUtils.ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(_document.ProjectInformation, EnergyParametersConstantsBE.HeatingSeasonDays_ParameterName);
 
             DocumentRefreshUtils.RegenerateDocument(_document);
 
@@ -646,15 +646,15 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 string toRoom2 = "";
 
                 index++;
-                string s3 = parts[index];
+                string exposureOrRoom = parts[index];
 
-                if (s3 == "E" || s3 == "I" || s3 == "U")
+                if (exposureOrRoom == "E" || exposureOrRoom == "I" || exposureOrRoom == "U")
                 {
-                    exposure = s3;
+                    exposure = exposureOrRoom;
                 }
                 else
                 {
-                    toRoom2 = s3;
+                    toRoom2 = exposureOrRoom;
 
                     if (part != roomName)
                     {
@@ -704,15 +704,15 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 string toRoom2 = "";
 
                 index++;
-                string s3 = parts[index];
+                string exposureOrRoom = parts[index];
 
-                if (s3 == "E" || s3 == "I" || s3 == "U")
+                if (exposureOrRoom == "E" || exposureOrRoom == "I" || exposureOrRoom == "U")
                 {
-                    exposure = s3;
+                    exposure = exposureOrRoom;
                 }
                 else
                 {
-                    toRoom2 = s3;
+                    toRoom2 = exposureOrRoom;
 
                     if (part != roomName)
                     {
@@ -1032,8 +1032,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
         {
             categories = null;
 
-            DefinitionBindingMapIterator dbmi = null;
-            dbmi = bm.ForwardIterator();
+            DefinitionBindingMapIterator dbmi = bm.ForwardIterator();
             while (dbmi.MoveNext())
             {
                 if (dbmi.Key != null && dbmi.Key.Name == name)
@@ -1362,8 +1361,8 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
 
                     List<List<SurfaceData>> listLists = new List<List<SurfaceData>>();
                     List<SurfaceData> listSurfaceData0 = new List<SurfaceData>();
-                    XYZ vv = VectorUtils.GetVectorOfCurve(LocationUtils.GetLocationCurveCurve(list[0].item.OriginatingElement));
-                    listSurfaceData0.Add(new SurfaceData(vv, list[0].item));
+                    XYZ firstWallVector = VectorUtils.GetVectorOfCurve(LocationUtils.GetLocationCurveCurve(list[0].item.OriginatingElement));
+                    listSurfaceData0.Add(new SurfaceData(firstWallVector, list[0].item));
                     listLists.Add(listSurfaceData0);
                     iCount++;
 
@@ -1371,7 +1370,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                     {
                         var v = list[i];
 
-                        XYZ vvi = VectorUtils.GetVectorOfCurve(LocationUtils.GetLocationCurveCurve(v.item.OriginatingElement));
+                        XYZ wallVector = VectorUtils.GetVectorOfCurve(LocationUtils.GetLocationCurveCurve(v.item.OriginatingElement));
 
                         bool needToAdd = false;
 
@@ -1380,7 +1379,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                             foreach (SurfaceData sdTemp in listTemp)
                             {
                                 XYZ sdTempVector = sdTemp.Vector;
-                                double? d = AngleUtils.GetAngleNullable(vvi, sdTempVector);
+                                double? d = AngleUtils.GetAngleNullable(wallVector, sdTempVector);
 
                                 if (d != null)
                                 {
@@ -1400,8 +1399,8 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                         if (!needToAdd)
                         {
                             List<SurfaceData> listSurfaceData = new List<SurfaceData>();
-                            XYZ vvii = VectorUtils.GetVectorOfCurve(LocationUtils.GetLocationCurveCurve(list[i].item.OriginatingElement));
-                            listSurfaceData.Add(new SurfaceData(vvii, list[i].item));
+                            XYZ newGroupVector = VectorUtils.GetVectorOfCurve(LocationUtils.GetLocationCurveCurve(list[i].item.OriginatingElement));
+                            listSurfaceData.Add(new SurfaceData(newGroupVector, list[i].item));
                             listLists.Add(listSurfaceData);
                             iCount++;
                         }
@@ -1416,7 +1415,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                         }
                         else
                         {
-                            List<bool> lst = new List<bool>();
+                            List<bool> groupsWithOpenings = new List<bool>();
                             foreach (var liste in listLists)
                             {
                                 var lista = liste.Select(item => new { item, openingsCount = item.Surface.Openings.Count() }).OrderByDescending(c => c.openingsCount).Select(c => new { Number = c.item.Surface.EnergySpace.SpatialElement.Number, elementName = c.item.Surface.EnergySpace.SpatialElement.Name, c.item, OpeningsCount = c.openingsCount }).ToList();
@@ -1425,20 +1424,20 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                                 {
                                     if (lista[0].OpeningsCount > 0)
                                     {
-                                        lst.Add(true);
+                                        groupsWithOpenings.Add(true);
                                     }
                                 }
                             }
 
-                            if (lst.Count == 0)
+                            if (groupsWithOpenings.Count == 0)
                             {
                                 oParameter.Set(1.0);
                             }
-                            else if (lst.Count == 1)
+                            else if (groupsWithOpenings.Count == 1)
                             {
                                 oParameter.Set(1.1);
                             }
-                            else if (lst.Count > 1)
+                            else if (groupsWithOpenings.Count > 1)
                             {
                                 oParameter.Set(1.2);
                             }
@@ -1728,7 +1727,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 foreach (var cat in dicElements.Values.Select(element => new { element, catId = ElementIdExtensions.IntOrLong(element.Category.Id) }).Select(c => new { catId = c.catId }).Distinct().ToList())
                 {
                     // Parameter definitions are matched to each element category by category id.
-                    var lstPD = lstDB.SelectMany(pd => pd.Categories, (pd, pdcatId) => new { pd, pdcatId }).Where(c => (long)c.pdcatId.Id == cat.catId).Select(c => new { c.pd.Name, c.pdcatId.Id }).ToList();
+                    var lstPD = lstDB.SelectMany(pd => pd.Categories, (pd, pdcatId) => new { pd, pdcatId }).Where(c => c.pdcatId.Id == cat.catId).Select(c => new { c.pd.Name, c.pdcatId.Id }).ToList();
 
                     //фоурах по све елементе
 
@@ -1754,7 +1753,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
 
                 //ИНФОРМАЦИЈЕ О ПРОЈЕКТУ
 
-                var lstPDProjectInfo = lstDB.SelectMany(pd => pd.Categories, (pd, pdcatId) => new { pd, pdcatId }).Where(c => (long)c.pdcatId.Id == (long)BuiltInCategory.OST_ProjectInformation).Select(c => new { c.pd.Name, c.pdcatId.Id }).ToList();
+                var lstPDProjectInfo = lstDB.SelectMany(pd => pd.Categories, (pd, pdcatId) => new { pd, pdcatId }).Where(c => c.pdcatId.Id == (long)BuiltInCategory.OST_ProjectInformation).Select(c => new { c.pd.Name, c.pdcatId.Id }).ToList();
                 Element projectInfoElement = _document.ProjectInformation;
                 foreach (var itempd in lstPDProjectInfo)
                 {
@@ -2068,7 +2067,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                         break;
                     }
                 }
-                if (selectCurve == (Autodesk.Revit.DB.Curve)null) return null;
+                if (selectCurve == null) return null;
 
                 XYZ pointFirst = CurveUtils.GetEndPoint(selectCurve, 0);
                 XYZ pointSecond = CurveUtils.GetEndPoint(selectCurve, 1);
@@ -2216,15 +2215,15 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 string toRoom2 = "";
 
                 index++;
-                string s3 = parts[index];
+                string exposureOrRoom = parts[index];
 
-                if (s3 == "E" || s3 == "I" || s3 == "U")
+                if (exposureOrRoom == "E" || exposureOrRoom == "I" || exposureOrRoom == "U")
                 {
-                    exposure = s3;
+                    exposure = exposureOrRoom;
                 }
                 else
                 {
-                    toRoom2 = s3;
+                    toRoom2 = exposureOrRoom;
 
                     if (part != roomName)
                     {

@@ -6,9 +6,6 @@ using Autodesk.Revit.DB.Analysis;
 
 using MelreRel.ElementExtentions;
 using MelreRel.Utilities.Extensions;
-using MelreRel.Utilities.Extensions.DrawingExtensions;
-
-using MelreRel.Revit.EnergyCalculators.Contours;
 
 namespace MelreRel.Revit.BuildingEnergy.Analysis.EnergyData
 {
@@ -55,7 +52,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis.EnergyData
 
                 var ToRoomNew = "";
                 int I = 0;
-                var sbExposure = "";
+                var exposure = "";
 
 
                 // Fields are set in order. A name with too few parts throws, and the catch keeps
@@ -83,7 +80,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis.EnergyData
 
                 if (nextInfo == "E" || nextInfo == "I" || nextInfo == "U")
                 {
-                    sbExposure = nextInfo;
+                    exposure = nextInfo;
                 }
                 else
                 {
@@ -109,11 +106,11 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis.EnergyData
                     }
 
                     I = I + 1;
-                    sbExposure = strTab[I];
+                    exposure = strTab[I];
                 }
 
                 ToRoom = ToRoomNew;
-                Exposure = sbExposure;
+                Exposure = exposure;
 
                 I = I + 1;
                 Type = strTab[I];

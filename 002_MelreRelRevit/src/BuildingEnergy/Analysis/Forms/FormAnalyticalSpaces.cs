@@ -4,21 +4,14 @@ using System.Data;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
-using MelreRel.Revit.Extentions.Analysis;
 using MelreRel.Revit.Extentions.Common;
 using MelreRel.Revit.Extentions.Common.Controls;
-using MelreRel.Revit.Extentions.Common.ConstParameters;
 using MelreRel.Revit.Extentions.Common.Interfaces;
 using MelreRel.Revit.Extentions.Common.Normatives;
-using MelreRel.Revit.Extentions.Common.Translators.Data;
-using MelreRel.Revit.Extentions.Filters;
-using MelreRel.Revit.Extentions.MyLogger;
 using MelreRel.Revit.Extentions.Utilities;
 
 using MelreRel.Utilities;
 using MelreRel.ElementExtentions;
-using MelreRel.Revit.EnergyCalculators;
-
 
 namespace MelreRel.Revit.BuildingEnergy.Analysis.Forms
 {
@@ -47,18 +40,18 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis.Forms
             if (c == null) return DialogResult.Abort;
             if (c.InitElementBrowserData(this, _uiApp, data, ref bid) == false) return DialogResult.Abort;
 
-            (bid.bidBrowser.GridContextMenu.Items["miUnhideHiddenElements"] as ToolStripItem).Visible = false;
-            (bid.bidBrowser.GridContextMenu.Items["miIsolateSelectedElementsInActiveView"] as ToolStripItem).Visible = false;
-            (bid.bidBrowser.GridContextMenu.Items["miShowElementById"] as ToolStripItem).Visible = false;
-            (bid.bidBrowser.GridContextMenu.Items["miSeparator"] as ToolStripItem).Visible = false;
+            bid.bidBrowser.GridContextMenu.Items["miUnhideHiddenElements"].Visible = false;
+            bid.bidBrowser.GridContextMenu.Items["miIsolateSelectedElementsInActiveView"].Visible = false;
+            bid.bidBrowser.GridContextMenu.Items["miShowElementById"].Visible = false;
+            bid.bidBrowser.GridContextMenu.Items["miSeparator"].Visible = false;
 
             bid.pnDynamicSection.Visible = false;
 
-            var cvml = bid.controler as IFormModifyElementsGroupingByParametersControllerCompact;
+            var groupingController = bid.controler as IFormModifyElementsGroupingByParametersControllerCompact;
 
-            if (cvml != null)
+            if (groupingController != null)
             {
-                cvml.InitController(ref bid);
+                groupingController.InitController(ref bid);
             }
 
             IsLoaded = true;
@@ -89,9 +82,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis.Forms
 
             if (tag != null)
             {
-                var cdt = tag.GetCommandValue(TreeViewNodeCommandType.Command_03) as DataTable;
-
-                dataGridView.DataSource = cdt;
+                dataGridView.DataSource = tag.GetCommandValue(TreeViewNodeCommandType.Command_03) as DataTable;
             }
         }
     }
