@@ -2,7 +2,6 @@ using Autodesk.Revit.UI;
 using MelreRel.ElementExtentions;
 
 using Autodesk.Revit.DB;
-using elem21 = Autodesk.Revit.DB.Element;
 
 using System;
 using System.Linq;
@@ -12,15 +11,10 @@ using MelreRel.ElementUtils;
 using MelreRel.Revit.Extentions.Common;
 using System.Transactions;
 
-using FextentionBE = MelreRel.Revit.Extentions.ExtentionClassBE.FunctionExtentionBE;
-
-using base21 = MelreRel.Revit.BuildingEnergy.Analysis.EnergyData;
 using System.Data;
 using storage21 = MelreRel.Revit.BuildingEnergy.Analysis.StorageData;
 using System.Runtime.CompilerServices;
-using Ac.Licence.Validation;
 using MelreRel.Licensing;
-using Ac.Mui.Common;
 
 namespace MelreRel.Revit.BuildingEnergy.Analysis
 {

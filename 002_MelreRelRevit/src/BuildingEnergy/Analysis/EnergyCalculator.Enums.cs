@@ -4,27 +4,17 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Analysis;
 
-using Ac.LicenceProvider;
-
 using MelreRel.Revit.Extentions;
 using MelreRel.Revit.Extentions.Utilities;
 using MelreRel.Revit.Extentions.Common;
-using MelreRel.Revit.Extentions.Common.ConstParameters;
 using MelreRel.Revit.Extentions.Common.Controls;
 using MelreRel.Revit.Extentions.Common.Interfaces;
-using MelreRel.Revit.Extentions.Common.SettingsData;
-using MelreRel.Revit.Extentions.Common.Translators.Data;
 using MelreRel.Revit.Extentions.Common.Normatives;
-using MelreRel.Revit.Extentions.MyLogger;
 
 using MelreRel.ElementExtentions;
 using MelreRel.Utilities;
-using MelreRel.Utilities.Processes;
 using MelreRel.Utilities.Extensions;
-using MelreRel.Utilities.Extensions.DrawingExtensions;
 using MelreRel.ElementUtils;
-using MelreRel.Revit.EnergyCalculators;
-using MelreRel.Revit.EnergyCalculators.Common;
 using MelreRel.Revit.BuildingEnergy.Analysis.StorageData;
 
 

@@ -11,8 +11,6 @@ using MelreRel.ElementUtils;
 using MelreRel.Revit.UnitUtilities;
 using MelreRel.Revit.Extentions.Common;
 using Autodesk.Revit.Creation;
-using MelreRel.Revit.BuildingEnergy.Analysis.Gbxml;
-using MelreRel.Utilities.Math;
 using Microsoft.VisualBasic.FileIO;
 
 namespace MelreRel.Revit.BuildingEnergy.Analysis

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Ac.AppApi;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Analysis;
 using Autodesk.Revit.DB.Mechanical;
@@ -21,8 +20,6 @@ using static MelreRel.Geometry.SplitUtils.SplitUtils;
 using MelreRel.Revit.BuildingEnergy.Analysis.EnergyData;
 using static MelreRel.Revit.UnitUtilities.UnitsFromApiConversionExtensionMethods;
 using static MelreRel.Revit.UnitUtilities.UnitsToApiConversionExtensionMethods;
-using static MelreRel.Revit.BuildingEnergy.BuildingEnergyUtils;
-using static MelreRel.Revit.BuildingEnergy.Analysis.EnergyRevitUtils;
 using static MelreRel.Utilities.StringUtils;
 
 namespace MelreRel.Revit.BuildingEnergy.Analysis

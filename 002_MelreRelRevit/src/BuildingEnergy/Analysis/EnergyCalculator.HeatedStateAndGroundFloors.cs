@@ -5,16 +5,11 @@ using System.Security.Cryptography;
 using Autodesk.Revit.DB;
 using MelreRel.Revit.Extentions.Common;
 using Autodesk.Revit.DB.Analysis;
-using GlobalConstants;
-using GlobalConstants.RoomAreaConstantsMelreRel;
-using MelreRel.Revit.BuildingEnergy.Analysis.AnalyticalModelUtilsMelreRel;
 using Autodesk.Revit.DB.Mechanical;
-using MelreRel.Revit.BuildingEnergy.Gbxml2ElementConstants;
 using MelreRel.Revit.Extentions;
 using MelreRel.ProgressBar;
 using MelreRel.Revit.UnitUtilities;
 using System.Data;
-using RevitSystemParameter = GlobalConstants.RevitSystemParameterMelreRel;
 
 
 namespace MelreRel.Revit.BuildingEnergy.Analysis

@@ -10,13 +10,8 @@ using MelreRel.Revit.Extentions.Common;
 using MelreRel.Revit.BuildingEnergy.Analysis.EnergyData;
 using System.Runtime.CompilerServices;
 using System.Xml.Serialization;
-using MelreRel.GlobalConstants;
 using MelreRel.Utilities;
-using MelreRel.Revit.ICustomExporter;
 using Autodesk.Revit.UI;
-using exporter;
-using MelreRel.Utilities.PathExecution;
-using Product = Autodesk.Revit;
 
 namespace MelreRel.Revit.BuildingEnergy.Analysis
 {

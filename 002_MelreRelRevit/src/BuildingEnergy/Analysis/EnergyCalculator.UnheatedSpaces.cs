@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-using Ac.AppApi;
-
 using MelreRel.Revit.Extentions;
 using MelreRel.Revit.Extentions.Common;
 
@@ -16,7 +14,6 @@ using MelreRel.Revit.BuildingEnergy.Analysis.EnergyData;
 using MelreRel.ElementUtils;
 using MelreRel.Revit.UnitUtilities;
 using MelreRel.ProgressBar;
-using Ac.Products.Revit;
 using Ac.Mui;
 using Autodesk.Revit.DB.Architecture;
 

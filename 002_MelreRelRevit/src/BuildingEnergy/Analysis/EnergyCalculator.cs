@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using MelreRel.EARevit.Utilities;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.Attributes;
@@ -11,7 +10,6 @@ using MelreRel.ElementUtils;
 using MelreRel.Revit.UnitUtilities;
 using DocumentRefreshUtils = MelreRel.ElementUtils.DocumentRefreshUtils;
 using MelreRel.Revit.BuildingEnergy.Analysis.EnergyData;
-using MelreRel.EARevit.Elements.Strukture;
 using MelreRel.Revit.Extentions.Common;
 using MelreRel.Revit.Extentions.Common.Normatives;
 
