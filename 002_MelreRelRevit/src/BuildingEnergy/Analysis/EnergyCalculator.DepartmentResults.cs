@@ -12,7 +12,7 @@ using MelreRel.Revit.Extentions.Common;
 using System.Transactions;
 
 using System.Data;
-using storage21 = MelreRel.Revit.BuildingEnergy.Analysis.StorageData;
+using MelreRel.Revit.BuildingEnergy.Analysis.StorageData;
 using System.Runtime.CompilerServices;
 using MelreRel.Licensing;
 
@@ -42,7 +42,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                                 let Agregate_Area = Agregate_Area1.DUT_SQUARE_METERS_FromApi()
                                 let Agregate_Qha = Agregate_Qh / Agregate_Area
                                 let Agregate_Qca = Agregate_Qc / Agregate_Area
-                                select new storage21.AgregationData
+                                select new AgregationData
                                 {
                                     // The unheated figures start at zero and stay zero for any
                                     // department with no heated spaces.
