@@ -165,7 +165,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
         private double GetDelta_Teta_itwe_Celcius(SpatialElement element) {
             try {
                 double tetaIC_WD_1e = GetTetaCelcius(element);
-                double tetaIC_WE_1e = GetTetaCelcius((Element)element, EnergyParametersConstantsBE.Teta_itwe_ParameterName);
+                double tetaIC_WE_1e = GetTetaCelcius(element, EnergyParametersConstantsBE.Teta_itwe_ParameterName);
 
                 return tetaIC_WD_1e - tetaIC_WE_1e;
             }
@@ -191,7 +191,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
             θit_WE = 0.0;
 
             double tetaIC_WD = GetTetaCelcius(se);                                     // schedule : ND - P.1
-            double tetaIC_WE = GetTetaCelcius((Element)se, EnergyParametersConstantsBE.Teta_itwe_ParameterName);
+            double tetaIC_WE = GetTetaCelcius(se, EnergyParametersConstantsBE.Teta_itwe_ParameterName);
 
             int aredCalc = 1;
 
@@ -298,7 +298,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
 
         private double GetTemperatureDiferenceTetaEMN(SpatialElement se, string parameterName) {
             try {
-                return GetTetaCelcius((Element)se, parameterName) - _tetaEMNCelcius;
+                return GetTetaCelcius(se, parameterName) - _tetaEMNCelcius;
             }
             catch (Exception) {
             }
@@ -339,7 +339,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
             double Hge = baseElement.Hge;
 
             double beta = GetBeta(baseElement);
-            double tetaIc = GetTetaCelcius((Element)se, EnergyParametersConstantsBE.Teta_it_WD_ParameterName);
+            double tetaIc = GetTetaCelcius(se, EnergyParametersConstantsBE.Teta_it_WD_ParameterName);
 
             double Qg = ((Hg * (tetaIc - _tetaEMCelcius))
                          - (Hgi * _tetaIMCelcius * System.Math.Cos(2 * System.Math.PI * ((_m - 1) / 12)))
@@ -347,7 +347,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
                          * _UsageDaysPerMonth * 24 * System.Math.Pow(10, -3);
 
             // The weekend part uses the weekend setpoint with the same ground terms.
-            tetaIc = GetTetaCelcius((Element)se, EnergyParametersConstantsBE.Teta_it_WE_ParameterName);
+            tetaIc = GetTetaCelcius(se, EnergyParametersConstantsBE.Teta_it_WE_ParameterName);
 
             double QgWE = ((Hg * (tetaIc - _tetaEMCelcius))
                            - (Hgi * _tetaIMCelcius * System.Math.Cos(2 * System.Math.PI * ((_m - 1) / 12)))
@@ -446,7 +446,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
 
             baseElement.Hgi = h * P * (_liamdaGR / dw) * Math.Sqrt(2 / (Math.Pow(1 + (_delta / dw), 2) + 1));
 
-            double tetaIC = GetTetaCelcius((baseElement as agaEnergyAnalysisSurface).EnergySpace.SpatialElement);
+            double tetaIC = GetTetaCelcius(surf.EnergySpace.SpatialElement);
             // Pg is the steady loss at the monthly mean outdoor temperature plus the external
             // periodic part.
             baseElement.Pg = (baseElement.Hg * (tetaIC - _tetaEMCelcius)) + (baseElement.Hge * _tetaEMDCelcius);
@@ -501,7 +501,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
             // height times perimeter.
             baseElement.Hgi = Fs * (_liamdaGR / dt) * Math.Sqrt(2 / (Math.Pow(1 + (_delta / dt), 2) + 1));
 
-            double tetaIC = GetTetaCelcius((baseElement as agaEnergyAnalysisSurface).EnergySpace.SpatialElement);
+            double tetaIC = GetTetaCelcius(surf.EnergySpace.SpatialElement);
             baseElement.Pg = (baseElement.Hg * (tetaIC - _tetaEMCelcius)) + (baseElement.Hge * _tetaEMDCelcius);
         }
 
