@@ -320,8 +320,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             try
                 {
                 Autodesk.Revit.DB.Element objectType = element.GetObjectTypeAsElement();
-                double rse = ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(objectType, EnergyParametersConstantsBE.Rse_ParameterName);
-                return rse;
+                return ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(objectType, EnergyParametersConstantsBE.Rse_ParameterName);
                 }
             catch (Exception)
                 {
@@ -507,8 +506,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             Autodesk.Revit.DB.Parameter p = ParameterUtilsAc.GetParameter(se, parameterName);
             if (p != null)
                 {
-                double valor = UnitsToApiConversionExtensionMethods.DUT_WATTS_ToApi(value);
-                p.Set(valor);
+                p.Set(UnitsToApiConversionExtensionMethods.DUT_WATTS_ToApi(value));
                 }
             #endregion
             }

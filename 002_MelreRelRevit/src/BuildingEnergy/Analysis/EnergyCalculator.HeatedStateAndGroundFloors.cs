@@ -202,7 +202,6 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
         private void CalculateHgFloorWithoutWalls(ref EnergyData.agaDataBase baseElement)
         {
             var floor = baseElement as EnergyData.agaEnergyAnalysisSurface;
-            List<string> analysis = new List<string>();
             var alg = GetHgFloorAlgorithm(floor);
             switch (alg)
             {
@@ -401,7 +400,6 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 {
                     case EnergySurfacesDataTypeEnum.Surface:
                         ToRoomSpatialElement = item.Surface.ToRoomSpatialElement;
-                        var OriginatingElement = item.Surface.OriginatingElement;
                         Hel = item.Surface.Hel;
                         Hpsi = item.Surface.Hpsi;
                         Hg = item.Surface.Hg;
@@ -410,7 +408,6 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                         break;
                     case EnergySurfacesDataTypeEnum.Opening:
                         ToRoomSpatialElement = item.Opening.ToRoomSpatialElement;
-                        var OriginatingElement1 = item.Opening.OriginatingElement;
                         Hel = item.Opening.Hel;
                         Hpsi = item.Opening.Hpsi;
                         Hg = item.Opening.Hg;
@@ -419,7 +416,6 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                         break;
                     case EnergySurfacesDataTypeEnum.AdditionalObject:
                         ToRoomSpatialElement = item.AdditionalObject.ToRoomSpatialElement;
-                        var OriginatingElement2= item.AdditionalObject.OriginatingElement;
                         Hel = item.AdditionalObject.Hel;
                         Hpsi = item.AdditionalObject.Hpsi;
                         Hg = item.AdditionalObject.Hg;

@@ -164,8 +164,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
         public bool InitIsCalculator(string libraryLocation)
         {
             _IsCalculator = new IsCalculator();
-            bool IsInitialized = _IsCalculator.Init(_uiApp, libraryLocation);
-            return IsInitialized;
+            return _IsCalculator.Init(_uiApp, libraryLocation);
         }
         /// <summary>
         /// Recalculates Q for every space, then aggregates the results into project totals. The

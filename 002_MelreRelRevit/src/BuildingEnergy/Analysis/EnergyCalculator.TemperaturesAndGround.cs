@@ -65,8 +65,6 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
         }
 
         private void CalculatePrh(ref agaEnergyAnalysisSpace space) {
-            _ = space.SpatialElement;
-
             CalculatePrh(ref space, ref space.Prh, space.Fi_gain);
         }
 
@@ -85,8 +83,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
 
                 // Ph is treated as watts here; Ph_1e is the same value in internal API units for
                 // writing back.
-                double Ph_temp = Ph;
-                double Ph_1e = UnitsToApiConversionExtensionMethods.DUT_WATTS_ToApi(Ph_temp);
+                double Ph_1e = UnitsToApiConversionExtensionMethods.DUT_WATTS_ToApi(Ph);
 
                 #endregion Ph filter
 
@@ -105,7 +102,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
 
                 // Prh is returned both through the ref argument and on the space, because callers
                 // may pass a reference other than space.Prh.
-                double Prh_temp = (Ph_temp + (surfaceQT * _krh));
+                double Prh_temp = (Ph + (surfaceQT * _krh));
                 Prh = Prh_temp;
                 space.Prh = Prh_temp;
 
@@ -124,7 +121,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
                 if (CoolingP) {
                     #region write spaceFi_gain
 
-                    double spaceFi_gain_1e = UnitsToApiConversionExtensionMethods.DUT_WATTS_ToApi((Ph_temp + space.Fi_gain) * -1);
+                    double spaceFi_gain_1e = UnitsToApiConversionExtensionMethods.DUT_WATTS_ToApi((Ph + space.Fi_gain) * -1);
 
                     spatialElement.SetParameterValue(BuiltInParameter.ROOM_DESIGN_COOLING_LOAD_PARAM, spaceFi_gain_1e);
 

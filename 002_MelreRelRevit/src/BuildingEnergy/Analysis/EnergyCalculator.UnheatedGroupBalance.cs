@@ -85,7 +85,6 @@ public partial class EnergyCalculator
             {
                 case EnergySurfacesDataTypeEnum.Surface:
                     toSpace = energySurfacesData.Surface.ToRoomSpatialElement;
-                    var surface = energySurfacesData.Surface.OriginatingElement;
                     el = energySurfacesData.Surface.Hel;
                     psi = energySurfacesData.Surface.Hpsi;
                     g = energySurfacesData.Surface.Hg;
@@ -93,7 +92,6 @@ public partial class EnergyCalculator
                     break;
                 case EnergySurfacesDataTypeEnum.Opening:
                     toSpace = energySurfacesData.Opening.ToRoomSpatialElement;
-                    var opening = energySurfacesData.Opening.OriginatingElement;
                     el = energySurfacesData.Opening.Hel;
                     psi = energySurfacesData.Opening.Hpsi;
                     g = energySurfacesData.Opening.Hg;
@@ -101,7 +99,6 @@ public partial class EnergyCalculator
                     break;
                 case EnergySurfacesDataTypeEnum.AdditionalObject:
                     toSpace = energySurfacesData.AdditionalObject.ToRoomSpatialElement;
-                    var additionalObject = energySurfacesData.AdditionalObject.OriginatingElement;
                     el = energySurfacesData.AdditionalObject.Hel;
                     psi = energySurfacesData.AdditionalObject.Hpsi;
                     g = energySurfacesData.AdditionalObject.Hg;

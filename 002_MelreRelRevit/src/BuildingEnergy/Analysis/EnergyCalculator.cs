@@ -202,8 +202,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
 
                 // Get_krh returns 0 when the parameter is missing, empty or not a double, so krh
                 // silently becomes 0 in those cases.
-                var tmp = Get_krh();
-                _krh = tmp.DUT_WATTS_PER_SQUARE_METER_FromApi();
+                _krh = Get_krh().DUT_WATTS_PER_SQUARE_METER_FromApi();
                 _AnnualUsageDays = ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(projectInfo, EnergyParametersConstantsBE.AnnualUsageDays_ParameterName);
                 _DailyUsageTime = ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(projectInfo, EnergyParametersConstantsBE.DailyUsageTime_ParameterName);
                 _UsageDaysPerWeek = ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(projectInfo, EnergyParametersConstantsBE.UsageDaysPerWeek_ParameterName);
@@ -325,9 +324,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
         {
             var projectInfo = _document.ProjectInformation;
             
-            var paramenterName = EnergyParametersConstantsBE.krh_ParameterName;
-            
-            var param = ParameterUtilsAc.GetParameter(projectInfo, paramenterName);
+            var param = ParameterUtilsAc.GetParameter(projectInfo, EnergyParametersConstantsBE.krh_ParameterName);
                 
             if (param == null)
                 return 0d; //ERROR
