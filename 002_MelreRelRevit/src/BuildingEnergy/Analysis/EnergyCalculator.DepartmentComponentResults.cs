@@ -9,7 +9,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
     /// </summary>
     public partial class EnergyCalculator
     {
-        #region XXX.1.30 Вспомогательные методы анализа
+        #region Вспомогательные методы анализа
 
         /// <summary>
         /// Writes one results row per department, in ascending department order, with the

@@ -160,9 +160,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
         #region Bu
         private double GetBu(SpatialElement room, Element element, agaDataBase baseElement)
             {
-            #region 11
             return 1.0;
-            #endregion
             }
         #endregion
 
@@ -397,7 +395,6 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
         #region Energy Parameters SpatialElement
         private void SetTau(ref agaEnergyAnalysisSpace space)
             {
-            #region 12
             try
                 {
                 Autodesk.Revit.DB.SpatialElement se = space.SpatialElement;
@@ -418,7 +415,6 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             catch (Exception)
                 {
                 }
-            #endregion
             }
         #endregion
 
@@ -470,13 +466,11 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             }
         private void CalculateAndSetPh(agaEnergyAnalysisSpace space)
             {
-            #region 31
             space.Ph = space.Pev + space.Pin + space.Pnv + space.Pde + space.Pel + space.Pg + space.Ppsi;
             // The gain is taken off after all loss terms are added up. A result below zero is not
             // clamped.
             space.Ph = space.Ph - space.Fi_gain;
             SetParameterP(space.SpatialElement, EnergyParametersConstantsBE.Ph_ParameterName, space.Ph);
-            #endregion
             }
 
         private double GetTemperatureDiference_teta_et(Autodesk.Revit.DB.SpatialElement se)
@@ -492,7 +486,6 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             }
         static public void SetParameterP(Autodesk.Revit.DB.SpatialElement se, string parameterName, double value)
             {
-            #region 97
             // When parameter writing is switched off, the P values are still returned to callers
             // but the model is left unchanged.
             if (WriteParameterQ == false)
@@ -508,7 +501,6 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 {
                 p.Set(UnitsToApiConversionExtensionMethods.DUT_WATTS_ToApi(value));
                 }
-            #endregion
             }
 
         #region Hnv
