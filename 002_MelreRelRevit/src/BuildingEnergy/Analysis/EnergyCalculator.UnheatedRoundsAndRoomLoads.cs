@@ -22,7 +22,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
         {
             try
             {
-                double teta = 0;
+                double Fhg = 0;
                 Progress.ProgressInit(qSpaces.Count() * cycleCount);
 
                 // Every space starts at 0 °C converted to API units unless initialValueFromField
@@ -54,27 +54,27 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 // Each round visits every room in qRoomsIds order. Later rooms in a round use
                 // values already written for earlier rooms, and the document is regenerated once
                 // per round, so more rounds let the temperatures settle.
-                for (int ix = 0; ix < cycleCount; ix++)
+                for (int round = 0; round < cycleCount; round++)
                 {
-                    foreach (string rUuid in qRoomsIds)
+                    foreach (string roomUid in qRoomsIds)
                     {
-                        IEnumerable<acEnergyAnalysisDetailModel.EnergyAnalysisUnheatedSpacesData> spaces = qSpaces.Where(item => item.roomUid == rUuid);
-                        List<agaEnergyAnalysisSpace> spaces1 = new List<agaEnergyAnalysisSpace>();
+                        IEnumerable<acEnergyAnalysisDetailModel.EnergyAnalysisUnheatedSpacesData> spaces = qSpaces.Where(item => item.roomUid == roomUid);
+                        List<agaEnergyAnalysisSpace> roomSpaces = new List<agaEnergyAnalysisSpace>();
                         foreach (acEnergyAnalysisDetailModel.EnergyAnalysisUnheatedSpacesData s in spaces)
                         {
-                            spaces1.Add(s.space);
+                            roomSpaces.Add(s.space);
                         }
                         try
                         {
                             // A room id with no matching spaces throws here. The exception is
                             // swallowed, so the progress comment keeps its previous text.
-                            Progress.SetComment(spaces1[0].SpatialElement.Number);
+                            Progress.SetComment(roomSpaces[0].SpatialElement.Number);
                         }
                         catch
                         {
 
                         }
-                        if (!RecalculateUnheatedTeta4Space(spaces1, _listToRoom, teta, tetaParameterName, calculateSpaces))
+                        if (!RecalculateUnheatedTeta4Space(roomSpaces, _listToRoom, Fhg, tetaParameterName, calculateSpaces))
                             return false;
 
                         Progress.ProgressNext();

@@ -26,7 +26,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             Progress.SetStatus(Localization.GetString("message003"));
             Progress.ProgressMargue();
             Progress.HideCancelButton();
-            var _tetaParameterName = tetaParameterName;
+            var parameterName = tetaParameterName;
             var bTeta = false;
 
             // A null parameter name selects the default teta_it parameter and sets bTeta, which is
@@ -34,12 +34,12 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             if (tetaParameterName == null)
             {
                 bTeta = true;
-                _tetaParameterName = EnergyParametersConstantsBE.Teta_it_ParameterName;
+                parameterName = EnergyParametersConstantsBE.Teta_it_ParameterName;
             }
 
 
             // unheated spaces in energy analysis with the unique id of their room
-            var singelRooms = _energyData.Spaces.Select(space => new { space, heated = Get_WarmSpace(space.SpatialElement) })
+            var unheatedSpaces = _energyData.Spaces.Select(space => new { space, heated = Get_WarmSpace(space.SpatialElement) })
                 .Select(d => new { d, ei = new ElementInfoCS(d.space.SpatialElement, true) })
                 .Select(d => new { d, room = d.ei?.Room })
                 .Select(d => new { d, roomUid = d.room?.UniqueId })
@@ -54,13 +54,13 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             // When initialValueFromField is null or empty every unheated space gets 0 °C converted
             // to API units; otherwise each space is seeded from its own field value, and that
             // value carries over to any later space in the loop.
-            foreach (var item in singelRooms)
+            foreach (var item in unheatedSpaces)
             {
                 if (!string.IsNullOrEmpty(initialValueFromField))
                 {
                     initialValue = item.space.SpatialElement.GetParameterValueAsDoubleNotNullable(initialValueFromField);
                 }
-                item.space.SpatialElement.SetParameterValue(_tetaParameterName, initialValue);
+                item.space.SpatialElement.SetParameterValue(parameterName, initialValue);
             }
 
             _document.RegenerateDocument();
@@ -69,17 +69,17 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             GC.Collect();
 
 
-            // singelRooms is a deferred LINQ query; Count() and each later foreach rerun
+            // unheatedSpaces is a deferred LINQ query; Count() and each later foreach rerun
             // Get_WarmSpace and ElementInfoCS for every space, so a change in heated state between
             // passes changes which spaces are returned.
-            if (singelRooms.Count() == 0) return true;
+            if (unheatedSpaces.Count() == 0) return true;
 
             // list of distinct rooms
-            var listRediinctRoomsUids = singelRooms.Select(item => item.roomUid).Distinct().ToList();
+            var distinctRoomUids = unheatedSpaces.Select(item => item.roomUid).Distinct().ToList();
 
 
             // set start teta to rooms also teta for unheated roo,
-            foreach (var item in singelRooms)
+            foreach (var item in unheatedSpaces)
             {
                 // set a initial teta value to the parameter field in revit and in model
 
@@ -91,10 +91,10 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 switch (_tetaCalculationMethod)
                 {
                     case TetaCalculationMethodEnum.HVACTemperature:
-                        room.SetParameterValue(_tetaParameterName, this._tetaE);
+                        room.SetParameterValue(parameterName, this._tetaE);
                         break;
                     case TetaCalculationMethodEnum.Numeric:
-                        room.SetParameterValue(_tetaParameterName, this._teta_et_Celcius);
+                        room.SetParameterValue(parameterName, this._teta_et_Celcius);
                         break;
                     default:
                         break;
@@ -119,7 +119,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             if (this._listToRoom == null)
             {
                 this._listToRoom = new List<EnergySurfacesData>();
-                foreach (var ei in singelRooms)
+                foreach (var ei in unheatedSpaces)
                 {
                     if (ei.space.AdditionalObjects != null)
                     {
@@ -162,16 +162,16 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 }
             }
 
-            var TetaItJ_k1 = 0.0;
+            var Fhg = 0.0;
 
 
 
 
 
 
-            // tr lists unheated spaces that border other unheated spaces, ordered by how many such
+            // This lists unheated spaces that border other unheated spaces, ordered by how many such
             // surfaces they have; here it only feeds allSpaces.
-            var tr = this._listToRoom.Where(item => item.ToRoomType == ToRoomTypeEnum.UnHeated)
+            var spacesWithUnheatedNeighbours = this._listToRoom.Where(item => item.ToRoomType == ToRoomTypeEnum.UnHeated)
                 .GroupBy(item => item.Space)
                 .Select(g => new { g, count = g.Count() })
                 .OrderBy(d => d.count)
@@ -180,12 +180,12 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
 
             HashSet<agaEnergyAnalysisSpace> allSpaces = new HashSet<agaEnergyAnalysisSpace>();
 
-            foreach (var item in tr)
+            foreach (var item in spacesWithUnheatedNeighbours)
             {
                 allSpaces.Add(item.Space);
             }
 
-            foreach (var item in singelRooms)
+            foreach (var item in unheatedSpaces)
             {
                 allSpaces.Add(item.space);
             }
@@ -194,13 +194,13 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             // 12 steps, while ProgressNext runs once per distinct room uid, so the bar can stop
             // short of its total when several spaces share a room.
             Progress.ProgressInit(allSpaces.Count() * cycleCount);
-            for (int kn = 0; kn < cycleCount; kn++)
+            for (int cycle = 0; cycle < cycleCount; cycle++)
             {
                 // Spaces sharing one room uid are balanced together; a null uid groups all spaces
                 // without a room into one batch.
-                foreach (var u in listRediinctRoomsUids)
+                foreach (var roomUid in distinctRoomUids)
                 {
-                    var spaces = singelRooms.Where(item => item.roomUid == u);
+                    var spaces = unheatedSpaces.Where(item => item.roomUid == roomUid);
                     var spacesList = new List<agaEnergyAnalysisSpace>();
                     foreach (var space in spaces)
                     {
@@ -218,7 +218,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
 
                     // A failed space balance aborts the whole run immediately, leaving parameters
                     // at the values from the last completed step.
-                    if (!RecalculateUnheatedTeta4Space(spacesList, _listToRoom, TetaItJ_k1, _tetaParameterName, bTeta))
+                    if (!RecalculateUnheatedTeta4Space(spacesList, _listToRoom, Fhg, parameterName, bTeta))
                     {
                         return false;
                     }
@@ -245,7 +245,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             try
             {
                 // unheated spaces in energy analysis with the unique id of their room
-                var singelRooms = _energyData.Spaces.Select(space => new { space, heated = Get_WarmSpace(space.SpatialElement) })
+                var unheatedSpaces = _energyData.Spaces.Select(space => new { space, heated = Get_WarmSpace(space.SpatialElement) })
                 .Select(d => new { d, ei = new ElementInfoCS(d.space.SpatialElement, true) })
                 .Select(d => new { d, room = d.ei?.Room })
                 .Select(d => new { d, roomUid = d.room?.UniqueId })
@@ -258,7 +258,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 qSpaces = new List<acEnergyAnalysisDetailModel.EnergyAnalysisUnheatedSpacesData>();
 
 
-                foreach (var s in singelRooms)
+                foreach (var s in unheatedSpaces)
                 {
                     var info = new acEnergyAnalysisDetailModel.EnergyAnalysisUnheatedSpacesData()
                     {

@@ -218,13 +218,13 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                     // to weekend days at 4 weeks per month. Example: 213 days and 5 usage days per
                     // week give 213/30.5 ≈ 6.98, and 2·4·6.98 ≈ 55.9 weekend days, which leaves
                     // 157.1 usage days.
-                    double _DaysInThisMonth = _DaysPerMonth / 30.5;
-                    double _WeekendDaysInThisMonth = (7 - _UsageDaysPerWeek) * 4 * _DaysInThisMonth;
+                    double monthsInSeason = _DaysPerMonth / 30.5;
+                    double weekendDaysInSeason = (7 - _UsageDaysPerWeek) * 4 * monthsInSeason;
                     // In season mode the project's annual usage-day value is overwritten by the
                     // derived seasonal usage days.
-                    _AnnualUsageDays = _DaysPerMonth - _WeekendDaysInThisMonth;
+                    _AnnualUsageDays = _DaysPerMonth - weekendDaysInSeason;
                     _UsageDaysPerMonth = _AnnualUsageDays;
-                    _WeekendDaysPerMonth = _WeekendDaysInThisMonth;
+                    _WeekendDaysPerMonth = weekendDaysInSeason;
                 }
 
                 else
@@ -257,12 +257,12 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                         var tetaIM = ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(projectInfo, EnergyParametersConstantsBE.TetaITM_ParameterName);
                         _tetaIMCelcius = tetaIM.DUT_CELSIUS_FromApi();
 
-                        var teta_ihwd = ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(projectInfo, EnergyParametersConstantsBE.Delta_Teta_ihwd_ParameterName);
-                        _Delta_Teta_ihwd_Celcius = teta_ihwd.DUT_CELSIUS_FromApi();
-                        teta_ihwd = ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(projectInfo, EnergyParametersConstantsBE.Delta_Teta_ic_ParameterName);
-                        _Delta_Teta_ic_Celcius = teta_ihwd.DUT_CELSIUS_FromApi();
-                        teta_ihwd = ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(projectInfo, EnergyParametersConstantsBE.Delta_Teta_ihwe_ParameterName);
-                        _Delta_Teta_ihwe_Celcius = teta_ihwd.DUT_CELSIUS_FromApi();
+                        var deltaTeta = ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(projectInfo, EnergyParametersConstantsBE.Delta_Teta_ihwd_ParameterName);
+                        _Delta_Teta_ihwd_Celcius = deltaTeta.DUT_CELSIUS_FromApi();
+                        deltaTeta = ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(projectInfo, EnergyParametersConstantsBE.Delta_Teta_ic_ParameterName);
+                        _Delta_Teta_ic_Celcius = deltaTeta.DUT_CELSIUS_FromApi();
+                        deltaTeta = ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(projectInfo, EnergyParametersConstantsBE.Delta_Teta_ihwe_ParameterName);
+                        _Delta_Teta_ihwe_Celcius = deltaTeta.DUT_CELSIUS_FromApi();
                         break;
                     case TetaCalculationMethodEnum.Numeric:
                         // In Numeric mode the project values are read as plain Celsius numbers and
