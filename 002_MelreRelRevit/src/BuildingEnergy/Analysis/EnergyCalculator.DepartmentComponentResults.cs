@@ -28,7 +28,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             // line up with rows filled in sorted order. Rooms with the same department value fall
             // into one group however they are spread through the list.
             var
-                relivant_items1 = 
+                departmentTotals = 
                                     (
                                         from l1 
                                         in _energyData.Spaces
@@ -119,21 +119,21 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             // Each group becomes exactly one row position. rowIndex is passed by ref into every
             // write below, so any change a write makes to it carries over to the next write and to
             // the next department.
-            foreach (var l1 in relivant_items1)
+            foreach (var l1 in departmentTotals)
             {
                 // add row or increment rowIndex
                 if (rowIndex < 0)
                 {
                     // The new row is only created and filled with the department key here. The
                     // component values are written afterwards by the calls below.
-                    var roww = _calculationResults.NewRow();
+                    var row = _calculationResults.NewRow();
                     // This column holds the department name rather than an element number, so rows
                     // produced here can be told apart from room rows only by their content.
-                    roww[@"ElementNumber"] = l1.Number; // <===== DEPARTMENT
+                    row[@"ElementNumber"] = l1.Number; // <===== DEPARTMENT
 
                     // The row must be added to the table before the values are written, so that
                     // the writes below can reach it.
-                    _calculationResults.Rows.Add(roww);
+                    _calculationResults.Rows.Add(row);
                 }
                 else
                 {

@@ -74,9 +74,9 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                                  number = g.Key, Agregate_Qh, Agregate_Qc, Agregate_AreaU, Agregate_Qhu, Agregate_Qcu
                              };
 
-            foreach (var itm1 in warmSpaces)
+            foreach (var heatedGroup in warmSpaces)
             {
-                var aggregations = groupResults.Where(arr => arr.Number == itm1.number);
+                var aggregations = groupResults.Where(arr => arr.Number == heatedGroup.number);
                 // Heated figures are copied only when exactly one overall group has the same
                 // department key; with zero or several matches, the zero defaults are left in
                 // place.
@@ -85,9 +85,9 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                     var aggregation = aggregations.FirstOrDefault();
                     // The list was materialised with ToList, so this change persists into the loop
                     // below.
-                    aggregation.Agregate_AreaU = itm1.Agregate_AreaU;
-                    aggregation.Agregate_Qcu = itm1.Agregate_Qcu;
-                    aggregation.Agregate_Qhu = itm1.Agregate_Qhu;
+                    aggregation.Agregate_AreaU = heatedGroup.Agregate_AreaU;
+                    aggregation.Agregate_Qcu = heatedGroup.Agregate_Qcu;
+                    aggregation.Agregate_Qhu = heatedGroup.Agregate_Qhu;
                 }
             }
 

@@ -222,7 +222,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             try
             {
                 // Additional objects never get a heat capacity.
-                if (baseElement is agaEnergyAnalysisAdditionalObject agaO)
+                if (baseElement is agaEnergyAnalysisAdditionalObject)
                 {
                     return; //neny to volny objekt
                 }
@@ -264,7 +264,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                                     // between ki and ke. A point one wall width along the wall
                                     // normal is tested first, then a point the same distance the
                                     // other way.
-                                    if (baseElement is agaEnergyAnalysisSurface a)
+                                    if (baseElement is agaEnergyAnalysisSurface surface)
                                     {
                                         // Returning here skips the k, Cm and Am assignments, so
                                         // earlier values stay on the element.
@@ -272,7 +272,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
 
                                         var direction = w.Orientation.Normalize();
                                         bool noFlip = false; //pouzije se pruchozi vyredek pro pak reverzni smer ke statnim castem
-                                        var polyloop = a.EnergyElement.GetPolyloops().FirstOrDefault();
+                                        var polyloop = surface.EnergyElement.GetPolyloops().FirstOrDefault();
 
                                         double width = w.Width;
                                         var pointToTest = polyloop.Centroid + direction * width;
@@ -319,15 +319,15 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
 
                         // If no room is found at either point, k stays 0, so Cm becomes 0 and Am
                         // is left unset.
-                        var a0 = baseElement.AreaNetto.DUT_SQUARE_METERS_FromApi();
+                        var area = baseElement.AreaNetto.DUT_SQUARE_METERS_FromApi();
                         baseElement.k = k;
-                        baseElement.Cm = k * a0;
+                        baseElement.Cm = k * area;
                         // Am = Cm² / (A * k²) is only computed when k is non-zero, to avoid
                         // dividing by zero. It works out to A, so 20 m² with k = 50 gives Cm =
                         // 1000 and Am = 20.
                         if (Math.Abs(k) > 0.0001)
                         {
-                            baseElement.Am = Math.Pow(baseElement.Cm, 2) / (a0 * Math.Pow(k, 2));
+                            baseElement.Am = Math.Pow(baseElement.Cm, 2) / (area * Math.Pow(k, 2));
                         }
                     }
                 }

@@ -122,10 +122,10 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             {
             try
                 {
-                int intermittent = ParameterUtilsAc.GetParameterValueAsInteger(room, EnergyParametersConstantsBE.FloorNumber_ParameterName, -25);
+                int floorNumber = ParameterUtilsAc.GetParameterValueAsInteger(room, EnergyParametersConstantsBE.FloorNumber_ParameterName, -25);
                 // The integer read here is the floor number. If the parameter is missing it reads
                 // as -25, which is below 6 and so selects _Delta_kw0.
-                if (intermittent < 6)
+                if (floorNumber < 6)
                     {
                     return _Delta_kw0;
                     }
@@ -253,11 +253,11 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 // CorrectUinternal from dividing by zero.
                 if (Math.Abs(u1) > 0.001)
                     {
-                    if (baseElement is agaEnergyAnalysisSurface ese)
+                    if (baseElement is agaEnergyAnalysisSurface surface)
                         {
                         // Only adjacent surfaces, and openings in them, have their U corrected for
                         // surface resistances. Exterior U values are returned as read.
-                        if (ese.EnergyElement.SurfaceType == AnalyticalSurfaceTypes.ADJ || ese.EnergyElement.SurfaceType == AnalyticalSurfaceTypes.ADJ_AIR)
+                        if (surface.EnergyElement.SurfaceType == AnalyticalSurfaceTypes.ADJ || surface.EnergyElement.SurfaceType == AnalyticalSurfaceTypes.ADJ_AIR)
                             {
                             u1 = CorrectUinternal(u1, objectType);
                             }
@@ -716,11 +716,11 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             double Kg = 0.0;
             try
                 {
-                double piso = ParameterUtilsAc.GetParameterValueAsInteger(se, EnergyParametersConstantsBE.FloorNumber_ParameterName, 0);
+                double floorNumber = ParameterUtilsAc.GetParameterValueAsInteger(se, EnergyParametersConstantsBE.FloorNumber_ParameterName, 0);
                 // _numberOfFloors / 2 is integer division if _numberOfFloors is an integer.
                 // Example: 6 floors, floor 1 gives |3 - 1 + 1| * 0.05 / 2.449 = 0.061. Zero floors
                 // gives a division by zero that produces NaN or infinity, not an exception.
-                Kg = Math.Abs(_numberOfFloors / 2 - piso + 1) * 0.05 / Math.Sqrt(_numberOfFloors);
+                Kg = Math.Abs(_numberOfFloors / 2 - floorNumber + 1) * 0.05 / Math.Sqrt(_numberOfFloors);
                 }
             catch (Exception)
                 {
@@ -738,10 +738,10 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 if (point != null)
                     {
                     // The elevation is a length, converted to metres like _MaximumElevation.
-                    double xx = DUT_METERS_FromApi(point.Z);
+                    double elevation = DUT_METERS_FromApi(point.Z);
                     // h is the height below _MaximumElevation. It stays 0 when the element has no
                     // location point.
-                    h = _MaximumElevation - xx;
+                    h = _MaximumElevation - elevation;
                     }
                 }
             catch (Exception)
@@ -766,7 +766,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 // still have their parameters written.
                 if (Get_SpaceType(se) == EnergyParametersConstantsBE.SpaceType_Value_T)
                     {
-                    double Dkb = ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(se, EnergyParametersConstantsBE.Dkc_ParameterName);
+                    double Dkc = ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(se, EnergyParametersConstantsBE.Dkc_ParameterName);
                     double armpd = 0.0;
                     if (se is Autodesk.Revit.DB.Mechanical.Space)
                         {
@@ -783,7 +783,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
 
                     // With no area per person there are no persons to count, and Hde stays 0.
                     if (Math.Abs(nmpd) > 0.001)
-                        Hde = 0.525 * Dkb * (_Apd / nmpd) * _k_d1 * _k_d2 * (1 + 0.2 * h);
+                        Hde = 0.525 * Dkc * (_Apd / nmpd) * _k_d1 * _k_d2 * (1 + 0.2 * h);
                     }
                 Autodesk.Revit.DB.Parameter p = ParameterUtilsAc.GetParameter(se, EnergyParametersConstantsBE.Hde_ParameterName);
                 if (p != null)

@@ -444,14 +444,14 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 else
                     tetaCelcius = _teta_et_Celcius;
 
-                var sum11 = Hel + Hpsi;
-                numerator += sum11;
-                numeratorSingleChoise += sum11 * tetaCelcius;
+                var hTransmission = Hel + Hpsi;
+                numerator += hTransmission;
+                numeratorSingleChoise += hTransmission * tetaCelcius;
 
                 // Both Hg and Hge go into the denominator, but in the numerator Hg is weighted by
                 // _tetaEMCelcius and Hge by the space's current temperature minus _tetaEMDCelcius.
-                var sum21 = Hg + Hge;
-                numerator += sum21;
+                var hGround = Hg + Hge;
+                numerator += hGround;
                 numeratorSingleChoise += Hg * _tetaEMCelcius;
                 // This reads the space's own temperature as currently stored in the model, so the
                 // result depends on the value written by an earlier pass, and repeated calls
@@ -467,25 +467,25 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             // gains: (Σ H·θ + Hv·θ_et + Fhg) / (Σ H + Hv). For example, one surface with Hel+Hpsi
             // = 10 towards a 20 °C room, Hv = 5, θ_et = -10 and Fhg = 0 gives (200 - 50) / 15 = 10
             // °C. With no surfaces and Hv = 0 the denominator is zero.
-            var Calc4Exp = (numeratorSingleChoise + Hv * _teta_et_Celcius + Fhg) / denominatorSingleChoise;
-            var sptmp12 = sp.SpatialElement;
+            var teta = (numeratorSingleChoise + Hv * _teta_et_Celcius + Fhg) / denominatorSingleChoise;
+            var spatialElement = sp.SpatialElement;
             switch (_tetaCalculationMethod)
             {
                 case TetaCalculationMethodEnum.HVACTemperature:
-                    var Calc41 = Calc4Exp.DUT_CELSIUS_ToApi();
-                    ElementUtils.ParameterUtilsAc.SetParameterValue(sptmp12, tetaParameterName, Calc41);
+                    var tetaApi = teta.DUT_CELSIUS_ToApi();
+                    ElementUtils.ParameterUtilsAc.SetParameterValue(spatialElement, tetaParameterName, tetaApi);
                     // Only the HVAC mode also mirrors the result into the Teta_itwe parameter.
-                    ElementUtils.ParameterUtilsAc.SetParameterValue(sptmp12, EnergyParametersConstantsBE.Teta_itwe_ParameterName, Calc41);
+                    ElementUtils.ParameterUtilsAc.SetParameterValue(spatialElement, EnergyParametersConstantsBE.Teta_itwe_ParameterName, tetaApi);
                     break;
                 case TetaCalculationMethodEnum.Numeric:
-                    ElementUtils.ParameterUtilsAc.SetParameterValue(sptmp12, tetaParameterName, Calc4Exp);
+                    ElementUtils.ParameterUtilsAc.SetParameterValue(spatialElement, tetaParameterName, teta);
                     break;
                 default:
                     break;
             }
             // The model is regenerated so that later spaces in the same pass read the value just
             // written.
-            sptmp12.Document.Regenerate();
+            spatialElement.Document.Regenerate();
             // A false return means the user cancelled, so the caller should stop iterating.
             if (Progress.WasTerminatedByUser)
                 return false;

@@ -419,7 +419,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
         {
             // This picks the space with the highest ceiling, meaning base Z plus room height.
             // Spaces without a location point are dropped.
-            var dt = this._energyData.Spaces
+            var highest = this._energyData.Spaces
                 .Select(item => new { item, element = item.SpatialElement })
                 .Select(d => new { d, lp = LocationUtils.GetLocationPointPoint(d.element) })
                 .Select(d => new { d, heigth = ParameterUtilsAc.GetParameterValueAsDoubleNotNullable(d.d.element, BuiltInParameter.ROOM_HEIGHT) })
@@ -430,12 +430,12 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 .FirstOrDefault();
 
             // With no located spaces, _MaximumElevation keeps its earlier value.
-            if (dt == null)
+            if (highest == null)
             {
                 return;
             }
 
-            double elevation = dt.ceiling;
+            double elevation = highest.ceiling;
             // The cached value is in metres, while the parameter gets the raw API value in
             // internal units.
             this._MaximumElevation = elevation.DUT_METERS_FromApi();

@@ -399,10 +399,10 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
     {
       try
       {
-        string s = spatialElement.UniqueId;
+        string uniqueId = spatialElement.UniqueId;
         foreach (agaEnergyAnalysisSpace space in _energyData.Spaces)
         {
-          if (space.SpatialElement.UniqueId == s)
+          if (space.SpatialElement.UniqueId == uniqueId)
           {
             return space;
           }

@@ -54,12 +54,12 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
         /// enumerated twice (Count then First).
         /// </summary>
         private EnergyAnalysisSpace GetSpace(Room room) {
-            IEnumerable<EnergyAnalysisSpace> r = _spaces
+            IEnumerable<EnergyAnalysisSpace> matches = _spaces
                 .Select(item => new { item, rm = CollectorUtils.GetElement(_document, item.CADObjectUniqueId) })
                 .Where(d => d.rm.UniqueId == room.UniqueId)
                 .Select(d => d.item);
 
-            if (r.Count() == 1) return r.First();
+            if (matches.Count() == 1) return matches.First();
 
             return null;
         }
@@ -161,10 +161,10 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
         /// </summary>
         private double GetDelta_Teta_itwe_Celcius(SpatialElement element) {
             try {
-                double tetaIC_WD_1e = GetTetaCelcius(element);
-                double tetaIC_WE_1e = GetTetaCelcius(element, EnergyParametersConstantsBE.Teta_itwe_ParameterName);
+                double tetaIC_WD = GetTetaCelcius(element);
+                double tetaIC_WE = GetTetaCelcius(element, EnergyParametersConstantsBE.Teta_itwe_ParameterName);
 
-                return tetaIC_WD_1e - tetaIC_WE_1e;
+                return tetaIC_WD - tetaIC_WE;
             }
             catch (Exception) {
             }

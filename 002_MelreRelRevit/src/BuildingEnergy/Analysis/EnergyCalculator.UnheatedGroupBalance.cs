@@ -59,7 +59,7 @@ public partial class EnergyCalculator
         var a = 0d;
         var b = 0d;
 
-        var eSdList = new List<EnergySurfacesData>();
+        var groupSurfaces = new List<EnergySurfacesData>();
 
         // Only entries whose Space belongs to this group are balanced. Entries for other spaces in
         // listToRoom are skipped.
@@ -67,11 +67,11 @@ public partial class EnergyCalculator
         {
             foreach (var energySurfacesData in listToRoom.Where(elem => elem.Space.Equals(sp)))
             {
-                eSdList.Add(energySurfacesData);
+                groupSurfaces.Add(energySurfacesData);
             }
         }
 
-        foreach (var energySurfacesData in eSdList)
+        foreach (var energySurfacesData in groupSurfaces)
         {
             var el = 0d;
             var psi = 0d;
@@ -166,9 +166,9 @@ public partial class EnergyCalculator
             switch (_tetaCalculationMethod)
             {
                 case HVACTemperature:
-                    var teta1 = teta.DUT_CELSIUS_ToApi();
-                    ParameterUtilsAc.SetParameterValue(el, tetaParameterName, teta1);
-                    ParameterUtilsAc.SetParameterValue(el, EnergyParametersConstantsBE.Teta_itwe_ParameterName, teta1);
+                    var tetaApi = teta.DUT_CELSIUS_ToApi();
+                    ParameterUtilsAc.SetParameterValue(el, tetaParameterName, tetaApi);
+                    ParameterUtilsAc.SetParameterValue(el, EnergyParametersConstantsBE.Teta_itwe_ParameterName, tetaApi);
                     break;
                 case Numeric:
                     ParameterUtilsAc.SetParameterValue(el, tetaParameterName, teta);
