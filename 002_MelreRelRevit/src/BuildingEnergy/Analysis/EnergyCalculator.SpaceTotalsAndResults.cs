@@ -37,12 +37,12 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
             double Cm = 0;
             double Am = 0;
 
-            SpatialElement _porigSpace = ElementUtils.CollectorUtils.GetElement(_document, space.EnergyElement.CADObjectUniqueId) as SpatialElement;
+            SpatialElement spatialElement = ElementUtils.CollectorUtils.GetElement(_document, space.EnergyElement.CADObjectUniqueId) as SpatialElement;
             if (space.AdditionalObjects != null)
             {
                 foreach (var additionalObject in space.AdditionalObjects)
                 {
-                    CalculateEnergy(_porigSpace, additionalObject);
+                    CalculateEnergy(spatialElement, additionalObject);
                     AddHvalue(ref Hel, additionalObject.Hel, additionalObject.Pel);
                     AddHvalue(ref Hpsi, additionalObject.Hpsi, additionalObject.Ppsi);
                     AddHvalue(ref Hg, additionalObject.Hg, additionalObject.Pg);
@@ -63,7 +63,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 // otherwise stale H and P values would be summed.
                 foreach (var opening in surface.Openings)
                 {
-                    CalculateEnergy(_porigSpace, opening);
+                    CalculateEnergy(spatialElement, opening);
                 }
                 // Openings contribute only Hel, Hpsi and Hg; Hge and Hgi are taken from surfaces
                 // and extra objects only.
@@ -80,7 +80,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                     Cm = Cm + systemElement.Cm;
                     Am = Am + systemElement.Am;
                 }
-                CalculateEnergy(_porigSpace, surface);
+                CalculateEnergy(spatialElement, surface);
                 AddHvalue(ref Hel, surface.Hel, surface.Pel);
                 AddHvalue(ref Hpsi, surface.Hpsi, surface.Ppsi);
                 AddHvalue(ref Hg, surface.Hg, surface.Pg);
@@ -113,22 +113,22 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
 
             if (updateParameters)
             {
-                ParameterUtilsAc.SetParameterValue(_porigSpace, EnergyParametersConstantsBE.Hel_ParameterName, Hel);
-                ParameterUtilsAc.SetParameterValue(_porigSpace, EnergyParametersConstantsBE.Hg_ParameterName, Hg);
-                ParameterUtilsAc.SetParameterValue(_porigSpace, EnergyParametersConstantsBE.Hge_ParameterName, Hge);
-                ParameterUtilsAc.SetParameterValue(_porigSpace, EnergyParametersConstantsBE.Hgi_ParameterName, Hgi);
-                ParameterUtilsAc.SetParameterValue(_porigSpace, EnergyParametersConstantsBE.Hpsi_ParameterName, Hpsi);
-                ParameterUtilsAc.SetParameterValue(_porigSpace, EnergyParametersConstantsBE.Cm_ParameterName, Cm);
+                ParameterUtilsAc.SetParameterValue(spatialElement, EnergyParametersConstantsBE.Hel_ParameterName, Hel);
+                ParameterUtilsAc.SetParameterValue(spatialElement, EnergyParametersConstantsBE.Hg_ParameterName, Hg);
+                ParameterUtilsAc.SetParameterValue(spatialElement, EnergyParametersConstantsBE.Hge_ParameterName, Hge);
+                ParameterUtilsAc.SetParameterValue(spatialElement, EnergyParametersConstantsBE.Hgi_ParameterName, Hgi);
+                ParameterUtilsAc.SetParameterValue(spatialElement, EnergyParametersConstantsBE.Hpsi_ParameterName, Hpsi);
+                ParameterUtilsAc.SetParameterValue(spatialElement, EnergyParametersConstantsBE.Cm_ParameterName, Cm);
                 // Htr is read from the space after the totals above are assigned, so it reflects
                 // this calculation.
                 double Htr = space.GetHtr();
-                ParameterUtilsAc.SetParameterValue(_porigSpace, EnergyParametersConstantsBE.Htr_ParameterName, Htr);
+                ParameterUtilsAc.SetParameterValue(spatialElement, EnergyParametersConstantsBE.Htr_ParameterName, Htr);
 
-                SetParameterP(_porigSpace, EnergyParametersConstantsBE.Pel_ParameterName, Pel);
-                SetParameterP(_porigSpace, EnergyParametersConstantsBE.Ppsi_ParameterName, Ppsi);
+                SetParameterP(spatialElement, EnergyParametersConstantsBE.Pel_ParameterName, Pel);
+                SetParameterP(spatialElement, EnergyParametersConstantsBE.Ppsi_ParameterName, Ppsi);
                 if (!(double.IsNaN(Pg)))
                 {
-                    SetParameterP(_porigSpace, EnergyParametersConstantsBE.Pg_ParameterName, Pg);
+                    SetParameterP(spatialElement, EnergyParametersConstantsBE.Pg_ParameterName, Pg);
                 }
             }
             // The order matters: Hve is read only after Hev, Hin, Hnv and Hde are set, and Ph, Prh
@@ -141,7 +141,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                 SetHnv(ref space);
                 SetHde(ref space);
                 double Hve = space.GetHve();
-                ParameterUtilsAc.SetParameterValue(_porigSpace, EnergyParametersConstantsBE.Hve_ParameterName, Hve);
+                ParameterUtilsAc.SetParameterValue(spatialElement, EnergyParametersConstantsBE.Hve_ParameterName, Hve);
                 CalculateAndSetPh(space);
                 CalculatePrh(ref space);
                 SetTau(ref space);

@@ -56,8 +56,8 @@ public partial class EnergyCalculator
             }
         }
 
-        var a = 0d;
-        var b = 0d;
+        var hSum = 0d;
+        var hTetaSum = 0d;
 
         var groupSurfaces = new List<EnergySurfacesData>();
 
@@ -127,22 +127,22 @@ public partial class EnergyCalculator
                 teta_i_Celcius = _teta_et_Celcius;
             }
 
-            a += el;
-            b += el * teta_i_Celcius;
+            hSum += el;
+            hTetaSum += el * teta_i_Celcius;
 
-            a += psi;
-            b += psi * teta_i_Celcius;
+            hSum += psi;
+            hTetaSum += psi * teta_i_Celcius;
 
-            a += g;
+            hSum += g;
             // Ground terms always use the θEM ground temperature, whatever the adjacent space is.
-            b += g * _tetaEMCelcius;
+            hTetaSum += g * _tetaEMCelcius;
 
-            a += eg;
+            hSum += eg;
             // The ground-edge term uses this space's own current temperature minus the θEMD
             // offset. It is read before the new value is written further down, so it reflects the
             // previous run.
             var tetaEG_Celcius = GetTetaCelcius(space.SpatialElement, tetaParameterName) - _tetaEMDCelcius;
-            b += eg * tetaEG_Celcius;
+            hTetaSum += eg * tetaEG_Celcius;
         }
 
         var hv = 0d;
@@ -153,9 +153,9 @@ public partial class EnergyCalculator
         }
 
         // All spaces in the group share one steady temperature: gains plus every H·θ, divided by
-        // the total H. Example: a = 10, b = 200, hv = 5, θe = −10, Fhg = 0 gives (200 − 50) / 15 =
-        // 10 °C. If a + hv is zero, the double division yields NaN or infinity.
-        var teta = (b + hv * _teta_et_Celcius + Fhg) / (a + hv);
+        // the total H. Example: hSum = 10, hTetaSum = 200, hv = 5, θe = −10, Fhg = 0 gives
+        // (200 − 50) / 15 = 10 °C. If hSum + hv is zero, the double division yields NaN or infinity.
+        var teta = (hTetaSum + hv * _teta_et_Celcius + Fhg) / (hSum + hv);
 
         foreach (var sp in spList)
         {
