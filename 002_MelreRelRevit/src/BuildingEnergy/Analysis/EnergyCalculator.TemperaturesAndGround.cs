@@ -199,35 +199,35 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
 
             #endregion init
 
-            bool flag = false;
+            bool decided = false;
 
             // Thresholds are 0.2 times the unheated hours per day and per weekend. A time constant
             // below both, or a setback under 3 K, uses the averaged temperature.
-            double temp1 = 0.2 * (24 - _DailyHeatingHours),
-                   temp2 = 0.2 * (7 - _UsageDaysPerWeek) * 24;
+            double lowerDayLimit = 0.2 * (24 - _DailyHeatingHours),
+                   lowerWeekendLimit = 0.2 * (7 - _UsageDaysPerWeek) * 24;
 
-            if ((τ < temp1 && τ < temp2) || _Delta_Teta_ihwd_Celcius < 3) {
+            if ((τ < lowerDayLimit && τ < lowerWeekendLimit) || _Delta_Teta_ihwd_Celcius < 3) {
                 θit_WD = θitISO;
                 θit_WE = θitISO;
 
-                flag = true;
+                decided = true;
             } else {
                 // A time constant above three times both gaps keeps the weekday setpoint for both
                 // periods.
-                double temp3 = 3 * (24 - _DailyHeatingHours),
-                      temp4 = 3 * (7 - _UsageDaysPerWeek) * 24;
+                double upperDayLimit = 3 * (24 - _DailyHeatingHours),
+                      upperWeekendLimit = 3 * (7 - _UsageDaysPerWeek) * 24;
 
-                if (τ > temp3 && τ > temp4) {
+                if (τ > upperDayLimit && τ > upperWeekendLimit) {
                     θit_WD = tetaIC_WD;
                     θit_WE = tetaIC_WD;
 
-                    flag = true;
+                    decided = true;
                 }
             }
 
             // Between the two thresholds the setpoint is also used, but aredCalc is cleared so
             // later steps can tell the cases apart.
-            if (!flag) {
+            if (!decided) {
                 θit_WD = tetaIC_WD;
                 θit_WE = tetaIC_WD;
                 aredCalc = 0;
