@@ -54,19 +54,17 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
         /// enumerated twice (Count then First).
         /// </summary>
         private EnergyAnalysisSpace GetSpace(Room room) {
-            IEnumerable<EnergyAnalysisSpace> r = _spaces
+            IEnumerable<EnergyAnalysisSpace> matches = _spaces
                 .Select(item => new { item, rm = CollectorUtils.GetElement(_document, item.CADObjectUniqueId) })
                 .Where(d => d.rm.UniqueId == room.UniqueId)
                 .Select(d => d.item);
 
-            if (r.Count() == 1) return r.First();
+            if (matches.Count() == 1) return matches.First();
 
             return null;
         }
 
         private void CalculatePrh(ref agaEnergyAnalysisSpace space) {
-            _ = space.SpatialElement;
-
             CalculatePrh(ref space, ref space.Prh, space.Fi_gain);
         }
 
@@ -85,8 +83,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
 
                 // Ph is treated as watts here; Ph_1e is the same value in internal API units for
                 // writing back.
-                double Ph_temp = Ph;
-                double Ph_1e = UnitsToApiConversionExtensionMethods.DUT_WATTS_ToApi(Ph_temp);
+                double Ph_1e = UnitsToApiConversionExtensionMethods.DUT_WATTS_ToApi(Ph);
 
                 #endregion Ph filter
 
@@ -105,7 +102,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
 
                 // Prh is returned both through the ref argument and on the space, because callers
                 // may pass a reference other than space.Prh.
-                double Prh_temp = (Ph_temp + (surfaceQT * _krh));
+                double Prh_temp = (Ph + (surfaceQT * _krh));
                 Prh = Prh_temp;
                 space.Prh = Prh_temp;
 
@@ -124,7 +121,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
                 if (CoolingP) {
                     #region write spaceFi_gain
 
-                    double spaceFi_gain_1e = UnitsToApiConversionExtensionMethods.DUT_WATTS_ToApi((Ph_temp + space.Fi_gain) * -1);
+                    double spaceFi_gain_1e = UnitsToApiConversionExtensionMethods.DUT_WATTS_ToApi((Ph + space.Fi_gain) * -1);
 
                     spatialElement.SetParameterValue(BuiltInParameter.ROOM_DESIGN_COOLING_LOAD_PARAM, spaceFi_gain_1e);
 
@@ -164,10 +161,10 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
         /// </summary>
         private double GetDelta_Teta_itwe_Celcius(SpatialElement element) {
             try {
-                double tetaIC_WD_1e = GetTetaCelcius(element);
-                double tetaIC_WE_1e = GetTetaCelcius((Element)element, EnergyParametersConstantsBE.Teta_itwe_ParameterName);
+                double tetaIC_WD = GetTetaCelcius(element);
+                double tetaIC_WE = GetTetaCelcius(element, EnergyParametersConstantsBE.Teta_itwe_ParameterName);
 
-                return tetaIC_WD_1e - tetaIC_WE_1e;
+                return tetaIC_WD - tetaIC_WE;
             }
             catch (Exception) {
             }
@@ -191,7 +188,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
             θit_WE = 0.0;
 
             double tetaIC_WD = GetTetaCelcius(se);                                     // schedule : ND - P.1
-            double tetaIC_WE = GetTetaCelcius((Element)se, EnergyParametersConstantsBE.Teta_itwe_ParameterName);
+            double tetaIC_WE = GetTetaCelcius(se, EnergyParametersConstantsBE.Teta_itwe_ParameterName);
 
             int aredCalc = 1;
 
@@ -202,35 +199,35 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
 
             #endregion init
 
-            bool flag = false;
+            bool decided = false;
 
             // Thresholds are 0.2 times the unheated hours per day and per weekend. A time constant
             // below both, or a setback under 3 K, uses the averaged temperature.
-            double temp1 = 0.2 * (24 - _DailyHeatingHours),
-                   temp2 = 0.2 * (7 - _UsageDaysPerWeek) * 24;
+            double lowerDayLimit = 0.2 * (24 - _DailyHeatingHours),
+                   lowerWeekendLimit = 0.2 * (7 - _UsageDaysPerWeek) * 24;
 
-            if ((τ < temp1 && τ < temp2) || _Delta_Teta_ihwd_Celcius < 3) {
+            if ((τ < lowerDayLimit && τ < lowerWeekendLimit) || _Delta_Teta_ihwd_Celcius < 3) {
                 θit_WD = θitISO;
                 θit_WE = θitISO;
 
-                flag = true;
+                decided = true;
             } else {
                 // A time constant above three times both gaps keeps the weekday setpoint for both
                 // periods.
-                double temp3 = 3 * (24 - _DailyHeatingHours),
-                      temp4 = 3 * (7 - _UsageDaysPerWeek) * 24;
+                double upperDayLimit = 3 * (24 - _DailyHeatingHours),
+                      upperWeekendLimit = 3 * (7 - _UsageDaysPerWeek) * 24;
 
-                if (τ > temp3 && τ > temp4) {
+                if (τ > upperDayLimit && τ > upperWeekendLimit) {
                     θit_WD = tetaIC_WD;
                     θit_WE = tetaIC_WD;
 
-                    flag = true;
+                    decided = true;
                 }
             }
 
             // Between the two thresholds the setpoint is also used, but aredCalc is cleared so
             // later steps can tell the cases apart.
-            if (!flag) {
+            if (!decided) {
                 θit_WD = tetaIC_WD;
                 θit_WE = tetaIC_WD;
                 aredCalc = 0;
@@ -298,7 +295,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
 
         private double GetTemperatureDiferenceTetaEMN(SpatialElement se, string parameterName) {
             try {
-                return GetTetaCelcius((Element)se, parameterName) - _tetaEMNCelcius;
+                return GetTetaCelcius(se, parameterName) - _tetaEMNCelcius;
             }
             catch (Exception) {
             }
@@ -339,7 +336,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
             double Hge = baseElement.Hge;
 
             double beta = GetBeta(baseElement);
-            double tetaIc = GetTetaCelcius((Element)se, EnergyParametersConstantsBE.Teta_it_WD_ParameterName);
+            double tetaIc = GetTetaCelcius(se, EnergyParametersConstantsBE.Teta_it_WD_ParameterName);
 
             double Qg = ((Hg * (tetaIc - _tetaEMCelcius))
                          - (Hgi * _tetaIMCelcius * System.Math.Cos(2 * System.Math.PI * ((_m - 1) / 12)))
@@ -347,7 +344,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
                          * _UsageDaysPerMonth * 24 * System.Math.Pow(10, -3);
 
             // The weekend part uses the weekend setpoint with the same ground terms.
-            tetaIc = GetTetaCelcius((Element)se, EnergyParametersConstantsBE.Teta_it_WE_ParameterName);
+            tetaIc = GetTetaCelcius(se, EnergyParametersConstantsBE.Teta_it_WE_ParameterName);
 
             double QgWE = ((Hg * (tetaIc - _tetaEMCelcius))
                            - (Hgi * _tetaIMCelcius * System.Math.Cos(2 * System.Math.PI * ((_m - 1) / 12)))
@@ -446,7 +443,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
 
             baseElement.Hgi = h * P * (_liamdaGR / dw) * Math.Sqrt(2 / (Math.Pow(1 + (_delta / dw), 2) + 1));
 
-            double tetaIC = GetTetaCelcius((baseElement as agaEnergyAnalysisSurface).EnergySpace.SpatialElement);
+            double tetaIC = GetTetaCelcius(surf.EnergySpace.SpatialElement);
             // Pg is the steady loss at the monthly mean outdoor temperature plus the external
             // periodic part.
             baseElement.Pg = (baseElement.Hg * (tetaIC - _tetaEMCelcius)) + (baseElement.Hge * _tetaEMDCelcius);
@@ -501,7 +498,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis {
             // height times perimeter.
             baseElement.Hgi = Fs * (_liamdaGR / dt) * Math.Sqrt(2 / (Math.Pow(1 + (_delta / dt), 2) + 1));
 
-            double tetaIC = GetTetaCelcius((baseElement as agaEnergyAnalysisSurface).EnergySpace.SpatialElement);
+            double tetaIC = GetTetaCelcius(surf.EnergySpace.SpatialElement);
             baseElement.Pg = (baseElement.Hg * (tetaIC - _tetaEMCelcius)) + (baseElement.Hge * _tetaEMDCelcius);
         }
 

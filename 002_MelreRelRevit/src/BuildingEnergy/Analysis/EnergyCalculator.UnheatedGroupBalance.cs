@@ -7,31 +7,22 @@ using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
 using MelreRel.ElementExtentions;
-using MelreRel.ElementLocationExtentions;
 using MelreRel.ElementUtils;
-using MelreRel.ElementUtils.Spaces;
 using MelreRel.Geometry;
 using MelreRel.Geometry.PlaneOrthogonalToAxis;
 using MelreRel.Geometry.Profile;
 using MelreRel.Geometry.Profile.CurveSequence;
 using MelreRel.Geometry.Profile.PlanarCurveSequence;
-using MelreRel.GlobalConstants.Application;
 using MelreRel.Geometry.Profile.CurveSequence.PolygonUtilities;
 using MelreRel.Geometry.Profile.PlanarCurveSequence.PolygonUtilities;
 using MelreRel.ProgressBar;
 using MelreRel.Revit.BuildingEnergy.Analysis.EnergyData;
-using MelreRel.Revit.BuildingEnergy.Analysis.InnerConditions;
-using MelreRel.Revit.BuildingEnergy.Schedules.TableData;
 using MelreRel.Revit.Extentions.Common;
-using MelreRel.Revit.Extentions.DirectShapes;
 using MelreRel.Revit.UnitUtilities;
 using MelreRel.Utilities;
 using Autodesk.Revit.DB.Structure;
 using static MelreRel.Revit.BuildingEnergy.Analysis.EnergyCalculator.TetaCalculationMethodEnum;
-using ElementType = Autodesk.Revit.DB.ElementType;
-using Format = MelreRel.Revit.BuildingEnergy.Schedules.TableData.Format;
 using ParameterUtilsAc = MelreRel.ElementUtils.ParameterUtilsAc;
-using Path = System.IO.Path;
 using SpatialElement = Autodesk.Revit.DB.SpatialElement;
 using Autodesk.Revit.DB.Electrical;
 
@@ -65,10 +56,10 @@ public partial class EnergyCalculator
             }
         }
 
-        var a = 0d;
-        var b = 0d;
+        var hSum = 0d;
+        var hTetaSum = 0d;
 
-        var eSdList = new List<EnergySurfacesData>();
+        var groupSurfaces = new List<EnergySurfacesData>();
 
         // Only entries whose Space belongs to this group are balanced. Entries for other spaces in
         // listToRoom are skipped.
@@ -76,11 +67,11 @@ public partial class EnergyCalculator
         {
             foreach (var energySurfacesData in listToRoom.Where(elem => elem.Space.Equals(sp)))
             {
-                eSdList.Add(energySurfacesData);
+                groupSurfaces.Add(energySurfacesData);
             }
         }
 
-        foreach (var energySurfacesData in eSdList)
+        foreach (var energySurfacesData in groupSurfaces)
         {
             var el = 0d;
             var psi = 0d;
@@ -94,7 +85,6 @@ public partial class EnergyCalculator
             {
                 case EnergySurfacesDataTypeEnum.Surface:
                     toSpace = energySurfacesData.Surface.ToRoomSpatialElement;
-                    var surface = energySurfacesData.Surface.OriginatingElement;
                     el = energySurfacesData.Surface.Hel;
                     psi = energySurfacesData.Surface.Hpsi;
                     g = energySurfacesData.Surface.Hg;
@@ -102,7 +92,6 @@ public partial class EnergyCalculator
                     break;
                 case EnergySurfacesDataTypeEnum.Opening:
                     toSpace = energySurfacesData.Opening.ToRoomSpatialElement;
-                    var opening = energySurfacesData.Opening.OriginatingElement;
                     el = energySurfacesData.Opening.Hel;
                     psi = energySurfacesData.Opening.Hpsi;
                     g = energySurfacesData.Opening.Hg;
@@ -110,7 +99,6 @@ public partial class EnergyCalculator
                     break;
                 case EnergySurfacesDataTypeEnum.AdditionalObject:
                     toSpace = energySurfacesData.AdditionalObject.ToRoomSpatialElement;
-                    var additionalObject = energySurfacesData.AdditionalObject.OriginatingElement;
                     el = energySurfacesData.AdditionalObject.Hel;
                     psi = energySurfacesData.AdditionalObject.Hpsi;
                     g = energySurfacesData.AdditionalObject.Hg;
@@ -139,22 +127,22 @@ public partial class EnergyCalculator
                 teta_i_Celcius = _teta_et_Celcius;
             }
 
-            a += el;
-            b += el * teta_i_Celcius;
+            hSum += el;
+            hTetaSum += el * teta_i_Celcius;
 
-            a += psi;
-            b += psi * teta_i_Celcius;
+            hSum += psi;
+            hTetaSum += psi * teta_i_Celcius;
 
-            a += g;
+            hSum += g;
             // Ground terms always use the θEM ground temperature, whatever the adjacent space is.
-            b += g * _tetaEMCelcius;
+            hTetaSum += g * _tetaEMCelcius;
 
-            a += eg;
+            hSum += eg;
             // The ground-edge term uses this space's own current temperature minus the θEMD
             // offset. It is read before the new value is written further down, so it reflects the
             // previous run.
             var tetaEG_Celcius = GetTetaCelcius(space.SpatialElement, tetaParameterName) - _tetaEMDCelcius;
-            b += eg * tetaEG_Celcius;
+            hTetaSum += eg * tetaEG_Celcius;
         }
 
         var hv = 0d;
@@ -165,9 +153,9 @@ public partial class EnergyCalculator
         }
 
         // All spaces in the group share one steady temperature: gains plus every H·θ, divided by
-        // the total H. Example: a = 10, b = 200, hv = 5, θe = −10, Fhg = 0 gives (200 − 50) / 15 =
-        // 10 °C. If a + hv is zero, the double division yields NaN or infinity.
-        var teta = (b + hv * _teta_et_Celcius + Fhg) / (a + hv);
+        // the total H. Example: hSum = 10, hTetaSum = 200, hv = 5, θe = −10, Fhg = 0 gives
+        // (200 − 50) / 15 = 10 °C. If hSum + hv is zero, the double division yields NaN or infinity.
+        var teta = (hTetaSum + hv * _teta_et_Celcius + Fhg) / (hSum + hv);
 
         foreach (var sp in spList)
         {
@@ -178,9 +166,9 @@ public partial class EnergyCalculator
             switch (_tetaCalculationMethod)
             {
                 case HVACTemperature:
-                    var teta1 = teta.DUT_CELSIUS_ToApi();
-                    ParameterUtilsAc.SetParameterValue(el, tetaParameterName, teta1);
-                    ParameterUtilsAc.SetParameterValue(el, EnergyParametersConstantsBE.Teta_itwe_ParameterName, teta1);
+                    var tetaApi = teta.DUT_CELSIUS_ToApi();
+                    ParameterUtilsAc.SetParameterValue(el, tetaParameterName, tetaApi);
+                    ParameterUtilsAc.SetParameterValue(el, EnergyParametersConstantsBE.Teta_itwe_ParameterName, tetaApi);
                     break;
                 case Numeric:
                     ParameterUtilsAc.SetParameterValue(el, tetaParameterName, teta);

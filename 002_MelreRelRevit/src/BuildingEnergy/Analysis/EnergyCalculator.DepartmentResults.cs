@@ -2,7 +2,6 @@ using Autodesk.Revit.UI;
 using MelreRel.ElementExtentions;
 
 using Autodesk.Revit.DB;
-using elem21 = Autodesk.Revit.DB.Element;
 
 using System;
 using System.Linq;
@@ -12,15 +11,10 @@ using MelreRel.ElementUtils;
 using MelreRel.Revit.Extentions.Common;
 using System.Transactions;
 
-using FextentionBE = MelreRel.Revit.Extentions.ExtentionClassBE.FunctionExtentionBE;
-
-using base21 = MelreRel.Revit.BuildingEnergy.Analysis.EnergyData;
 using System.Data;
-using storage21 = MelreRel.Revit.BuildingEnergy.Analysis.StorageData;
+using MelreRel.Revit.BuildingEnergy.Analysis.StorageData;
 using System.Runtime.CompilerServices;
-using Ac.Licence.Validation;
 using MelreRel.Licensing;
-using Ac.Mui.Common;
 
 namespace MelreRel.Revit.BuildingEnergy.Analysis
 {
@@ -48,7 +42,7 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                                 let Agregate_Area = Agregate_Area1.DUT_SQUARE_METERS_FromApi()
                                 let Agregate_Qha = Agregate_Qh / Agregate_Area
                                 let Agregate_Qca = Agregate_Qc / Agregate_Area
-                                select new storage21.AgregationData
+                                select new AgregationData
                                 {
                                     // The unheated figures start at zero and stay zero for any
                                     // department with no heated spaces.
@@ -80,9 +74,9 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                                  number = g.Key, Agregate_Qh, Agregate_Qc, Agregate_AreaU, Agregate_Qhu, Agregate_Qcu
                              };
 
-            foreach (var itm1 in warmSpaces)
+            foreach (var heatedGroup in warmSpaces)
             {
-                var aggregations = groupResults.Where(arr => arr.Number == itm1.number);
+                var aggregations = groupResults.Where(arr => arr.Number == heatedGroup.number);
                 // Heated figures are copied only when exactly one overall group has the same
                 // department key; with zero or several matches, the zero defaults are left in
                 // place.
@@ -91,9 +85,9 @@ namespace MelreRel.Revit.BuildingEnergy.Analysis
                     var aggregation = aggregations.FirstOrDefault();
                     // The list was materialised with ToList, so this change persists into the loop
                     // below.
-                    aggregation.Agregate_AreaU = itm1.Agregate_AreaU;
-                    aggregation.Agregate_Qcu = itm1.Agregate_Qcu;
-                    aggregation.Agregate_Qhu = itm1.Agregate_Qhu;
+                    aggregation.Agregate_AreaU = heatedGroup.Agregate_AreaU;
+                    aggregation.Agregate_Qcu = heatedGroup.Agregate_Qcu;
+                    aggregation.Agregate_Qhu = heatedGroup.Agregate_Qhu;
                 }
             }
 
