@@ -13,14 +13,9 @@ using MelreRel.Revit.Extentions;
 using MelreRel.Revit.Extentions.Common;
 using MelreRel.Revit.UnitUtilities;
 using MelreRel.Utilities;
-using static MelreRel.Geometry.GeometryUtils;
-using static MelreRel.Geometry.LinearAlgebra;
-using static MelreRel.Geometry.RoomUtils.RoomUtils;
-using static MelreRel.Geometry.SplitUtils.SplitUtils;
 using MelreRel.Revit.BuildingEnergy.Analysis.EnergyData;
 using static MelreRel.Revit.UnitUtilities.UnitsFromApiConversionExtensionMethods;
 using static MelreRel.Revit.UnitUtilities.UnitsToApiConversionExtensionMethods;
-using static MelreRel.Utilities.StringUtils;
 
 namespace MelreRel.Revit.BuildingEnergy.Analysis
     {
